@@ -1,0 +1,9 @@
+namespace GameHub
+{
+	/// <summary>
+	/// Declares no members, so it carries no state or behaviour of its own.
+	/// </summary>
+	public class Achievements
+	{
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class PlatformTile : MonoBehaviour {
+
+    public int m_TileSprite;
+}
