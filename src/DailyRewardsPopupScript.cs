@@ -67,7 +67,7 @@ public class DailyRewardsPopupScript : MonoBehaviour
 		}
 
 		int itemTrueIndex = 0;
-		foreach (DailyRewardItem item in DailyRewardManager.Instance.Items)
+		foreach (June.DailyRewardItem item in DailyRewardManager.Instance.Items)
 		{
 			// Slots are matched to manager items by position, so the list needs at least as many
 			// entries as DailyRewardManager.Instance.Items.

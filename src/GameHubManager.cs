@@ -147,6 +147,6 @@ public class GameHubManager
 	
 	public static void Init()
 	{
-
+		Facebook = new GameHub.Facebook(NinjumpAPI.GetPlayerByFacebookId, () => PlayerProfile.FacebookId);
 	}
 }

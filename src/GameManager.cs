@@ -281,6 +281,8 @@ public class GameManager : MonoBehaviour {
 		DontDestroyOnLoad(gameObject);
 
 		DFPInterstitialHouseAdProvider.Initialize();
+		June.Ads.AdManager.Video.Init(gameObject);
+		June.Ads.AdManager.Interstitial.Init(gameObject);
 
 		Settings.IsLoadGreedyAtlas0 = false;
 		Settings.IsLoadGreedyBubbleAtlas = false;

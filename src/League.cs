@@ -25,6 +25,7 @@ public class League : BaseModel
 		Util.Log("server: " + ServerTimeStamp.ToString());
 		Util.Log("end: " + EndTimeStamp.ToString());
 	}
+	public string Id { get { return GetString("id"); } }
 	public string OwnerUsername { get { return GetString("o"); } }
     public string Type { get { return GetString("t"); } }
     public DateTime StartTimeStamp { get { return Util.FromUnixTimestamp(GetLong("c")); } }

@@ -1,4 +1,4 @@
-using Welnoren.Ads;
+using June.Ads;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -4,6 +4,7 @@ using UnityEngine;
 public class RaceCallToAction : BaseModel
 {
     public RaceCallToAction (IDictionary<string, object> doc) : base(doc) { }
+    public static readonly RaceCallToAction Replay = new RaceCallToAction(new Dictionary<string, object>());
 
     public string Title     { get { return GetString("ti"); } }
     public string Description { get { return GetString("ds"); } }

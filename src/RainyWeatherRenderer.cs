@@ -12,7 +12,7 @@ public class RainyWeatherRenderer : IWeatherRenderer
         // Clearing runs before the null check, so a null weatherObject still empties the scene for
         // any type but NORMAL. For NORMAL nothing is cleared and new elements are added on top of
         // what is already there.
-        if (WeatherType.NORMAL != weatherType)
+        if (WeatherType.Normal != weatherType)
             ClearWeatherElements(weatherType);
         if (null == weatherObject)
             return;

@@ -891,7 +891,7 @@ namespace June.Api
 		/// Sync/Update Player Status/Inventory/Leaderboard/Settings
 		/// </summary>
 		/// <param name="callback">Callback.</param>
-		public static void SyncData(Action<bool> callback)
+		public static void SyncData(Action<bool> callback = null)
 		{
             System.Action<bool> syncCallback = (bool status) => 
             {

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Welnoren.Ads
+namespace June.Ads
 {
     /// <summary>
     /// Pokkt rewarded video adapter. Ad events are subscribed in the constructor rather than in

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-namespace Welnoren.Ads
+namespace June.Ads
 {
     /// <summary>
     /// Zapr rewarded video adapter. It also acts as its own listener for load and playback events.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-namespace Welnoren.Ads
+namespace June.Ads
 {
     /// <summary>
     /// Zapr interstitial adapter; it acts as its own listener for load and display events.

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of a ConditionalTrigger in a level.
+/// </summary>
+public enum ConditionalTriggerType
+{
+	None
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// The in-race tutorial step a TutorialStepTrigger starts.
+/// </summary>
+public enum InGameTutorialType
+{
+	TUTORIAL_TYPE_NONE,
+	TUTORIAL_TYPE_JUMP,
+	TUTORIAL_TYPE_DOUBLE_JUMP,
+	TUTORIAL_TYPE_JUMPER_JUMP,
+	TUTORIAL_TYPE_COLLECT_POWER,
+	TUTORIAL_TYPE_SHOOT,
+	TUTORIAL_TYPE_SPEED_RUN,
+	TUTORIAL_TYPE_STOP_AI
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Names of the screens a popup can be opened from, sent as m_ViaScene.
+/// </summary>
+public enum SceneType
+{
+	HOME
+}

@@ -1,0 +1,18 @@
+// Stands in for Google Mobile Ads' AdRequest and its Builder.
+namespace GoogleMobileAds.Api
+{
+	public class AdRequest
+	{
+		AdRequest()
+		{
+		}
+
+		public class Builder
+		{
+			public AdRequest Build()
+			{
+				return new AdRequest();
+			}
+		}
+	}
+}

@@ -1,0 +1,4 @@
+// Stands in for the IronSource Unity SDK's IronSourcePlacement (the reward of a watched video).
+public class IronSourcePlacement
+{
+}

@@ -1,0 +1,24 @@
+// Stands in for the Facebook Unity SDK's AccessToken.
+using System;
+using System.Collections.Generic;
+
+namespace Facebook.Unity
+{
+	public class AccessToken
+	{
+		public static AccessToken CurrentAccessToken { get; internal set; }
+
+		public string TokenString { get; private set; }
+		public string UserId { get; private set; }
+		public DateTime ExpirationTime { get; private set; }
+		public IEnumerable<string> Permissions { get; private set; }
+
+		internal AccessToken(string tokenString, string userId, DateTime expirationTime, IEnumerable<string> permissions)
+		{
+			TokenString = tokenString;
+			UserId = userId;
+			ExpirationTime = expirationTime;
+			Permissions = permissions;
+		}
+	}
+}

@@ -1,0 +1,31 @@
+// Stand-in for NGUI's UIEventListener: per-object input delegates, fired by the OnClick/OnDrag messages.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+	public delegate void VectorDelegate(GameObject go, Vector2 delta);
+
+	public VoidDelegate onClick;
+	public VectorDelegate onDrag;
+
+	void OnClick()
+	{
+		if (onClick != null)
+			onClick(gameObject);
+	}
+
+	void OnDrag(Vector2 delta)
+	{
+		if (onDrag != null)
+			onDrag(gameObject, delta);
+	}
+
+	public static UIEventListener Get(GameObject go)
+	{
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		if (listener == null)
+			listener = go.AddComponent<UIEventListener>();
+		return listener;
+	}
+}

@@ -1,0 +1,39 @@
+// Stands in for the SQLite kits' DataTable: the rows a query returned, read off Microsoft.Data.Sqlite.
+using System;
+using System.Collections.Generic;
+using Sql = Microsoft.Data.Sqlite;
+
+public class DataTable : IDisposable
+{
+	public readonly List<string> Columns = new List<string>();
+	public readonly List<Dictionary<string, object>> Rows = new List<Dictionary<string, object>>();
+
+	internal static DataTable Read(Sql.SqliteCommand command)
+	{
+		DataTable table = new DataTable();
+		using (Sql.SqliteDataReader reader = command.ExecuteReader())
+		{
+			for (int i = 0; i < reader.FieldCount; i++)
+				table.Columns.Add(reader.GetName(i));
+			while (reader.Read())
+			{
+				Dictionary<string, object> row = new Dictionary<string, object>();
+				for (int i = 0; i < reader.FieldCount; i++)
+					row[table.Columns[i]] = reader.IsDBNull(i) ? null : reader.GetValue(i);
+				table.Rows.Add(row);
+			}
+		}
+		return table;
+	}
+
+	internal static object Scalar(Sql.SqliteCommand command)
+	{
+		object value = command.ExecuteScalar();
+		return value is DBNull ? null : value;
+	}
+
+	public void Dispose()
+	{
+		Rows.Clear();
+	}
+}

@@ -1,0 +1,27 @@
+// Stand-in for the Unity engine: UnityEngine.Behaviour (enabled flag, OnEnable/OnDisable).
+namespace UnityEngine
+{
+	public class Behaviour : Component
+	{
+		internal bool m_Enabled = true;
+
+		public bool enabled
+		{
+			get { return m_Enabled; }
+			set
+			{
+				if (m_Enabled == value)
+					return;
+				m_Enabled = value;
+				MonoBehaviour mb = this as MonoBehaviour;
+				if (mb != null && m_GameObject != null && m_GameObject.activeInHierarchy && mb.m_EngineAwoken)
+					Messages.Call(mb, value ? "OnEnable" : "OnDisable");
+			}
+		}
+
+		public bool isActiveAndEnabled
+		{
+			get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; }
+		}
+	}
+}

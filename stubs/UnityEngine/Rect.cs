@@ -1,0 +1,35 @@
+// Stand-in for the Unity engine: UnityEngine.Rect.
+namespace UnityEngine
+{
+	public struct Rect
+	{
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float x, float y, float width, float height)
+		{
+			this.x = x;
+			this.y = y;
+			this.width = width;
+			this.height = height;
+		}
+
+		public float xMin { get { return x; } }
+		public float yMin { get { return y; } }
+		public float xMax { get { return x + width; } }
+		public float yMax { get { return y + height; } }
+		public float left { get { return x; } }
+		public float right { get { return x + width; } }
+		public float top { get { return y; } }
+		public float bottom { get { return y + height; } }
+		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
+		public Vector2 size { get { return new Vector2(width, height); } }
+
+		public bool Contains(Vector2 p)
+		{
+			return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
+		}
+	}
+}

@@ -1,0 +1,114 @@
+// Stand-in for the Unity engine: the host's side (not in Unity): attach scripts as a scene would, run frames, reset.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class SceneHost
+	{
+		/// <summary>Creates a GameObject with the script, gives its unset serialized engine-object fields blank objects, then activates it (Awake, OnEnable).</summary>
+		public static T Attach<T>(string name = null) where T : MonoBehaviour
+		{
+			return (T)Attach(typeof(T), name);
+		}
+
+		public static Component Attach(Type type, string name = null)
+		{
+			GameObject go = new GameObject(name ?? type.Name);
+			go.SetActive(false);
+			Component c = go.AddComponent(type);
+			Fill(c, go);
+			go.SetActive(true);
+			return c;
+		}
+
+		static void Fill(Component c, GameObject owner)
+		{
+			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || !typeof(Object).IsAssignableFrom(f.FieldType) || !Cloner.IsSerialized(f))
+						continue;
+					if ((Object)f.GetValue(c) != null)
+						continue;
+					Object blank = Blank(f.FieldType, f.Name);
+					if (blank == null)
+						continue;
+					GameObject go = blank as GameObject ?? (blank is Component ? ((Component)blank).gameObject : null);
+					if (go != null)
+						go.m_Owner = owner;
+					f.SetValue(c, blank);
+				}
+		}
+
+		static Object Blank(Type type, string name)
+		{
+			if (type.IsAbstract)
+				return null;
+			if (type == typeof(GameObject))
+				return new GameObject(name);
+			if (type == typeof(Transform))
+				return new GameObject(name).transform;
+			if (typeof(Component).IsAssignableFrom(type))
+				return new GameObject(name).AddComponent(type);
+			Object o;
+			if (typeof(ScriptableObject).IsAssignableFrom(type))
+				o = ScriptableObject.CreateInstance(type);
+			else if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				o = (Object)Activator.CreateInstance(type, true);
+			else
+				return null;
+			o.name = name;
+			return o;
+		}
+
+		/// <summary>The last exception the engine caught from a script (Debug.LogException); null after Reset.</summary>
+		public static Exception LastException { get; set; }
+
+		/// <summary>The builder gets the scene name on every level load and creates that scene's objects.</summary>
+		public static void RegisterSceneBuilder(Action<string> builder)
+		{
+			Engine.s_SceneBuilder = builder;
+		}
+
+		/// <summary>Runs whole frames: Start, FixedUpdate, Update, invokes and coroutines, LateUpdate, end-of-frame coroutines, destroys and level loads, then time advances.</summary>
+		public static void Step(int frames = 1)
+		{
+			for (int i = 0; i < frames; i++)
+				Engine.Frame();
+		}
+
+		/// <summary>Steps until done() holds (checked before each frame); false if maxFrames passed first.</summary>
+		public static bool RunUntil(Func<bool> done, int maxFrames)
+		{
+			for (int i = 0; i < maxFrames; i++)
+			{
+				if (done())
+					return true;
+				Engine.Frame();
+			}
+			return done();
+		}
+
+		/// <summary>Destroys every object and resets time, level, invokes, coroutines, input, log callback and the scene builder.</summary>
+		public static void Reset()
+		{
+			Engine.Reset();
+			Time.Reset();
+			Input.Reset();
+			Application.Reset();
+			LastException = null;
+		}
+
+		public static void Pause(bool paused)
+		{
+			Engine.SendAll("OnApplicationPause", paused, true);
+		}
+
+		public static void Quit()
+		{
+			Engine.SendAll("OnApplicationQuit", null, false);
+		}
+	}
+}

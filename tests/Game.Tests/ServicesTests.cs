@@ -1,0 +1,175 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Facebook.Unity;
+using June.Ads;
+using June.Analytics;
+using UnityEngine;
+using Xunit;
+
+// J5 ads, J6 analytics, J7 push, J13 video for coins, J16 Facebook share and connect, through the
+// game's own classes on the engine stand-in's player loop.
+public class ServicesTests : IDisposable
+{
+	const int MaxFrames = 600;
+	readonly string m_Folder;
+
+	public ServicesTests()
+	{
+		m_Folder = Path.Combine(Path.GetTempPath(), "services-tests-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_Folder);
+		SceneHost.Reset();
+		FacebookSDK.Instance.Logout();
+	}
+
+	public void Dispose()
+	{
+		SceneHost.Reset();
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
+		try { Directory.Delete(m_Folder, true); } catch (IOException) { }
+	}
+
+	static void Call(object target, string method, params object[] args)
+	{
+		target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+	}
+
+	static void Tap(GameObject button)
+	{
+		UIEventListener.Get(button).onClick(button);
+	}
+
+	// A menu script joined to the loop without its scene: its Start (which needs the whole home
+	// scene) stays off, the handler under test is called as the button would.
+	static MainMenu DetachedMainMenu()
+	{
+		MainMenu menu = SceneHost.Attach<MainMenu>();
+		menu.enabled = false;
+		return menu;
+	}
+
+	[Fact]
+	public void J5_GameManagerStartsTheAdsAndBothKindsPlayToTheirEnd()
+	{
+		SceneHost.Attach<GameManager>("GameManager");
+		Assert.True(SceneHost.RunUntil(() => AdManager.Video.IsReady && AdManager.Interstitial.IsReady, MaxFrames));
+		Assert.Equal("iron", AdManager.Video.FirstReadyProvider);
+
+		int completed = PlayerProfile.VideoCompleted;
+		bool? watched = null;
+		AdManager.ShowAd(status => watched = status);
+		Assert.True(SceneHost.RunUntil(() => watched.HasValue, MaxFrames));
+		Assert.True(watched.Value);
+		Assert.Equal(completed + 1, PlayerProfile.VideoCompleted);
+
+		bool? shown = null;
+		bool closed = false;
+		AdManager.Interstitial.ShowAd(status => shown = status, () => closed = true);
+		Assert.True(SceneHost.RunUntil(() => closed, MaxFrames));
+		Assert.True(shown);
+	}
+
+	[Fact]
+	public void J5_HouseAdLoadsAgainAfterItIsClosed()
+	{
+		DFPInterstitialHouseAdProvider.Initialize();
+		Assert.True(SceneHost.RunUntil(() => DFPInterstitialHouseAdProvider.IsLoaded, MaxFrames));
+		DFPInterstitialHouseAdProvider.ShowInterstitialAd();
+		Assert.False(DFPInterstitialHouseAdProvider.IsLoaded);
+		Assert.True(SceneHost.RunUntil(() => DFPInterstitialHouseAdProvider.IsLoaded, MaxFrames));
+	}
+
+	[Fact]
+	public void J6_PublishedEventReachesGoogleAnalyticsOnce()
+	{
+		AnalyticsManager.Init();
+		AnalyticsManager.Init();
+		June.MessageBroker.Publish(AnalyticsManager.EventSubscribeMessages.Race_Tap);
+		June.MessageBroker.Publish("//home/play_tap");
+
+		Assert.Single(GoogleAnalyticsV4.instance.Hits.FindAll(h => h.Contains("home") && h.Contains("race_tap")));
+		Assert.DoesNotContain(GoogleAnalyticsV4.instance.Hits, h => h.Contains("play_tap"));
+	}
+
+	[Fact]
+	public void J7_RegisterGetsAnIdentifierThatLaterRegistrationsKeep()
+	{
+		PushNotificationManager.Register();
+		Assert.True(SceneHost.RunUntil(() => !string.IsNullOrEmpty(PushNotificationManager.NotificationIdentifier), MaxFrames));
+		string identifier = PushNotificationManager.NotificationIdentifier;
+		Assert.Equal(identifier, June.Api.BraleLiaApi.DeviceToken);
+
+		PushNotificationManager.Register();
+		SceneHost.Step(10);
+		Assert.Equal(identifier, PushNotificationManager.NotificationIdentifier);
+
+		PushNotificationManager.CheckIfLaunchedViaNotification();
+		Assert.Null(PushNotificationManager.LaunchNotification);
+	}
+
+	[Fact]
+	public void J13_WatchedVideoAddsItsCoins()
+	{
+		AdManager.Video.Init(new GameObject("Ads"));
+		Assert.True(SceneHost.RunUntil(() => AdManager.Video.IsReady, MaxFrames));
+		MainMenu menu = DetachedMainMenu();
+		int coins = PlayerProfile.Coins;
+
+		Call(menu, "VideoAdsButtonOnTap", menu.m_WatchVideoButton);
+		Assert.True(SceneHost.RunUntil(() => PlayerProfile.Coins == coins + 20, MaxFrames));
+		Assert.Equal("Coins", Etcetera.CurrentAlert.Title);
+	}
+
+	[Fact]
+	public void J13_OfflineTapGivesNoCoins()
+	{
+		Application.internetReachability = NetworkReachability.NotReachable;
+		MainMenu menu = DetachedMainMenu();
+		int coins = PlayerProfile.Coins;
+
+		Call(menu, "VideoAdsButtonOnTap", menu.m_WatchVideoButton);
+		SceneHost.Step(30);
+		Assert.Equal(coins, PlayerProfile.Coins);
+		Assert.Equal("No Internet", Etcetera.CurrentAlert.Title);
+	}
+
+	[Fact]
+	public void J16_ShareGrantsBheemOnce()
+	{
+		FacebookSharePopupScript popup = SceneHost.Attach<FacebookSharePopupScript>();
+		popup.m_BheemCharacter.AddComponent<MeshRenderer>();
+		SceneHost.Step();
+		Assert.True(PlayerProfile.CanShowFacebookShare);
+
+		popup.Show();
+		Tap(popup.m_ConnectButton);
+		Assert.True(SceneHost.RunUntil(() => popup.m_AwesomeButton.activeSelf, MaxFrames));
+		Assert.True(PlayerProfile.IsPurchased(CharacterManager.BheemCharacterID));
+		Assert.False(PlayerProfile.CanShowFacebookShare);
+		Assert.Equal(FacebookStandIn.UserId, PlayerProfile.FacebookId);
+
+		popup.Show();
+		Tap(popup.m_ConnectButton);
+		Assert.True(SceneHost.RunUntil(() => popup.m_AwesomeButton.activeSelf, MaxFrames));
+		Assert.Single(Array.FindAll(PlayerProfile.UnlockedItems, id => id == CharacterManager.BheemCharacterID));
+	}
+
+	[Fact]
+	public void J16_ConnectLogsInAndSyncs()
+	{
+		FacebookConnectPopupScript popup = SceneHost.Attach<FacebookConnectPopupScript>();
+		SceneHost.Step();
+		popup.Show();
+		Tap(popup.m_ConnectButton);
+		Assert.True(SceneHost.RunUntil(() => popup.m_AwesomeButton.activeSelf, MaxFrames));
+		Assert.True(FacebookSDK.Instance.IsLoggedIn);
+		Assert.Equal(FacebookStandIn.UserName, FacebookSDK.Instance.Name);
+		Assert.Equal(FacebookStandIn.UserId, PlayerProfile.FacebookId);
+		Assert.True(GameHubManager.Facebook.IsLoggedIn);
+
+		GameHubManager.Facebook.Logout();
+		Assert.False(FacebookSDK.Instance.IsLoggedIn);
+		Assert.Equal(string.Empty, PlayerProfile.FacebookId);
+	}
+}
