@@ -18,12 +18,12 @@ namespace UnityEngine
 			GameObject go = new GameObject(name ?? type.Name);
 			go.SetActive(false);
 			Component c = go.AddComponent(type);
-			Fill(c, go);
+			Fill(c, go, 0);
 			go.SetActive(true);
 			return c;
 		}
 
-		static void Fill(Component c, GameObject owner)
+		static void Fill(Component c, GameObject owner, int depth)
 		{
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -32,7 +32,7 @@ namespace UnityEngine
 						continue;
 					if ((Object)f.GetValue(c) != null)
 						continue;
-					Object blank = Blank(f.FieldType, f.Name);
+					Object blank = Blank(f.FieldType, f.Name, owner, depth);
 					if (blank == null)
 						continue;
 					GameObject go = blank as GameObject ?? (blank is Component ? ((Component)blank).gameObject : null);
@@ -42,7 +42,8 @@ namespace UnityEngine
 				}
 		}
 
-		static Object Blank(Type type, string name)
+		// A blank script's own references are blank objects too, a few levels deep, as a scene wires them.
+		static Object Blank(Type type, string name, GameObject owner, int depth)
 		{
 			if (type.IsAbstract)
 				return null;
@@ -51,7 +52,15 @@ namespace UnityEngine
 			if (type == typeof(Transform))
 				return new GameObject(name).transform;
 			if (typeof(Component).IsAssignableFrom(type))
-				return new GameObject(name).AddComponent(type);
+			{
+				GameObject go = new GameObject(name);
+				go.SetActive(false);
+				Component c = go.AddComponent(type);
+				if (depth < 2)
+					Fill(c, owner, depth + 1);
+				go.SetActive(true);
+				return c;
+			}
 			Object o;
 			if (typeof(ScriptableObject).IsAssignableFrom(type))
 				o = ScriptableObject.CreateInstance(type);

@@ -74,6 +74,7 @@ public class EnvironmentTests : IDisposable
 		SceneHost.Step(3);
 
 		Assert.Equal(WeatherType.Rainy, WeatherManager.Instance.m_WeatherType);
+		Console.WriteLine("DEBUG renderer " + (WeatherManager.Instance.GetComponent<IWeatherRenderer>() != null) + " weather " + (WeatherManager.Instance.CurrentWeather == rain) + " elements " + GameObject.FindObjectsOfType<WeatherElement>().Length + " jumpers " + GameObject.FindObjectsOfType<WaterJumperScript>().Length);
 
 		WaterJumperScript jumper = GameObject.Find("WaterJumper_01").GetComponent<WaterJumperScript>();
 		Assert.Equal(new Vector3(1200f, -100f, 0f), jumper.transform.position);

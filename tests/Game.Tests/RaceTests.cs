@@ -12,7 +12,7 @@ static class RaceScene
 {
 	// Scene objects get blank engine objects for unset fields (SceneHost's own filler) and, as
 	// Unity's serializer does, instances for unset [Serializable] class and list fields.
-	public static T Add<T>(string name, Action<T> setup = null, Transform parent = null, string tag = null, Action<T> preset = null) where T : MonoBehaviour
+	public static T Add<T>(string name, Action<T> setup = null, Transform parent = null, string tag = null, Action<T> preset = null, bool active = true) where T : MonoBehaviour
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
@@ -32,7 +32,8 @@ static class RaceScene
 					runnerFields.Add(f);
 					f.SetValue(c, RunnerPlaceholder);
 				}
-		typeof(SceneHost).GetMethod("Fill", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { c, go });
+		MethodInfo fill = typeof(SceneHost).GetMethod("Fill", BindingFlags.NonPublic | BindingFlags.Static);
+		fill.Invoke(null, fill.GetParameters().Length == 3 ? new object[] { c, go, 0 } : new object[] { c, go });
 		foreach (FieldInfo f in runnerFields)
 			f.SetValue(c, null);
 		for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
@@ -48,7 +49,7 @@ static class RaceScene
 			}
 		if (null != setup)
 			setup(c);
-		go.SetActive(true);
+		go.SetActive(active);
 		return c;
 	}
 
@@ -92,7 +93,9 @@ static class RaceScene
 	}
 
 	// What MainMenu does to start a race: the mode, the state, then ChangeLevel, which goes
-	// through the Loading scene to the map; the scene builder lays out the map when it is loaded.
+	// through the Loading scene to the map. The map's objects are laid out once the map has
+	// loaded: the Messenger stand-in drops, on a level load, the listeners that scripts of the new
+	// scene added in Awake.
 	public static void StartRace(GameManager gm, int levelNumber, Action buildMap)
 	{
 		string mapName = LevelManager.GetLevelInfoByLevelNumber(levelNumber).MapName;
@@ -100,13 +103,13 @@ static class RaceScene
 		{
 			if (scene == "Loading")
 				Add<Loading>("Loading");
-			else if (scene == mapName)
-				buildMap();
 		});
 		gm.m_RaceType = "p";
 		gm.m_GameMode = GameMode.SinglePlayer;
 		gm.ChangeGameState(GameState.GamePlay);
 		gm.ChangeLevel(levelNumber);
+		Assert.True(SceneHost.RunUntil(() => Application.loadedLevelName == mapName, 60));
+		buildMap();
 	}
 
 	public static GameObject Prefab(string name, params Type[] components)
@@ -135,6 +138,14 @@ static class RaceScene
 			p.m_PlayerIndicator.AddComponent<tk2dSprite>();
 		}, null, tag, p =>
 		{
+			new GameObject("FollowTransform").transform.parent = p.transform;
+			CharacterController controller = p.GetComponent<CharacterController>();
+			controller.height = 120f;
+			controller.radius = 30f;
+			p.m_Body = new GameObject("Body");
+			p.m_Body.transform.parent = p.transform;
+			p.m_Body.AddComponent<SkeletonAnimation>().skeletonDataAsset = Resources.Load<SkeletonDataAsset>("CharacterSkeletonData/RunnerSkeletonData");
+			p.gameObject.AddComponent<SkeletonAnimationControl>();
 			GameObject tracker = new GameObject("EventsTracker");
 			tracker.transform.parent = p.transform;
 			p.m_EventTracker = tracker.AddComponent<EventsTracker>();
@@ -148,9 +159,24 @@ static class RaceScene
 		{
 			h.m_CounterSprite.AddComponent<UISprite>();
 			h.m_CounterSprite.AddComponent<TweenScale>().duration = 0.5f;
-			h.m_MissionToast.AddComponent<MissionToastScript>();
 			h.m_PauseMenu.AddComponent<TweenPosition>();
-			h.m_GameOverPopup.gameObject.SetActive(false);
+			h.m_JumpButtonSingleTapParticle.AddComponent<ParticleSystem>();
+			h.m_JumpButtonDoubleTapParticle.AddComponent<ParticleSystem>();
+			h.m_PowerButtonTapParticle.AddComponent<ParticleSystem>();
+			foreach (GameObject icon in new GameObject[] { h.m_SpeedPower, h.m_DoubleSpeedPower, h.m_ShurikenPower, h.m_DoubleShurikenPower, h.m_RocketPower, h.m_DoubleRocketPower,
+				h.m_ShieldPower, h.m_DoubleShieldPower, h.m_PortalPower, h.m_DoublePortalPower, h.m_TimeFreezePower, h.m_MegaTrapPower, h.m_TrapPower })
+			{
+				icon.AddComponent<UISprite>();
+				icon.AddComponent<TweenScale>();
+				icon.AddComponent<TweenPosition>();
+				icon.AddComponent<JuneTweenEdit>();
+				icon.SetActive(false);
+			}
+		}, null, null, h =>
+		{
+			h.m_MissionToast = Add<MissionToastScript>("MissionToast").gameObject;
+			h.m_PopUpWindow = Add<AlertPopupScript>("AlertPopup");
+			h.m_GameOverPopup = Add<GameOverPopupScript>("GameOverPopup", null, null, null, null, false);
 		});
 	}
 
@@ -160,12 +186,12 @@ static class RaceScene
 	{
 		new GameObject("SpawnPoint4");
 		Add<tk2dCamera>("tk2dCamera");
-		Add<CameraControl>("Camera", c => c.gameObject.AddComponent<AudioSource>());
+		Add<CameraControl>("Camera", c => c.gameObject.AddComponent<AudioSource>(), null, "MainCamera", c => c.gameObject.AddComponent<Camera>());
 		Add<WeatherManager>("WeatherManager", w => w.gameObject.AddComponent<RainyWeatherRenderer>());
 		Add<AIManager>("AIManager", a => a.m_PowerUpsDecision.Add(1f));
 		AddHud();
 		Add<GameTimer>("GameTimer");
-		Add<Minimap>("Minimap", m => m.m_MinimapBackground.gameObject.AddComponent<UISlicedSprite>());
+		Add<Minimap>("Minimap", m => { m.m_MinimapBackground.gameObject.AddComponent<UISlicedSprite>(); m.m_ThumbSpritePrefab.AddComponent<UISprite>(); }, new GameObject("MinimapRoot").transform);
 		Add<WinningPoint>("WinningPoint", w =>
 		{
 			w.transform.position = new Vector3(20000f, 0f, 0f);
@@ -173,7 +199,7 @@ static class RaceScene
 				w.m_PodiumPositions.Add(new FinishPodiumTransform() { name = "Podium" + i, m_PodiumTransform = new GameObject("Podium" + i).transform });
 		});
 		Add<JumpDecisionPoint>("JumpPoint", j => { j.transform.position = new Vector3(700f, 0f, 0f); j.m_fDecisionMakingDistance = 400f; });
-		Add<PowerUps>("PowerUp", p => { p.transform.position = new Vector3(3000f, 300f, 0f); p.m_fDecisionMakingDistance = 300f; });
+		Add<PowerUps>("PowerUp", p => { p.transform.position = new Vector3(3000f, 300f, 0f); p.m_fDecisionMakingDistance = 300f; p.m_SFX.AddComponent<ParticleSystem>(); });
 
 		AddRunner<PlayerController>("Player", "Player", 0f);
 		for (int i = 1; i <= 3; i++)
@@ -301,9 +327,9 @@ public class RaceTests : IDisposable
 
 		ai.controller.isGrounded = true;
 		float startX = ai.transform.position.x;
-		Assert.True(SceneHost.RunUntil(() => ai.jump.jumping, 600));
+		Assert.True(SceneHost.RunUntil(() => ai.jump.lastJumpedTime > 0f, 600));
 		Assert.True(ai.transform.position.x > startX);
-		Assert.True(700f - ai.transform.position.x <= jumpPoint.m_TargetDistance + 50f);
+		Assert.InRange(700f - ai.transform.position.x, 0f, jumpPoint.m_TargetDistance);
 	}
 
 	// J27: every runner crosses the finish line; the race ends and the human's first place pays

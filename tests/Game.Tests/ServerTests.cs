@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using June;
 using June.Api;
 using UnityEngine;
@@ -27,6 +28,9 @@ public class ServerTests : IDisposable
 		m_Folder = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_Folder);
 		PlayerProfile.Initialize();
+		// Earlier tests may end with a sync under way; a new start of the game has none.
+		foreach (string flag in new[] { "IsRegistering", "isSyncing" })
+			typeof(BraleLiaApi).GetField(flag, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 	}
 
 	public void Dispose()
@@ -114,14 +118,16 @@ public class ServerTests : IDisposable
 	[Fact]
 	public void J3_VersionCheckRaisesTheForcedUpdateOnlyForANewerVersion()
 	{
+		bool raised = false;
+		Action onNew = () => raised = true;
+		BraleLiaApi.OnNewVersionAvailable += onNew;
 		BraleLiaApi.VersionCheck();
 		SceneHost.Step(3);
-		Assert.False(BraleLiaApi.IsNewVersionAvailable);
+		Assert.False(raised);
 		m_Server.World.Version = "2.4";
-		bool raised = false;
-		BraleLiaApi.OnNewVersionAvailable += () => raised = true;
 		BraleLiaApi.VersionCheck();
 		Assert.True(SceneHost.RunUntil(() => raised, 300));
+		BraleLiaApi.OnNewVersionAvailable -= onNew;
 	}
 
 	[Fact]
