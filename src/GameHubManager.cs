@@ -148,5 +148,6 @@ public class GameHubManager
 	public static void Init()
 	{
 		Facebook = new GameHub.Facebook(NinjumpAPI.GetPlayerByFacebookId, () => PlayerProfile.FacebookId);
+		GooglePlay = new GameHub.GooglePlay(NinjumpAPI.GetPlayerByGooglePlayId, () => PlayerProfile.GooglePlayId);
 	}
 }

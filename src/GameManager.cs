@@ -357,7 +357,7 @@ public class GameManager : MonoBehaviour {
 
 	private  void InitLordaRio()
 	{
-		
+		LordaRio.License.Check();
 	}
 
 

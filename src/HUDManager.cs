@@ -142,7 +142,7 @@ public class HUDManager : MonoBehaviour
         if (GameManager.Instance.m_IsPlayingTutorialMap)
             m_bDontWaitOnStart = true;
 
-        if (GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
+        if (GameManager.Instance.m_GameMode == GameMode.MultiPlayer)
         {
             StartCoroutine("StartGameCounter");
 
@@ -342,7 +342,7 @@ public class HUDManager : MonoBehaviour
     {
         WeaponAttribute attr = WeaponManager.GetWeaponAttributeForPower(power, PlayerProfile.CurrentCharacterWeapon);
 
-        if (GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
+        if (GameManager.Instance.m_GameMode == GameMode.MultiPlayer)
         {
             switch (power)
             {
@@ -594,7 +594,7 @@ public class HUDManager : MonoBehaviour
 	{
         PauseAllSounds(false);
         
-		if(GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
+		if(GameManager.Instance.m_GameMode == GameMode.MultiPlayer)
 		{			
 			GameManager.Instance.m_LobbyPlayers.Clear(); 
 			Time.timeScale = GameManager.m_fDefaultTimeScale;
@@ -625,7 +625,7 @@ public class HUDManager : MonoBehaviour
         if (m_MissionToast.activeInHierarchy)
             HideMissionToast();
 
-		if(GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
+		if(GameManager.Instance.m_GameMode == GameMode.MultiPlayer)
 		{
 			Time.timeScale = GameManager.m_fDefaultTimeScale;
             GameManager.Instance.ResumeGame();
@@ -684,7 +684,7 @@ public class HUDManager : MonoBehaviour
         if (!m_MissionToast.activeInHierarchy)
             m_MissionToast.SetActive(true);
 		
-        if(GameManager.Instance.m_GameMode == GameMode.SinglePlayer)
+        if(GameManager.Instance.m_GameMode == GameMode.MultiPlayer)
 		{
 			m_PauseMessage.text = ScriptLocalization.Get("Are you sure you want to leave the race?");
 
@@ -724,7 +724,7 @@ public class HUDManager : MonoBehaviour
 	/// </summary>
 	void OnApplicationFocus(bool pause)
     {
-		if(pause && GameManager.Instance.m_GameMode == GameMode.SinglePlayer && !m_GameOverPopup.gameObject.activeInHierarchy)
+		if(pause && GameManager.Instance.m_GameMode == GameMode.MultiPlayer && !m_GameOverPopup.gameObject.activeInHierarchy)
         {
 			PauseButtonClicked(gameObject);
         }
@@ -732,7 +732,7 @@ public class HUDManager : MonoBehaviour
 
     void OnApplicationPause(bool pause)
     {
-		if(pause && GameManager.Instance.m_GameMode == GameMode.SinglePlayer && !m_GameOverPopup.gameObject.activeInHierarchy)
+		if(pause && GameManager.Instance.m_GameMode == GameMode.MultiPlayer && !m_GameOverPopup.gameObject.activeInHierarchy)
         {
 			PauseButtonClicked(gameObject);
         }

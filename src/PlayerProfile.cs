@@ -212,7 +212,7 @@ public class PlayerProfile
 		if(!string.IsNullOrEmpty(username))
 		{
 			GameHubManager.SetUsernameInKeyChain(username);
-			if(GameHubManager.GooglePlay != null && GameHubManager.GooglePlay.IsLoggedIn)
+			if(GameHubManager.GooglePlay.IsLoggedIn)
 			{
 				// Marked as success before the server call. The callback only sets it again on
 				// success, so a failure does not revert it.
@@ -676,7 +676,7 @@ public class PlayerProfile
 
 		if(GameHubManager.Facebook.IsLoggedIn)
 			GameHubManager.Facebook.Logout();
-		if(GameHubManager.GooglePlay != null && GameHubManager.GooglePlay.IsLoggedIn)
+		if(GameHubManager.GooglePlay.IsLoggedIn)
 			GameHubManager.GooglePlay.Logout();
 
 		// Set after the wipe so the cleared profile does not show the in-app prompt again.

@@ -351,7 +351,7 @@ public static class Util
 
 	public static string GetFBAvatarURL(string fbId)
 	{
-		return string.Format("https://graph.facebook.com/{0}/picture?type=large", fbId);
+		return string.IsNullOrEmpty(fbId) ? string.Empty : string.Format("https://graph.facebook.com/{0}/picture?type=large", fbId);
 	}
 	#endregion
 

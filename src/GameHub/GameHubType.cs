@@ -1,10 +1,11 @@
 namespace GameHub
 {
 	/// <summary>
-	/// The account service behind a hub. Facebook is the only hub the game creates.
+	/// The account service behind a hub.
 	/// </summary>
 	public enum GameHubType
 	{
-		Facebook
+		Facebook,
+		GooglePlay
 	}
 }

@@ -90,11 +90,18 @@ namespace GameServer
 				text = Reply(true, e.Message, new Dictionary<string, object>());
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(text);
-			ctx.Response.StatusCode = code;
-			ctx.Response.ContentType = "application/json";
-			ctx.Response.ContentLength64 = bytes.Length;
-			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			ctx.Response.Close();
+			try
+			{
+				ctx.Response.StatusCode = code;
+				ctx.Response.ContentType = "application/json";
+				ctx.Response.ContentLength64 = bytes.Length;
+				ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				ctx.Response.Close();
+			}
+			catch (Exception)
+			{
+				// Stopped while answering: the caller's connection is gone.
+			}
 		}
 
 		/// <summary>

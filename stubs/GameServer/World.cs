@@ -44,8 +44,14 @@ namespace GameServer
 			Offers.Add(new Doc {
 				{ "_id", "OFR-001" }, { "ti", "Starter Pack" }, { "dc", "A new racer and 30 jade" }, { "st", m_Started }, { "et", m_Started + 7 * 86400 },
 				{ "co", 0.99 }, { "cu", "usd" }, { "ch", "IGR-005" }, { "cl", "IGL-005-001" }, { "ac", true }, { "im", "" }, { "sh", "" }, { "thi", "" }, { "ths", "" },
-				{ "pi", "june.cbr.starterpack" }, { "ic", false }, { "ot", "character" }, { "ho", true }, { "stm", true }, { "tv", 7 }, { "tvs", "7 days" }, { "itl", true },
-				{ "it", new List<object> { new Doc { { "ge", "IGR-005" }, { "qt", 1 } }, new Doc { { "ge", "IGJ-030" }, { "qt", 1 } } } } });
+				{ "pi", "june.cbr.starterpack" }, { "ic", false }, { "ot", "composable" }, { "ho", true }, { "stm", true }, { "tv", 7 * 86400 }, { "tvs", "7 days" }, { "itl", true },
+				{ "it", new List<object> { new Doc { { "ge", "IGR-005" }, { "qt", 1 } }, new Doc { { "ge", "IGJ-030" }, { "qt", 1 } } } },
+				// The home offer box composes its card from these: the racer, the jade, no taunt, and the price compared.
+				{ "odt", new Doc {
+					{ "chd", new Doc { { "ic", "Blaze_pose" }, { "lb", "Blaze" }, { "cu", "coin" }, { "va", "3000" }, { "iv", true } } },
+					{ "cd", new Doc { { "ic", "jade" }, { "lb", "30 Jade" }, { "cu", "jade" }, { "va", "30" }, { "iv", true } } },
+					{ "td", new Doc { { "iv", false } } },
+					{ "pd", new Doc { { "igc", "coin" }, { "igv", "3600" }, { "dv", "70% OFF" }, { "dev", "$0.99" } } } } } });
 			Offers.Add(new Doc {
 				{ "_id", "OFR-002" }, { "ti", "Coin Bag" }, { "dc", "1000 coins" }, { "st", m_Started }, { "et", m_Started + 30 * 86400 },
 				{ "co", 20 }, { "cu", "jade" }, { "ac", false }, { "im", "" }, { "sh", "" }, { "thi", "" }, { "ths", "" }, { "pi", "" },

@@ -1,6 +1,7 @@
 // Stand-in for the community "Advanced C# Messenger" script (Unify wiki), in the modified form the game uses
 // (MarkAsPermanent, AssignMessengerHelper): typed listeners by message name, delivered at once by Broadcast.
-// Messages not marked permanent lose their listeners when a level is loaded (through MessengerHelper).
+// Messages not marked permanent lose the listeners of the scene that was left when a level is loaded (through
+// MessengerHelper); listeners that the new scene's scripts added in their Awake stay.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,18 +31,21 @@ public static class Messenger
 	}
 
 	/// <summary>
-	/// Drops the listeners of every message not marked permanent.
+	/// Drops, from every message not marked permanent, the listeners whose objects were destroyed with the old scene.
 	/// </summary>
 	public static void Cleanup()
 	{
-		List<string> remove = new List<string>();
-		foreach (string eventType in _EventTable.Keys)
+		foreach (string eventType in new List<string>(_EventTable.Keys))
 		{
-			if (!_PermanentMessages.Contains(eventType))
-				remove.Add(eventType);
+			if (_PermanentMessages.Contains(eventType))
+				continue;
+			foreach (Delegate handler in _EventTable[eventType].GetInvocationList())
+			{
+				UnityEngine.Object target = handler.Target as UnityEngine.Object;
+				if (!ReferenceEquals(target, null) && target == null)
+					Remove(eventType, handler);
+			}
 		}
-		foreach (string eventType in remove)
-			_EventTable.Remove(eventType);
 	}
 
 	private static void Add(string eventType, Delegate handler)

@@ -7,19 +7,19 @@ namespace UnityEngine
 {
 	public static class SceneHost
 	{
-		/// <summary>Creates a GameObject with the script, gives its unset serialized engine-object fields blank objects, then activates it (Awake, OnEnable).</summary>
-		public static T Attach<T>(string name = null) where T : MonoBehaviour
+		/// <summary>Creates a GameObject with the script, gives its unset serialized engine-object fields blank objects, then activates it (Awake, OnEnable) unless the scene holds it switched off (active false: it wakes when the game's code activates it).</summary>
+		public static T Attach<T>(string name = null, bool active = true) where T : MonoBehaviour
 		{
-			return (T)Attach(typeof(T), name);
+			return (T)Attach(typeof(T), name, active);
 		}
 
-		public static Component Attach(Type type, string name = null)
+		public static Component Attach(Type type, string name = null, bool active = true)
 		{
 			GameObject go = new GameObject(name ?? type.Name);
 			go.SetActive(false);
 			Component c = go.AddComponent(type);
 			Fill(c, go, 0);
-			go.SetActive(true);
+			go.SetActive(active);
 			return c;
 		}
 
@@ -43,22 +43,27 @@ namespace UnityEngine
 		}
 
 		// A blank script's own references are blank objects too, a few levels deep, as a scene wires them.
+		// A field named ...Prefab refers to an asset: outside the scene, never awake; Instantiate makes live copies.
+		// A blank of one of the game's own scripts starts switched off, as a scene holds its popups, panels and
+		// runtime slots (the race's player in the menu): its Awake, Start and Update run only once the game's
+		// code activates it. Scripts that a scene runs from the start are attached by the host itself.
 		static Object Blank(Type type, string name, GameObject owner, int depth)
 		{
 			if (type.IsAbstract)
 				return null;
+			bool asset = name.IndexOf("Prefab", StringComparison.OrdinalIgnoreCase) >= 0;
 			if (type == typeof(GameObject))
-				return new GameObject(name);
+				return new GameObject(name, asset);
 			if (type == typeof(Transform))
-				return new GameObject(name).transform;
+				return new GameObject(name, asset).transform;
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject go = new GameObject(name);
+				GameObject go = new GameObject(name, asset);
 				go.SetActive(false);
 				Component c = go.AddComponent(type);
 				if (depth < 2)
 					Fill(c, owner, depth + 1);
-				go.SetActive(true);
+				go.SetActive(asset || !typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly == typeof(MonoBehaviour).Assembly);
 				return c;
 			}
 			Object o;

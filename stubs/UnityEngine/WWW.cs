@@ -52,6 +52,9 @@ namespace UnityEngine
 					m_Bytes = File.ReadAllBytes(new Uri(address).LocalPath);
 					return;
 				}
+				// The device here has no network but this machine: a request to any other host fails as offline.
+				if (!new Uri(address).IsLoopback)
+					throw new HttpRequestException("Network unreachable: " + new Uri(address).Host);
 				HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, address);
 				if (postData != null)
 					req.Content = new ByteArrayContent(postData);

@@ -60,13 +60,12 @@ public class EnvironmentTests : IDisposable
 	public void J25_RainyLevelSetsTheWeatherAndLaysOutWaterJumpersAndParticles()
 	{
 		GameManager gm = RaceScene.Boot();
-		WeatherScriptableObject rain = RainyLayout();
 		Assert.Equal(WeatherType.Rainy, LevelManager.GetLevelInfoByLevelNumber(2).WeatherType);
 
 		RaceScene.StartRace(gm, 2, () =>
 		{
 			RaceScene.Add<AIManager>("AIManager");
-			RaceScene.Add<WeatherManager>("WeatherManager", w => { w.gameObject.AddComponent<RainyWeatherRenderer>(); w.m_RainyWeather = rain; });
+			RaceScene.Add<WeatherManager>("WeatherManager", w => { w.gameObject.AddComponent<RainyWeatherRenderer>(); w.m_RainyWeather = RainyLayout(); });
 			RaceScene.Add<DeadTrigger>("Pit1", d => d.m_DeadTriggerID = 1);
 			RaceScene.Add<DeadTrigger>("Pit2", d => d.m_DeadTriggerID = 2);
 		});
@@ -74,7 +73,6 @@ public class EnvironmentTests : IDisposable
 		SceneHost.Step(3);
 
 		Assert.Equal(WeatherType.Rainy, WeatherManager.Instance.m_WeatherType);
-		Console.WriteLine("DEBUG renderer " + (WeatherManager.Instance.GetComponent<IWeatherRenderer>() != null) + " weather " + (WeatherManager.Instance.CurrentWeather == rain) + " elements " + GameObject.FindObjectsOfType<WeatherElement>().Length + " jumpers " + GameObject.FindObjectsOfType<WaterJumperScript>().Length);
 
 		WaterJumperScript jumper = GameObject.Find("WaterJumper_01").GetComponent<WaterJumperScript>();
 		Assert.Equal(new Vector3(1200f, -100f, 0f), jumper.transform.position);
@@ -100,11 +98,10 @@ public class EnvironmentTests : IDisposable
 	public void NormalLevelKeepsItsDeadTriggers()
 	{
 		GameManager gm = RaceScene.Boot();
-		WeatherScriptableObject rain = RainyLayout();
 		RaceScene.StartRace(gm, 1, () =>
 		{
 			RaceScene.Add<AIManager>("AIManager");
-			RaceScene.Add<WeatherManager>("WeatherManager", w => { w.gameObject.AddComponent<RainyWeatherRenderer>(); w.m_RainyWeather = rain; });
+			RaceScene.Add<WeatherManager>("WeatherManager", w => { w.gameObject.AddComponent<RainyWeatherRenderer>(); w.m_RainyWeather = RainyLayout(); });
 			RaceScene.Add<DeadTrigger>("Pit2", d => d.m_DeadTriggerID = 2);
 		});
 		Assert.True(SceneHost.RunUntil(() => null != WeatherManager.Instance, 100));

@@ -157,6 +157,7 @@ static class RaceScene
 	{
 		return Add<HUDManager>("HUD", h =>
 		{
+			RaceScreens.Nest(h);
 			h.m_CounterSprite.AddComponent<UISprite>();
 			h.m_CounterSprite.AddComponent<TweenScale>().duration = 0.5f;
 			h.m_PauseMenu.AddComponent<TweenPosition>();
@@ -176,7 +177,7 @@ static class RaceScene
 		{
 			h.m_MissionToast = Add<MissionToastScript>("MissionToast").gameObject;
 			h.m_PopUpWindow = Add<AlertPopupScript>("AlertPopup");
-			h.m_GameOverPopup = Add<GameOverPopupScript>("GameOverPopup", null, null, null, null, false);
+			h.m_GameOverPopup = Add<GameOverPopupScript>("GameOverPopup", RaceScreens.ResultsPopup, null, null, null, false);
 		});
 	}
 
@@ -196,7 +197,11 @@ static class RaceScene
 		{
 			w.transform.position = new Vector3(20000f, 0f, 0f);
 			for (int i = 0; i < 4; i++)
-				w.m_PodiumPositions.Add(new FinishPodiumTransform() { name = "Podium" + i, m_PodiumTransform = new GameObject("Podium" + i).transform });
+			{
+				Transform podium = new GameObject("Podium" + i).transform;
+				podium.position = new Vector3(20500f + 200f * i, 0f, 0f);
+				w.m_PodiumPositions.Add(new FinishPodiumTransform() { name = "Podium" + i, m_PodiumTransform = podium });
+			}
 		});
 		Add<JumpDecisionPoint>("JumpPoint", j => { j.transform.position = new Vector3(700f, 0f, 0f); j.m_fDecisionMakingDistance = 400f; });
 		Add<PowerUps>("PowerUp", p => { p.transform.position = new Vector3(3000f, 300f, 0f); p.m_fDecisionMakingDistance = 300f; p.m_SFX.AddComponent<ParticleSystem>(); });

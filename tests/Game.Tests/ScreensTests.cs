@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -22,10 +23,13 @@ public class ScreensTests : IDisposable
 		SceneHost.Reset();
 		Etcetera.ClearAlerts();
 		PlayerProfile.Initialize();
+		PlayerProfile.SetCharacterId("IGR-001");
 	}
 
 	public void Dispose()
 	{
+		// Requests still in flight (a sync after a coin change) are answered before the scene goes.
+		SceneHost.Step(5);
 		Exception thrown = SceneHost.LastException;
 		if (m_Server != null)
 		{
@@ -93,6 +97,65 @@ public class ScreensTests : IDisposable
 		return go.AddComponent<GameManager>();
 	}
 
+	// The persistent asset holder with the podium's front skeletons and a card texture.
+	static AssetManager Assets()
+	{
+		GameObject go = new GameObject("AssetManager");
+		go.SetActive(false);
+		AssetManager assets = go.AddComponent<AssetManager>();
+		assets.enabled = false;
+		assets.m_FrontCharacterSkeletons = new List<SkeletonDataAsset>();
+		foreach (string atlas in new[] { "Runner", "Dash", "Leap", "Bheem", "Blaze" })
+			assets.m_FrontCharacterSkeletons.Add(Resources.Load<SkeletonDataAsset>("CharacterFrontSkeletonDada/" + atlas + "FrontSkeletonData"));
+		assets.m_Cards = new List<Texture> { new Texture2D(4, 4) { name = "card_shuriken" } };
+		go.SetActive(true);
+		return assets;
+	}
+
+	// The podium scene ("WinningScreen") as its file holds it: four podium characters, four result rows.
+	static GameOverScene Podium()
+	{
+		GameOverScene podium = SceneHost.Attach<GameOverScene>("WinningScreen");
+		podium.gameObject.AddComponent<AudioSource>();
+		podium.m_PlayersAnimatedSprite = new GameObject[4];
+		podium.m_PlayerResultItems = new PlayerResultItem[4];
+		for (int i = 0; i < 4; i++)
+		{
+			podium.m_PlayersAnimatedSprite[i] = new GameObject("Podium" + i);
+			podium.m_PlayersAnimatedSprite[i].AddComponent<SkeletonAnimation>();
+			PlayerResultItem row = podium.m_PlayerResultItems[i] = SceneHost.Attach<PlayerResultItem>("Row" + i);
+			foreach (UISprite card in new[] { row.m_CardUsed_01, row.m_CardUsed_02, row.m_CardUsed_03 })
+				card.transform.parent = new GameObject("Card").transform;
+		}
+		return podium;
+	}
+
+	// Gives each unset part (engine or widget object) of a script a child object of its type, as a prefab holds them.
+	static T Parts<T>(T script) where T : Component
+	{
+		foreach (FieldInfo f in typeof(T).GetFields())
+			if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == typeof(GameObject).Assembly && (UnityEngine.Object)f.GetValue(script) == null)
+			{
+				GameObject go = new GameObject(f.Name);
+				go.transform.parent = script.transform;
+				f.SetValue(script, f.FieldType == typeof(GameObject) ? (object)go : go.AddComponent(f.FieldType));
+			}
+		return script;
+	}
+
+	// The leagues screen as its scene holds it: the row prefab, the grid, the character, the join popup's tween.
+	static LeaguesScript Leagues()
+	{
+		LeaguesScript leagues = SceneHost.Attach<LeaguesScript>();
+		Parts(leagues.m_LeagueItemPrefab.AddComponent<LeagueItemPrefab>());
+		leagues.m_PlayersGrid.AddComponent<UIGrid>();
+		leagues.m_Loading.AddComponent<UILabel>();
+		leagues.m_Character.AddComponent<SkeletonAnimation>();
+		leagues.m_JoinLeaguePopup.gameObject.AddComponent<TweenScale>();
+		leagues.m_JoinLeaguePopup.m_WinningParticle.gameObject.AddComponent<ParticleSystemRenderer>();
+		return leagues;
+	}
+
 	// The settings popup over the home scene; the menu behind it stays off.
 	static SettingsScript Settings()
 	{
@@ -146,5 +209,358 @@ public class ScreensTests : IDisposable
 		Etcetera.PressAlertButton("OK");
 		Assert.False(Etcetera.m_IsShowingNativePopup);
 		Assert.False(PlayerProfile.IsPurchased(June.Store.RemoveAds));
+	}
+
+	[Fact]
+	public void J15_NameChangeRefusesShortBannedAndDeclinedTakenNames_ThenSavesAFreeOneOnTheServer()
+	{
+		GameServer.PlayerRecord me = Online();
+		m_Server.World.AddPlayer("Rocket");
+		SettingsScript settings = Settings();
+		Tap(settings.m_NameChangeButton);
+		Assert.True(settings.m_PlayerInput.gameObject.activeSelf);
+		Assert.Equal("Ok", settings.m_NameChangeButton.GetComponentInChildren<UILabel>().text);
+
+		Func<string, EtceteraAlert> submit = name =>
+		{
+			Etcetera.ClearAlerts();
+			settings.m_PlayerInput.value = name;
+			Tap(settings.m_NameChangeButton);
+			Assert.True(SceneHost.RunUntil(() => Etcetera.CurrentAlert != null, MaxFrames));
+			return Etcetera.CurrentAlert;
+		};
+		Assert.Equal("Name must be more than 3 characters!", submit("Al").Message);
+		EtceteraAlert banned = submit("admin7");
+		Assert.Equal(new[] { "Banned Name", "This name is not allowed." }, new[] { banned.Title, banned.Message });
+		Assert.StartsWith("Rocket is already taken. You will be called Rocket#1.", submit("Rocket").Message);
+		Etcetera.PressAlertButton("No");
+		SceneHost.Step(30);
+		Assert.NotEqual("Rocket", me.Name);
+
+		Assert.Equal("Name changed successfully!", submit("Shadow").Message);
+		Assert.Equal("Shadow", me.Name);
+		Assert.Equal(PlayerProfile.FullName, settings.m_PlayerName.text);
+		Assert.StartsWith("Shadow", settings.m_PlayerName.text);
+		Assert.False(settings.m_Loading.activeSelf);
+	}
+
+	[Fact]
+	public void J32_PodiumShowsTheFinishOrderThenItsButtons_AndHomeGoesBackToTheMenu()
+	{
+		GameManager gm = Manager();
+		Assets();
+		Tutorial.IsComplete = true;
+		gm.m_GameMode = GameMode.SinglePlayer;
+		gm.m_RaceType = "p";
+		gm.m_CurrentGamePlayLevelNumber = 1;
+		string[] atlases = { "Dash", "Runner", "Leap", "Blaze" };
+		for (int i = 0; i < 4; i++)
+			gm.m_TimeChart.Add(new PodiumData { m_sPlayerTag = i == 1 ? "Player" : "AI", m_iFinishedPosition = i + 1, m_fFinishedTime = 30 + i,
+				m_PlayerInfo = new PlayerInfo { m_sCharacterAtlas = atlases[i], m_sPlayerName = "P" + i, m_sUserName = "p" + i } });
+		GameOverScene podium = null;
+		SceneHost.RegisterSceneBuilder(scene => { if (scene == "WinningScreen") podium = Podium(); });
+
+		SceneManager.ChangeScene("WinningScreen");
+		Assert.True(SceneHost.RunUntil(() => podium != null, 10));
+		SceneHost.Step();
+		Assert.False(podium.m_HomeButton.activeSelf);
+		Assert.True(SceneHost.RunUntil(() => podium.m_HomeButton.activeSelf, MaxFrames));
+		Assert.Equal("P2", podium.m_PlayerResultItems[2].m_PlayerName.text);
+		Assert.Equal("32", podium.m_PlayerResultItems[2].m_PlayerTime.text);
+		Assert.True(podium.m_MultiplayerReplayButton.activeSelf);
+		Assert.Same(podium.m_Rank2Sound, podium.GetComponent<AudioSource>().clip);
+		Assert.Equal("Front", podium.m_PlayersAnimatedSprite[3].GetComponent<SkeletonAnimation>().state.GetCurrent(0).Animation.Name);
+
+		Tap(podium.m_HomeButton);
+		Assert.Equal("MainMenu", SceneManager.CurrentScene);
+		Assert.Equal(GameState.Menu, gm.m_GameState);
+	}
+
+	[Fact]
+	public void J32_CallToActionFromTheServer_InvitesToALeagueThenShowsTheRankInIt()
+	{
+		Online();
+		RaceEndCallToActionPrefab widget = SceneHost.Attach<RaceEndCallToActionPrefab>();
+		widget.PopulateLeague(Wait<RaceCallToAction>(cb => NinjumpAPI.RaceGetCallToAction(20, 3, cb)));
+		Assert.Equal("Join a League", widget.m_PlayerName.text);
+		Assert.Equal("league_banner", widget.m_ProfileIcon.spriteName);
+		Assert.False(widget.m_PlayerProfile.activeSelf);
+		Assert.False(widget.m_RankBG.gameObject.activeSelf);
+
+		Wait<League>(cb => NinjumpAPI.CreateLeague(cb));
+		widget = SceneHost.Attach<RaceEndCallToActionPrefab>();
+		widget.PopulateLeague(Wait<RaceCallToAction>(cb => NinjumpAPI.RaceGetCallToAction(20, 3, cb)));
+		Assert.Equal("#1", widget.m_Rank.text);
+		Assert.Equal("bronze", widget.m_LeagueIcon.spriteName);
+		Assert.Equal("3 medals won in this league", widget.m_Message.text);
+		Assert.False(widget.m_MoreButton.activeSelf);
+	}
+
+	[Fact]
+	public void J32_PodiumWidgets_CardUnlockShowsTheWonCard_SenseiMoves_WaitingPopoverTimesOut()
+	{
+		GameManager gm = Manager();
+		Assets();
+		gm.m_RaceEndUnlockedItems = new List<string> { "IGR-002", "IGA-001" };
+		gm.m_RaceEndGifts = new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>("IGA-001", 3) };
+		SingleCardUnlockScript unlock = SceneHost.Attach<SingleCardUnlockScript>();
+		unlock.m_Target.enabled = false;
+		unlock.m_SingleCardUnlockContent.AddComponent<TweenScale>();
+		SceneHost.Step();
+		unlock.Show();
+		Assert.Equal("card_shuriken", unlock.m_SCCard.mainTexture.name);
+		Assert.Equal(new[] { "3", "Laddoo" }, new[] { unlock.m_SCCount.text, unlock.m_SCTitle.text });
+		Tap(unlock.m_OkButton);
+		Assert.False(unlock.gameObject.activeSelf);
+
+		SenseiTutorialScript sensei = SceneHost.Attach<SenseiTutorialScript>();
+		sensei.m_SenseiTween.to = new Vector3(0f, 120f, 0f);
+		sensei.ResetPosition();
+		Assert.Equal(180f, sensei.m_Arrow.transform.localRotation.eulerAngles.z, 3);
+		sensei.SetPositionForAddFriends();
+		SceneHost.Step(40);
+		Assert.Equal(120f, sensei.m_SenseiTween.transform.localPosition.y);
+		Assert.Equal(Quaternion.identity, sensei.m_Arrow.transform.localRotation);
+
+		WaitingPopoverScript waiting = SceneHost.Attach<WaitingPopoverScript>();
+		waiting.Show("Loading...", 1f);
+		Assert.Equal("Loading...", waiting.m_WaitingMessage.text);
+		SceneHost.Step(20);
+		Assert.True(waiting.gameObject.activeSelf);
+		Assert.True(SceneHost.RunUntil(() => !waiting.gameObject.activeSelf, 20));
+		waiting.Show("Loading...");
+		SceneHost.Step(60);
+		Assert.True(waiting.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void J33_LeaguesScreenFindsNoLeague_JoinsOne_AndListsItsPlayers()
+	{
+		GameServer.PlayerRecord me = Online();
+		Manager();
+		Assets();
+		LeaguesScript leagues = Leagues();
+		Assert.True(SceneHost.RunUntil(() => Etcetera.CurrentAlert != null, MaxFrames));
+		Assert.Equal("League not found", Etcetera.CurrentAlert.Title);
+		Etcetera.PressAlertButton(Etcetera.CurrentAlert.Buttons[0]);
+		Assert.True(SceneHost.RunUntil(() => leagues.m_PlayersPanel.gameObject.activeSelf, MaxFrames));
+		SceneHost.Step();
+		Assert.Equal(me.LeagueId, NinjumpAPI.League.Id);
+		Assert.Equal("Bronze League", leagues.m_MainTitle.text);
+		Assert.StartsWith("2d : 23h", leagues.m_TimeLeft.text);
+		LeagueItemPrefab row = leagues.m_PlayersGrid.GetComponentInChildren<LeagueItemPrefab>();
+		Assert.Equal(new[] { "1", "Green_Selected", "10" }, new[] { row.m_Rank.text, row.m_BG.spriteName, row.m_Rewards.text });
+	}
+
+	[Fact]
+	public void League_HasExpired_ShowsTheResultAndPromotion_ThenJoiningMovesUpALeague()
+	{
+		Online();
+		Manager();
+		Assets();
+		Wait<League>(cb => NinjumpAPI.CreateLeague(cb));
+		m_Server.World.ClockShift = GameServer.World.LeagueSeconds + 60;
+		Assert.True(Wait<League>(cb => NinjumpAPI.GetActiveLeague(cb)).HasExpired);
+
+		LeaguesScript leagues = Leagues();
+		SceneHost.Step();
+		JoinLeaguePopup popup = leagues.m_JoinLeaguePopup;
+		Assert.True(popup.gameObject.activeSelf);
+		Assert.Equal(new[] { "You Ranked #1", "You're promoted!!", "Silver League" }, new[] { popup.m_Rank.text, popup.m_WonStatus.text, popup.m_NextLeagueTitle.text });
+		Assert.False(leagues.m_PlayersPanel.gameObject.activeSelf);
+
+		Tap(popup.m_JoinButton);
+		Assert.True(SceneHost.RunUntil(() => "silver" == NinjumpAPI.League.Type, MaxFrames));
+		Assert.False(popup.gameObject.activeSelf);
+		Assert.True(leagues.m_PlayersPanel.gameObject.activeSelf);
+	}
+
+	// The hourly bonus popup of the home scene, opened as the menu opens it.
+	static HourlyBonusScript HourlyBonus()
+	{
+		HourlyBonusScript bonus = SceneHost.Attach<HourlyBonusScript>();
+		bonus.m_Target.enabled = false;
+		bonus.InitHourlyBonus();
+		Assert.True(SceneHost.RunUntil(() => bonus.m_DoneButton.activeSelf, MaxFrames));
+		return bonus;
+	}
+
+	[Fact]
+	public void J34_HourlyBonusIsCollectedOnce_ThenCountsDownToTheNext()
+	{
+		GameServer.PlayerRecord me = Online();
+		int coins = me.Coins;
+		HourlyBonusScript bonus = HourlyBonus();
+		Assert.True(bonus.m_RewardContent.activeSelf);
+		Assert.Equal(new[] { "YOU WON 50 COINS", "COLLECT" }, new[] { bonus.m_RewardText.text, bonus.m_DoneButtonText.text });
+
+		Tap(bonus.m_DoneButton);
+		Assert.True(SceneHost.RunUntil(() => bonus.m_TimerContent.activeSelf, MaxFrames));
+		Assert.Equal(coins + 50, me.Coins);
+		Assert.Equal(coins + 50, PlayerProfile.Coins);
+		SceneHost.Step();
+		Assert.StartsWith("59m ", bonus.m_TimerText.text);
+		Tap(bonus.m_DoneButton);
+		Assert.False(bonus.m_HourlyBonusPopup.activeSelf);
+		Assert.Equal(coins + 50, me.Coins);
+	}
+
+	[Fact]
+	public void HourlyReward_CanClaimOnlyAfterAnHour_AndAClaimTheServerRefusesOnlyClosesThePopup()
+	{
+		GameServer.PlayerRecord me = Online();
+		Assert.True(Wait<bool>(cb => NinjumpAPI.ClaimHourlyReward(cb)));
+		HourlyBonusScript bonus = HourlyBonus();
+		Assert.False(NinjumpAPI.HourlyReward.CanClaim);
+		Assert.True(bonus.m_TimerContent.activeSelf);
+
+		// An hour later on the server's clock the countdown turns into the reward by itself.
+		m_Server.World.ClockShift = 3601;
+		Assert.True(Wait<HourlyReward>(cb => NinjumpAPI.GetHourlyReward(cb)).CanClaim);
+		Assert.True(SceneHost.RunUntil(() => bonus.m_RewardContent.activeSelf, 5));
+
+		// Claimed meanwhile on another device: the server refuses, nothing is added.
+		me.HourlyClaimed = m_Server.World.Now;
+		int coins = me.Coins;
+		Tap(bonus.m_DoneButton);
+		Assert.True(SceneHost.RunUntil(() => bonus.m_DoneButtonText.text == "DONE", MaxFrames));
+		Assert.Equal(coins, me.Coins);
+		Tap(bonus.m_DoneButton);
+		Assert.False(bonus.m_HourlyBonusPopup.activeSelf);
+	}
+
+	// The gem store scene: its HUD bar with the avatar, name and buttons, the list's grid and row prefab.
+	static StoreInAppItemsScene GemStore()
+	{
+		SceneManager.SceneAttributes["viaScene"] = "MainMenu";
+		StoreInAppItemsScene store = SceneHost.Attach<StoreInAppItemsScene>("Store");
+		store.gameObject.AddComponent<AudioSource>();
+		HudBarScript hud = store.m_Hud;
+		hud.m_HudWidgets = new List<GameObject> { hud.m_CoindHud, hud.m_TropyHud, hud.m_GemsHud };
+		hud.m_PlayerName.AddComponent<UILabel>();
+		hud.m_PlayerAvatar.AddComponent<UISprite>();
+		hud.m_BackButton.AddComponent<UISprite>();
+		hud.m_AddButton.AddComponent<UISprite>();
+		hud.gameObject.SetActive(true);
+		store.m_ItemsDragablePanel.m_MainGrid.gameObject.AddComponent<UIGrid>();
+		Parts(store.m_InAppItemPrefab.AddComponent<StoreUIInAppItemDetails>());
+		store.m_InAppItemPrefab.AddComponent<JuneDragablePanelContent>().m_bAddUIEventListener = true;
+		SceneHost.Step(5);
+		return store;
+	}
+
+	[Fact]
+	public void J35_GemStoreListsThePacks_ItsConfirmShowsSuccessButGrantsNothing_AndTheHudFollowsTheProfile()
+	{
+		StoreInAppItemsScene store = GemStore();
+		Transform grid = store.m_ItemsDragablePanel.m_MainGrid;
+		Assert.Equal(June.Store.Instance.Items.Count, grid.childCount);
+		Assert.Equal(PlayerProfile.Coins.ToString(), store.m_Hud.m_CoinsCount.text);
+		Assert.Equal("Runner", store.m_Hud.m_PlayerAvatar.GetComponent<UISprite>().spriteName);
+
+		GameObject pack = grid.Find("coins_1800").gameObject;
+		Tap(pack);
+		SceneHost.Step();
+		Assert.StartsWith("Purchase 1800 Gems for", store.m_Popup.m_Message.text);
+		Tap(store.m_Popup.m_CancelButton);
+		Assert.False(store.m_Popup.gameObject.activeSelf);
+
+		int jades = PlayerProfile.Jades;
+		Tap(pack);
+		Tap(store.m_Popup.m_OkButton);
+		Assert.True(store.m_PurchaseSuccessPopup.activeSelf);
+		Assert.Equal("Congratulations! You successfully purchased 1800 gems!", store.m_SuccessMessageLabel.text);
+		Assert.Equal(jades, PlayerProfile.Jades);
+		Tap(store.m_SuccessPopupButton);
+		Assert.False(store.m_PurchaseSuccessPopup.activeSelf);
+
+		PlayerProfile.UpdateCoins(40);
+		Messenger.Broadcast("REFRESH_HUD", "");
+		Assert.Equal(PlayerProfile.Coins.ToString(), store.m_Hud.m_CoinsCount.text);
+		Tap(store.m_Hud.m_AddButton);
+		Assert.Equal("Lobby", SceneManager.CurrentScene);
+		Assert.Equal("Map", SceneManager.SceneAttributes["viaScene"]);
+	}
+
+	// The home scene's offer box with its composed card.
+	static HomeSpecialOffer HomeOffer()
+	{
+		Assets();
+		HomeSpecialOffer home = SceneHost.Attach<HomeSpecialOffer>();
+		home.m_Target.enabled = false;
+		Parts(home.m_SpecialOfferComposableContent.AddComponent<ComposableOfferScript>());
+		SceneHost.Step();
+		return home;
+	}
+
+	[Fact]
+	public void J36_HomeOfferFromTheServerFillsTheBox_AndCountsDownItsWeek()
+	{
+		Online();
+		TimeLimitedOffer offer = Wait<TimeLimitedOffer>(cb => NinjumpAPI.GetOfferForHome(cb));
+		HomeSpecialOffer home = HomeOffer();
+		home.Populate(offer);
+		SceneHost.Step();
+		ComposableOfferScript card = home.m_SpecialOfferComposableContent.GetComponent<ComposableOfferScript>();
+		Assert.Equal(new[] { "Starter Pack", "$0.99", "70% OFF", "Blaze", "30 Jade" },
+			new[] { home.m_Title.text, home.m_SpecialOfferPrice.text, card.m_SpecialOfferDiscount.text, card.m_SpecialOfferItem1Text.text, card.m_SpecialOfferItem2Text.text });
+		Assert.True(home.m_SpecialOfferCharacterPanel.activeSelf);
+		Assert.False(card.m_SpecialOfferItem3.activeSelf);
+		Assert.True(card.m_SpecialOfferTimePanel.activeSelf);
+		Assert.StartsWith("59m ", card.m_SpecialOfferTime.text);
+		Assert.Equal(offer.Id, TimeLimitedOffer.CurrentOffer.Id);
+	}
+
+	[Fact]
+	public void OfferExpiry_HomeBoxShowsTimeOver_TheStoreCardAlertsOnceAndHides()
+	{
+		Online();
+		TimeLimitedOffer offer = Wait<TimeLimitedOffer>(cb => NinjumpAPI.GetOfferForHome(cb));
+		LocalStorage.Instance.SetString("offer_seen_array", string.Empty);
+		offer.SetOfferTimestamp(DateTime.Now.AddDays(-8));
+		HomeSpecialOffer home = HomeOffer();
+		home.Populate(offer);
+		SceneHost.Step(3);
+		Assert.Equal("Time Over", home.m_SpecialOfferComposableContent.GetComponent<ComposableOfferScript>().m_SpecialOfferTime.text);
+		Assert.Null(Etcetera.CurrentAlert);
+
+		ComposableOfferScript storeCard = Parts(SceneHost.Attach<ComposableOfferScript>());
+		storeCard.m_TargetStore = SceneHost.Attach<StoreScene>("Store", false);
+		SceneHost.Step();
+		storeCard.Compose(offer);
+		SceneHost.Step(3);
+		Assert.Equal("Offer - 'Starter Pack' has expired!", Etcetera.CurrentAlert.Message);
+		Etcetera.PressAlertButton("Ok");
+		Assert.Null(Etcetera.CurrentAlert);
+		Assert.False(storeCard.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void J37_CharacterTrialFromTheServerIsTakenOnce()
+	{
+		Online();
+		Character dash = CharacterManager.GetCharacterById("IGR-002");
+		Assert.NotNull(Wait<Dictionary<string, DeviceSetting>>(cb => NinjumpAPI.GetDeviceSettings(cb)));
+		NinjumpAPI.GetCharacterTrialInfo();
+		SceneHost.Step(10);
+		Assert.True(dash.IsTrialAvailable);
+
+		Assert.True(Wait<bool>(cb => NinjumpAPI.UpdateTrialCharacter(dash.Id, cb)));
+		Assert.False(dash.IsTrialAvailable);
+		Assert.False(Wait<bool>(cb => NinjumpAPI.UpdateTrialCharacter(dash.Id, cb)));
+	}
+
+	[Fact]
+	public void CharacterTrial_AnOfferOnTheCharacterKeepsItsTrialOpen()
+	{
+		Online();
+		Character blaze = CharacterManager.GetCharacterById("IGR-005");
+		Assert.NotNull(Wait<Dictionary<string, DeviceSetting>>(cb => NinjumpAPI.GetDeviceSettings(cb)));
+		Assert.True(Wait<bool>(cb => NinjumpAPI.GetCharacterTrialOffers(cb)));
+		Assert.True(Wait<bool>(cb => NinjumpAPI.GetCharacterTrialPurchaseOffers(cb)));
+		Assert.Equal("OFR-001", CharacterTrial.GetPurchaseOfferId(blaze.Id));
+		Assert.True(Wait<bool>(cb => NinjumpAPI.UpdateTrialCharacter(blaze.Id, cb)));
+		Assert.True(blaze.IsTrialAvailable);
+		Assert.True(Wait<bool>(cb => NinjumpAPI.UpdateTrialCharacter(blaze.Id, cb)));
 	}
 }

@@ -1,31 +1,50 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using Facebook.Unity;
 using June.Ads;
 using June.Analytics;
+using June.Api;
 using UnityEngine;
 using Xunit;
 
-// J5 ads, J6 analytics, J7 push, J13 video for coins, J16 Facebook share and connect, through the
-// game's own classes on the engine stand-in's player loop.
+// J5 ads, J6 analytics, J7 push, J13 video for coins, J14 leaderboards, J16 Facebook share and
+// connect, through the game's own classes on the engine stand-in's player loop, with the server
+// stand-in on a free loopback port.
 public class ServicesTests : IDisposable
 {
 	const int MaxFrames = 600;
+	readonly GameServer.Server m_Server = new GameServer.Server();
 	readonly string m_Folder;
 
 	public ServicesTests()
 	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		m_Server.Start(port);
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
 		m_Folder = Path.Combine(Path.GetTempPath(), "services-tests-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_Folder);
 		SceneHost.Reset();
+		Etcetera.ClearAlerts();
 		FacebookSDK.Instance.Logout();
+		PlayerProfile.Initialize();
+		// Earlier tests may end with a sync under way; a new start of the game has none.
+		foreach (string flag in new[] { "IsRegistering", "isSyncing" })
+			typeof(BraleLiaApi).GetField(flag, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 	}
 
 	public void Dispose()
 	{
+		m_Server.Stop();
 		SceneHost.Reset();
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
 		try { Directory.Delete(m_Folder, true); } catch (IOException) { }
 	}
@@ -38,6 +57,20 @@ public class ServicesTests : IDisposable
 	static void Tap(GameObject button)
 	{
 		UIEventListener.Get(button).onClick(button);
+	}
+
+	// The blank widgets SceneHost gives a script become its children, so that Instantiate copies
+	// them with it as it copies a prefab.
+	static GameObject Prefab(MonoBehaviour script)
+	{
+		foreach (FieldInfo field in script.GetType().GetFields())
+		{
+			object value = field.GetValue(script);
+			Transform child = value is GameObject ? ((GameObject)value).transform : value is Component ? ((Component)value).transform : null;
+			if (child != null)
+				child.parent = script.transform;
+		}
+		return script.gameObject;
 	}
 
 	// A menu script joined to the loop without its scene: its Start (which needs the whole home
@@ -114,11 +147,14 @@ public class ServicesTests : IDisposable
 		AdManager.Video.Init(new GameObject("Ads"));
 		Assert.True(SceneHost.RunUntil(() => AdManager.Video.IsReady, MaxFrames));
 		MainMenu menu = DetachedMainMenu();
+		menu.m_CoinsHud = SceneHost.Attach<CoinsHudScript>();
+		menu.m_CoinsHud.m_Coins.transform.parent = menu.m_CoinsHud.transform;
 		int coins = PlayerProfile.Coins;
 
 		Call(menu, "VideoAdsButtonOnTap", menu.m_WatchVideoButton);
-		Assert.True(SceneHost.RunUntil(() => PlayerProfile.Coins == coins + 20, MaxFrames));
+		Assert.True(SceneHost.RunUntil(() => Etcetera.CurrentAlert != null, MaxFrames));
 		Assert.Equal("Coins", Etcetera.CurrentAlert.Title);
+		Assert.Equal(coins + 20, PlayerProfile.Coins);
 	}
 
 	[Fact]
@@ -132,6 +168,34 @@ public class ServicesTests : IDisposable
 		SceneHost.Step(30);
 		Assert.Equal(coins, PlayerProfile.Coins);
 		Assert.Equal("No Internet", Etcetera.CurrentAlert.Title);
+	}
+
+	[Fact]
+	public void J14_LeaderboardPanelFillsItsGridFromTheServer()
+	{
+		bool? synced = null;
+		BraleLiaApi.SyncData(status => synced = status);
+		Assert.True(SceneHost.RunUntil(() => synced.HasValue, MaxFrames));
+		m_Server.World.AddPlayer("Rival").Trophies = 50;
+		SceneHost.Attach<AssetManager>().m_CharacterSkeletonPrefab.AddComponent<SkeletonAnimation>();
+		LeaderboardsScript panel = SceneHost.Attach<LeaderboardsScript>();
+		panel.m_LeaderboardItemPrefab = Prefab(SceneHost.Attach<LeaderboardItemScript>());
+		panel.m_LeaderboardItems = new List<GameObject>();
+		foreach (GameObject tab in new[] { panel.m_AllTimeButton, panel.m_DailyButton, panel.m_WeeklyButton, panel.m_FriendsButton })
+			tab.AddComponent<UISprite>();
+		SceneHost.Step();
+
+		SceneManager.SceneAttributes["itemName"] = "alltime";
+		panel.LoadDetails();
+		Assert.True(SceneHost.RunUntil(() => panel.m_LeaderboardItems.Count == 2, MaxFrames));
+		LeaderboardItemScript first = panel.m_LeaderboardItems[0].GetComponent<LeaderboardItemScript>();
+		LeaderboardItemScript second = panel.m_LeaderboardItems[1].GetComponent<LeaderboardItemScript>();
+		Assert.Equal("1", first.m_Rank.text);
+		Assert.Equal("50", first.m_Trophies.text);
+		Assert.StartsWith("Rival", first.m_PlayerName.text);
+		Assert.Equal(PlayerProfile.PlayerName, second.m_PlayerName.text);
+		Assert.True(second.m_YouIcon.activeSelf);
+		Assert.False(panel.m_ErrorMessage.activeSelf);
 	}
 
 	[Fact]
@@ -159,6 +223,7 @@ public class ServicesTests : IDisposable
 	public void J16_ConnectLogsInAndSyncs()
 	{
 		FacebookConnectPopupScript popup = SceneHost.Attach<FacebookConnectPopupScript>();
+		popup.m_AwesomeButton.SetActive(false);
 		SceneHost.Step();
 		popup.Show();
 		Tap(popup.m_ConnectButton);
@@ -167,6 +232,7 @@ public class ServicesTests : IDisposable
 		Assert.Equal(FacebookStandIn.UserName, FacebookSDK.Instance.Name);
 		Assert.Equal(FacebookStandIn.UserId, PlayerProfile.FacebookId);
 		Assert.True(GameHubManager.Facebook.IsLoggedIn);
+		Assert.True(SceneHost.RunUntil(() => m_Server.World.Players.Exists(p => p.FacebookId == FacebookStandIn.UserId), MaxFrames));
 
 		GameHubManager.Facebook.Logout();
 		Assert.False(FacebookSDK.Instance.IsLoggedIn);

@@ -1,0 +1,308 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using June;
+using June.Api;
+using UnityEngine;
+using Xunit;
+
+// J1 boot, J2 GameManager, J9 home screen, J11 first-time popup, J12 daily rewards, J17 quit: the game started as
+// example/Program.cs starts it (SplashScript, then the MainMenu scene built as there), against the server stand-in
+// on a free loopback port and a fresh GAME_DATA_PATH.
+public class StartTests : IDisposable
+{
+	const int MaxFrames = 600;
+	readonly GameServer.Server m_Server = new GameServer.Server();
+	readonly string m_Folder;
+	MainMenu m_Menu;
+
+	public StartTests()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		m_Server.Start(port);
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
+		m_Folder = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_Folder);
+		Etcetera.ClearAlerts();
+		SceneHost.Reset();
+	}
+
+	public void Dispose()
+	{
+		Exception thrown = SceneHost.LastException;
+		EndProcess();
+		m_Server.Stop();
+		Etcetera.ClearAlerts();
+		typeof(BraleLiaApi).GetProperty("IsNewVersionAvailable").SetValue(null, false);
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
+		try { Directory.Delete(m_Folder, true); } catch (IOException) { }
+		Assert.Null(thrown);
+	}
+
+	// The game's process ends: no objects, no server call under way, storage read again from disk.
+	static void EndProcess()
+	{
+		SceneHost.Reset();
+		typeof(LocalStorage).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		foreach (string flag in new[] { "IsRegistering", "isSyncing" })
+			typeof(BraleLiaApi).GetField(flag, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+	}
+
+	// A new start of the game's process; runs the start until MainMenu.Start has run.
+	void Boot()
+	{
+		Assert.Null(SceneHost.LastException);
+		EndProcess();
+		m_Menu = null;
+		SceneHost.RegisterSceneBuilder(scene =>
+		{
+			if (scene == "SplashScene")
+				SceneHost.Attach<SplashScript>("SplashScript");
+			if (scene == "Loading")
+				SceneHost.Attach<Loading>("Loading");
+			if (scene == "MainMenu")
+				m_Menu = BuildMainMenu();
+		});
+		Application.LoadLevel("SplashScene");
+		Assert.True(SceneHost.RunUntil(() => m_Menu != null, MaxFrames));
+		SceneHost.Step();
+	}
+
+	// The MainMenu scene as example/Program.cs builds it (a copy: the tests cannot reference the program).
+	static MainMenu BuildMainMenu()
+	{
+		GameManager manager = SceneHost.Attach<GameManager>("GameManager");
+		manager.gameObject.AddComponent<AudioSource>();
+		UnityEngine.Object.DestroyImmediate(manager.m_IngameHumanPlayer.gameObject);
+		manager.m_IngameHumanPlayer = null;
+		MainMenu menu = SceneHost.Attach<MainMenu>("MainMenu");
+		menu.m_CoinsHud = SceneHost.Attach<CoinsHudScript>("CoinsHud");
+		menu.m_PlayerHud = SceneHost.Attach<PlayerHudScript>("PlayerHud");
+		FirstTimeCharacterPopupScript first = SceneHost.Attach<FirstTimeCharacterPopupScript>("FirstTimeCharacterPopup", false);
+		first.m_Character.AddComponent<MeshRenderer>();
+		menu.m_FirstTimeCharacterPopup = first.gameObject;
+		SettingsScript settings = SceneHost.Attach<SettingsScript>("SettingsPopup", false);
+		settings.m_Target = menu;
+		menu.m_SettingsPopup = settings.gameObject;
+		menu.m_LeaderboardPanel = SceneHost.Attach<LeaderboardsScript>("LeaderboardPanel", false).gameObject;
+		menu.m_MissionToast = SceneHost.Attach<MissionToastScript>("MissionToast", false).gameObject;
+		menu.m_DailyRewardsPopup.m_RewardItemList = new List<DailyRewardPopupItem>();
+		for (int day = 1; day <= DailyRewardManager.MAX_DAYS; day++)
+		{
+			DailyRewardPopupItem slot = new DailyRewardPopupItem();
+			GameObject box = new GameObject("Day" + day);
+			slot.m_Day = new GameObject("Label").AddComponent<UILabel>();
+			slot.m_RewardItemSprite = new GameObject("Sprite").AddComponent<UISprite>();
+			slot.m_RewardItemBG = new GameObject("BG").AddComponent<UISprite>();
+			foreach (Component part in new Component[] { slot.m_Day, slot.m_RewardItemSprite, slot.m_RewardItemBG })
+				part.transform.parent = box.transform;
+			box.transform.parent = menu.m_DailyRewardsPopup.transform;
+			menu.m_DailyRewardsPopup.m_RewardItemList.Add(slot);
+		}
+		menu.m_MoreGameContainer.transform.parent = SceneHost.Attach<AdBubbleButtonManager>("AdBubble").transform;
+		foreach (GameObject off in new GameObject[] { menu.m_MoreGameContainer, menu.m_FreeCoinVootAdPopup, menu.m_WynkPremiumAlert, menu.m_MathVsAlienNativeAdPanel, menu.m_Spinner, settings.m_CreditsPanel, settings.m_LanguagePopup, settings.m_Loading })
+			off.SetActive(false);
+		return menu;
+	}
+
+	// A touch on the object, as NGUI delivers it.
+	static void Tap(GameObject go)
+	{
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	static void Back()
+	{
+		Input.SetKeyDown(KeyCode.Escape);
+		SceneHost.Step();
+		Input.SetKeyUp(KeyCode.Escape);
+	}
+
+	FirstTimeCharacterPopupScript FirstTimePopup
+	{
+		get { return m_Menu.m_FirstTimeCharacterPopup.GetComponent<FirstTimeCharacterPopupScript>(); }
+	}
+
+	// The tap on the first-time popup, once it takes taps (1 s after it shows).
+	void TapFirstTimePopup()
+	{
+		Assert.True(SceneHost.RunUntil(() => UIEventListener.Get(FirstTimePopup.m_BackgroundOverlay).onClick != null, MaxFrames));
+		Tap(FirstTimePopup.m_BackgroundOverlay);
+	}
+
+	// A profile written by an earlier install, sealed with its hash.
+	static void WriteProfile(Action<LocalStorage> more)
+	{
+		PlayerProfile.Initialize();
+		LocalStorage.Instance.SetString("current_character", "IGR-001");
+		more(LocalStorage.Instance);
+		LocalStorage.Instance.SaveWithHash();
+	}
+
+	string StorageFile
+	{
+		get { return Path.Combine(m_Folder, "LocalStorage.json"); }
+	}
+
+	[Fact]
+	public void J1_FirstStartCreatesTheProfileRegistersAndShowsTheFirstTimePopup_ASecondStartKeepsIt()
+	{
+		Boot();
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal("IGR-001", PlayerProfile.CurrentCharacterId);
+		Assert.True(PlayerProfile.IsPurchased("IGR-001"));
+		Assert.Equal(0, PlayerProfile.Coins);
+		Assert.Equal("2.3", LocalStorage.Instance.GetString("current_app_version"));
+		Assert.True(m_Menu.m_FirstTimeCharacterPopup.activeInHierarchy);
+		Assert.False(m_Menu.m_DailyRewardsPopup.gameObject.activeInHierarchy);
+		Assert.True(SceneHost.RunUntil(() => !string.IsNullOrEmpty(PlayerProfile.PlayerId), MaxFrames));
+		Assert.Contains(m_Server.World.Players, p => p.Id == PlayerProfile.PlayerId);
+		string player = PlayerProfile.PlayerId;
+		int installed = LocalStorage.Instance.GetInt("installed_date");
+		SceneHost.Quit();
+
+		Boot();
+		Assert.Equal(player, PlayerProfile.PlayerId);
+		Assert.Equal(installed, LocalStorage.Instance.GetInt("installed_date"));
+		Assert.Equal("IGR-001", PlayerProfile.CurrentCharacterId);
+		Assert.False(m_Menu.m_FirstTimeCharacterPopup.activeInHierarchy);
+		Assert.True(m_Menu.m_DailyRewardsPopup.gameObject.activeInHierarchy);
+		SceneHost.Step(30);
+	}
+
+	[Fact]
+	public void J1_TamperedProfileOfAVersion13InstallIsWipedAtStart()
+	{
+		WriteProfile(storage => storage.SetInt("coins", 10));
+		File.WriteAllText(StorageFile, File.ReadAllText(StorageFile).Replace("\"coins\":10", "\"coins\":99999"));
+
+		Boot();
+		Assert.Equal(0, PlayerProfile.Coins);
+		Assert.True(m_Menu.m_FirstTimeCharacterPopup.activeInHierarchy);
+		Assert.True(LocalStorage.Instance.ValidateStorage());
+	}
+
+	[Fact]
+	public void J1_UnsealedProfileOfAnOlderInstallIsKeptAndSealed()
+	{
+		WriteProfile(storage => { storage.SetInt("coins", 10); storage.SetString("current_app_version", "1.2"); });
+		File.Delete(Path.Combine(m_Folder, "LocalStorage.hash"));
+		File.WriteAllText(StorageFile, File.ReadAllText(StorageFile).Replace("\"is_updated\":1,", ""));
+
+		Boot();
+		Assert.Equal(10, PlayerProfile.Coins);
+		Assert.Equal(1, LocalStorage.Instance.GetInt("is_updated"));
+		Assert.True(LocalStorage.Instance.ValidateStorage());
+		Assert.False(m_Menu.m_FirstTimeCharacterPopup.activeInHierarchy);
+	}
+
+	[Fact]
+	public void J2_PauseSealsTheProfile_ResumeWithATamperedFileRestoresDefaults_BackKeyGoesToTheMenu()
+	{
+		Boot();
+		Assert.True(SceneHost.RunUntil(() => !string.IsNullOrEmpty(PlayerProfile.PlayerId), MaxFrames));
+		Back();
+		Assert.False(m_Menu.m_FirstTimeCharacterPopup.activeInHierarchy);
+		Assert.True(m_Menu.m_DailyRewardsPopup.gameObject.activeInHierarchy);
+
+		SceneHost.Pause(true);
+		Assert.True(LocalStorage.Instance.ValidateStorage());
+		Assert.Contains("\"current_character\":\"IGR-001\"", File.ReadAllText(StorageFile));
+		File.WriteAllText(StorageFile, File.ReadAllText(StorageFile).Replace("\"unlocked_items\":[\"IGR-001\"]", "\"unlocked_items\":[\"IGR-001\",\"IGR-007\"]"));
+		SceneHost.Pause(false);
+		Assert.False(LocalStorage.Instance.HasKey("current_character"));
+		Assert.True(LocalStorage.Instance.ValidateStorage());
+	}
+
+	[Fact]
+	public void J2_NewVersionOnTheServerAsksToUpdateAndBlocksTheBackKey()
+	{
+		m_Server.World.Version = "2.4";
+		Boot();
+		Assert.True(SceneHost.RunUntil(() => BraleLiaApi.IsNewVersionAvailable, MaxFrames));
+		Assert.Equal(Messeges.NEW_VERSION_TITLE, Etcetera.CurrentAlert.Title);
+		Etcetera.ClearAlerts();
+
+		Back();
+		Assert.True(m_Menu.m_FirstTimeCharacterPopup.activeInHierarchy);
+		Assert.Equal(Messeges.NEW_VERSION_TITLE, Etcetera.CurrentAlert.Title);
+		Etcetera.PressAlertButton(Messeges.Update);
+		Assert.Equal(Etcetera.AppUrl, Application.LastOpenedURL);
+	}
+
+	[Fact]
+	public void J9_HomeButtonsWorkHalfASecondAfterStart()
+	{
+		Boot();
+		Assert.Equal(GameState.Menu, GameManager.Instance.m_GameState);
+		Tap(m_Menu.m_SettingsButton);
+		Assert.False(m_Menu.m_SettingsPopup.activeSelf);
+
+		SceneHost.Step((int)(0.5f / Time.deltaTime) + 1);
+		Tap(m_Menu.m_SettingsButton);
+		Assert.True(m_Menu.m_SettingsPopup.activeSelf);
+		Assert.True(m_Menu.SettingsPopupShown);
+
+		Tap(m_Menu.m_PlayButton);
+		Assert.Equal(GameState.GamePlay, GameManager.Instance.m_GameState);
+		Assert.Equal(LevelManager.TutorialLevel.LevelNumber, GameManager.Instance.m_CurrentGamePlayLevelNumber);
+		Assert.True(SceneHost.RunUntil(() => Application.loadedLevelName == LevelManager.TutorialLevel.MapName, MaxFrames));
+	}
+
+	[Fact]
+	public void J11_FirstTimePopupTakesATapAfterASecondThenShowsTheDailyReward()
+	{
+		Boot();
+		Tap(FirstTimePopup.m_BackgroundOverlay);
+		Assert.True(m_Menu.m_FirstTimeCharacterPopup.activeInHierarchy);
+
+		TapFirstTimePopup();
+		Assert.False(m_Menu.m_FirstTimeCharacterPopup.activeInHierarchy);
+		Assert.True(m_Menu.m_DailyRewardsPopup.gameObject.activeInHierarchy);
+		Assert.Equal(DailyRewardManager.CurrentReward.RewardElement.Description, m_Menu.m_DailyRewardsPopup.m_RewardName.text);
+		Assert.True(m_Menu.m_DailyRewardsPopup.m_CollectButton.activeSelf);
+	}
+
+	[Fact]
+	public void J12_CollectGrantsTheDayOneReward_AGapOfDaysRestartsTheCycle()
+	{
+		Boot();
+		TapFirstTimePopup();
+		SceneHost.Step();
+		DailyRewardsPopupScript popup = m_Menu.m_DailyRewardsPopup;
+		int coins = PlayerProfile.Coins;
+		Tap(popup.m_CollectButton);
+		Assert.Equal(coins + GameElementManager.GetGameElementById("IAC-001").Value, PlayerProfile.Coins);
+		Assert.Equal(1, DailyRewardManager.LastClaimedDay);
+		Assert.False(popup.m_CollectButton.activeSelf);
+		Assert.Equal(PlayerProfile.Coins.ToString(), m_Menu.m_CoinsHud.m_Coins.text);
+
+		// Three days later: more than a day since the claimable day, so day 1 comes again.
+		LocalStorage.Instance.SetInt("dr_start", (int)Util.ToUnixTimestamp(DateTime.Now.AddDays(-3).Date));
+		Assert.True(DailyRewardManager.IsRewardAvailable);
+		Assert.Equal(1, DailyRewardManager.CurrentReward.Day);
+	}
+
+	[Fact]
+	public void J17_BackWithNoPopupOpenAsksToQuit_NoKeepsTheGame()
+	{
+		WriteProfile(storage => { storage.SetInt("dr_start", (int)Util.ToUnixTimestamp(DateTime.Now.AddDays(-1).Date)); storage.SetInt("dr_last", 1); });
+		Boot();
+		Assert.False(m_Menu.m_DailyRewardsPopup.gameObject.activeInHierarchy);
+		Assert.False(m_Menu.m_FirstTimeCharacterPopup.activeInHierarchy);
+
+		Back();
+		Assert.Equal(Messeges.QUIT, Etcetera.CurrentAlert.Title);
+		Etcetera.PressAlertButton(Messeges.No);
+		Assert.Null(Etcetera.CurrentAlert);
+		SceneHost.Step();
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+}
