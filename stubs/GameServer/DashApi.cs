@@ -504,7 +504,7 @@ namespace GameServer
 			int won = r.Int("medals") - league.Members[p.Id];
 			int rank = 1 + league.Members.Count(m => m.Key != p.Id && W.ById(m.Key) != null && W.ById(m.Key).Medals - m.Value > won);
 			string title = string.Format("#{0} in {1} League", rank, char.ToUpper(league.Type[0]) + league.Type.Substring(1));
-			return new Doc { { "ti", title }, { "ds", won + " medals won in this league" }, { "pc", "league_banner" }, { "rn", "#" + rank }, { "ic", league.Type }, { "ar", rank < before ? "up" : rank > before ? "down" : "" } };
+			return new Doc { { "ti", title }, { "ds", won + " medals won in this league" }, { "pc", "league_banner" }, { "rn", "#" + rank }, { "ic", league.Type }, { "ar", rank < before ? "up_arrow" : rank > before ? "down_arrow" : "" } };
 		}
 		#endregion
 

@@ -76,6 +76,21 @@ static class RaceScene
 		return folder;
 	}
 
+	// The game's process ends: no objects, no server call under way (a sync whose answer the ended
+	// player loop never delivers would keep the next sync waiting), no update pending, the scene
+	// stack back at the menu.
+	public static void EndProcess()
+	{
+		SceneHost.Reset();
+		SceneManager.CurrentScene = "MainMenu";
+		SceneManager.SceneAttributes.Clear();
+		typeof(SceneManager).GetField("_SceneStack", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Stack<string>(new[] { "MainMenu" }));
+		typeof(SceneManager).GetField("m_IsStoreSceneLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		foreach (string flag in new[] { "IsRegistering", "isSyncing" })
+			typeof(June.Api.BraleLiaApi).GetField(flag, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		typeof(June.Api.BraleLiaApi).GetProperty("IsNewVersionAvailable").SetValue(null, false);
+	}
+
 	public static GameManager Boot()
 	{
 		PlayerProfile.Initialize();
@@ -178,6 +193,7 @@ static class RaceScene
 			h.m_MissionToast = Add<MissionToastScript>("MissionToast").gameObject;
 			h.m_PopUpWindow = Add<AlertPopupScript>("AlertPopup");
 			h.m_GameOverPopup = Add<GameOverPopupScript>("GameOverPopup", RaceScreens.ResultsPopup, null, null, null, false);
+			h.m_InGameTutorialMessages = Add<InGameTutorialMessageHandler>("InGameTutorial", RaceScreens.TutorialSteps, null, null, null, false).gameObject;
 		});
 	}
 
@@ -253,7 +269,7 @@ public class RaceTests : IDisposable
 
 	public void Dispose()
 	{
-		SceneHost.Reset();
+		RaceScene.EndProcess();
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
 		try { Directory.Delete(m_Folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
 	}

@@ -48,21 +48,6 @@ public class ScreensTests : IDisposable
 		UIEventListener.Get(button).onClick(button);
 	}
 
-	static object Call(object target, string method, params object[] args)
-	{
-		return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
-	}
-
-	// A label under the object, as the scene's buttons carry their text.
-	static UILabel Label(GameObject parent, string text)
-	{
-		GameObject go = new GameObject("Label");
-		go.transform.parent = parent.transform;
-		UILabel label = go.AddComponent<UILabel>();
-		label.text = text;
-		return label;
-	}
-
 	// Makes the call and runs frames until its callback has fired.
 	static T Wait<T>(Action<Action<T>> call)
 	{
@@ -156,14 +141,15 @@ public class ScreensTests : IDisposable
 		return leagues;
 	}
 
-	// The settings popup over the home scene; the menu behind it stays off.
+	// The settings popup over the home scene (the menu behind it is not needed: its blank stays off).
 	static SettingsScript Settings()
 	{
 		Manager();
 		SettingsScript settings = SceneHost.Attach<SettingsScript>();
-		settings.m_Target.enabled = false;
 		settings.m_CreditsLabel.gameObject.AddComponent<BoxCollider>();
-		Label(settings.m_NameChangeButton, "Change");
+		GameObject label = new GameObject("Label");
+		label.transform.parent = settings.m_NameChangeButton.transform;
+		label.AddComponent<UILabel>().text = "Change";
 		SceneHost.Step();
 		return settings;
 	}
@@ -199,8 +185,7 @@ public class ScreensTests : IDisposable
 		int support = Etcetera.SupportRequestCount, rate = Etcetera.RateUsCount;
 		Tap(settings.m_ContactUsButton);
 		Tap(settings.m_RateUsButton);
-		Assert.Equal(support + 1, Etcetera.SupportRequestCount);
-		Assert.Equal(rate + 1, Etcetera.RateUsCount);
+		Assert.Equal(new[] { support + 1, rate + 1 }, new[] { Etcetera.SupportRequestCount, Etcetera.RateUsCount });
 
 		// Restore only tells the player; nothing is granted without a purchase.
 		Tap(settings.m_RestorePurchaseButton);
@@ -217,7 +202,13 @@ public class ScreensTests : IDisposable
 		GameServer.PlayerRecord me = Online();
 		m_Server.World.AddPlayer("Rocket");
 		SettingsScript settings = Settings();
+		Parts(settings.m_MaharajTutorialPrefab.AddComponent<MaharajaTutorialPopupScript>());
+		settings.ShowNameChangeTutorial();
+		MaharajaTutorialPopupScript tip = settings.GetComponentInChildren<MaharajaTutorialPopupScript>();
+		Assert.Equal("Change your name at any\ntime from Settings", tip.m_Message.text);
+		Assert.Equal(tip.m_Panel.depth + 1, settings.m_NameSection.GetComponent<UIPanel>().depth);
 		Tap(settings.m_NameChangeButton);
+		Assert.False(tip.gameObject.activeSelf);
 		Assert.True(settings.m_PlayerInput.gameObject.activeSelf);
 		Assert.Equal("Ok", settings.m_NameChangeButton.GetComponentInChildren<UILabel>().text);
 
@@ -265,8 +256,7 @@ public class ScreensTests : IDisposable
 		SceneHost.Step();
 		Assert.False(podium.m_HomeButton.activeSelf);
 		Assert.True(SceneHost.RunUntil(() => podium.m_HomeButton.activeSelf, MaxFrames));
-		Assert.Equal("P2", podium.m_PlayerResultItems[2].m_PlayerName.text);
-		Assert.Equal("32", podium.m_PlayerResultItems[2].m_PlayerTime.text);
+		Assert.Equal(new[] { "P2", "32" }, new[] { podium.m_PlayerResultItems[2].m_PlayerName.text, podium.m_PlayerResultItems[2].m_PlayerTime.text });
 		Assert.True(podium.m_MultiplayerReplayButton.activeSelf);
 		Assert.Same(podium.m_Rank2Sound, podium.GetComponent<AudioSource>().clip);
 		Assert.Equal("Front", podium.m_PlayersAnimatedSprite[3].GetComponent<SkeletonAnimation>().state.GetCurrent(0).Animation.Name);
@@ -282,17 +272,13 @@ public class ScreensTests : IDisposable
 		Online();
 		RaceEndCallToActionPrefab widget = SceneHost.Attach<RaceEndCallToActionPrefab>();
 		widget.PopulateLeague(Wait<RaceCallToAction>(cb => NinjumpAPI.RaceGetCallToAction(20, 3, cb)));
-		Assert.Equal("Join a League", widget.m_PlayerName.text);
-		Assert.Equal("league_banner", widget.m_ProfileIcon.spriteName);
-		Assert.False(widget.m_PlayerProfile.activeSelf);
-		Assert.False(widget.m_RankBG.gameObject.activeSelf);
+		Assert.Equal(new[] { "Join a League", "league_banner" }, new[] { widget.m_PlayerName.text, widget.m_ProfileIcon.spriteName });
+		Assert.False(widget.m_PlayerProfile.activeSelf || widget.m_RankBG.gameObject.activeSelf);
 
 		Wait<League>(cb => NinjumpAPI.CreateLeague(cb));
 		widget = SceneHost.Attach<RaceEndCallToActionPrefab>();
 		widget.PopulateLeague(Wait<RaceCallToAction>(cb => NinjumpAPI.RaceGetCallToAction(20, 3, cb)));
-		Assert.Equal("#1", widget.m_Rank.text);
-		Assert.Equal("bronze", widget.m_LeagueIcon.spriteName);
-		Assert.Equal("3 medals won in this league", widget.m_Message.text);
+		Assert.Equal(new[] { "#1", "bronze", "3 medals won in this league" }, new[] { widget.m_Rank.text, widget.m_LeagueIcon.spriteName, widget.m_Message.text });
 		Assert.False(widget.m_MoreButton.activeSelf);
 	}
 
@@ -304,7 +290,6 @@ public class ScreensTests : IDisposable
 		gm.m_RaceEndUnlockedItems = new List<string> { "IGR-002", "IGA-001" };
 		gm.m_RaceEndGifts = new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>("IGA-001", 3) };
 		SingleCardUnlockScript unlock = SceneHost.Attach<SingleCardUnlockScript>();
-		unlock.m_Target.enabled = false;
 		unlock.m_SingleCardUnlockContent.AddComponent<TweenScale>();
 		SceneHost.Step();
 		unlock.Show();
@@ -379,7 +364,6 @@ public class ScreensTests : IDisposable
 	static HourlyBonusScript HourlyBonus()
 	{
 		HourlyBonusScript bonus = SceneHost.Attach<HourlyBonusScript>();
-		bonus.m_Target.enabled = false;
 		bonus.InitHourlyBonus();
 		Assert.True(SceneHost.RunUntil(() => bonus.m_DoneButton.activeSelf, MaxFrames));
 		return bonus;
@@ -396,8 +380,7 @@ public class ScreensTests : IDisposable
 
 		Tap(bonus.m_DoneButton);
 		Assert.True(SceneHost.RunUntil(() => bonus.m_TimerContent.activeSelf, MaxFrames));
-		Assert.Equal(coins + 50, me.Coins);
-		Assert.Equal(coins + 50, PlayerProfile.Coins);
+		Assert.Equal(new[] { coins + 50, coins + 50 }, new[] { me.Coins, PlayerProfile.Coins });
 		SceneHost.Step();
 		Assert.StartsWith("59m ", bonus.m_TimerText.text);
 		Tap(bonus.m_DoneButton);
@@ -455,8 +438,7 @@ public class ScreensTests : IDisposable
 		StoreInAppItemsScene store = GemStore();
 		Transform grid = store.m_ItemsDragablePanel.m_MainGrid;
 		Assert.Equal(June.Store.Instance.Items.Count, grid.childCount);
-		Assert.Equal(PlayerProfile.Coins.ToString(), store.m_Hud.m_CoinsCount.text);
-		Assert.Equal("Runner", store.m_Hud.m_PlayerAvatar.GetComponent<UISprite>().spriteName);
+		Assert.Equal(new[] { PlayerProfile.Coins.ToString(), "Runner" }, new[] { store.m_Hud.m_CoinsCount.text, store.m_Hud.m_PlayerAvatar.GetComponent<UISprite>().spriteName });
 
 		GameObject pack = grid.Find("coins_1800").gameObject;
 		Tap(pack);
@@ -478,8 +460,7 @@ public class ScreensTests : IDisposable
 		Messenger.Broadcast("REFRESH_HUD", "");
 		Assert.Equal(PlayerProfile.Coins.ToString(), store.m_Hud.m_CoinsCount.text);
 		Tap(store.m_Hud.m_AddButton);
-		Assert.Equal("Lobby", SceneManager.CurrentScene);
-		Assert.Equal("Map", SceneManager.SceneAttributes["viaScene"]);
+		Assert.Equal(new object[] { "Lobby", "Map" }, new[] { SceneManager.CurrentScene, SceneManager.SceneAttributes["viaScene"] });
 	}
 
 	// The home scene's offer box with its composed card.
@@ -487,7 +468,6 @@ public class ScreensTests : IDisposable
 	{
 		Assets();
 		HomeSpecialOffer home = SceneHost.Attach<HomeSpecialOffer>();
-		home.m_Target.enabled = false;
 		Parts(home.m_SpecialOfferComposableContent.AddComponent<ComposableOfferScript>());
 		SceneHost.Step();
 		return home;
@@ -504,9 +484,7 @@ public class ScreensTests : IDisposable
 		ComposableOfferScript card = home.m_SpecialOfferComposableContent.GetComponent<ComposableOfferScript>();
 		Assert.Equal(new[] { "Starter Pack", "$0.99", "70% OFF", "Blaze", "30 Jade" },
 			new[] { home.m_Title.text, home.m_SpecialOfferPrice.text, card.m_SpecialOfferDiscount.text, card.m_SpecialOfferItem1Text.text, card.m_SpecialOfferItem2Text.text });
-		Assert.True(home.m_SpecialOfferCharacterPanel.activeSelf);
-		Assert.False(card.m_SpecialOfferItem3.activeSelf);
-		Assert.True(card.m_SpecialOfferTimePanel.activeSelf);
+		Assert.True(home.m_SpecialOfferCharacterPanel.activeSelf && card.m_SpecialOfferTimePanel.activeSelf && !card.m_SpecialOfferItem3.activeSelf);
 		Assert.StartsWith("59m ", card.m_SpecialOfferTime.text);
 		Assert.Equal(offer.Id, TimeLimitedOffer.CurrentOffer.Id);
 	}
@@ -562,5 +540,123 @@ public class ScreensTests : IDisposable
 		Assert.True(Wait<bool>(cb => NinjumpAPI.UpdateTrialCharacter(blaze.Id, cb)));
 		Assert.True(blaze.IsTrialAvailable);
 		Assert.True(Wait<bool>(cb => NinjumpAPI.UpdateTrialCharacter(blaze.Id, cb)));
+	}
+
+	[Fact]
+	public void J38_GameManagerStartsTheLicenceCheck_AndItsRefusalReachesOnError()
+	{
+		string error = null;
+		bool licensed = false;
+		Action<string> onError = e => error = e;
+		Action onSuccess = () => licensed = true;
+		LordaRio.License.OnError += onError;
+		LordaRio.License.OnSuccess += onSuccess;
+		try
+		{
+			Manager();
+			Assert.True(SceneHost.RunUntil(() => error != null, MaxFrames));
+		}
+		finally
+		{
+			LordaRio.License.OnError -= onError;
+			LordaRio.License.OnSuccess -= onSuccess;
+		}
+		Assert.Equal(LordaRio.Plugin.NOT_LICENSED, error);
+		Assert.False(licensed);
+	}
+
+	[Fact]
+	public void J39_DatabaseKeepsSettingsAndRecordsInItsSqliteFile_ButCannotMigrateWithoutItsSchema()
+	{
+		Assert.True(June.Database.SetSettingsValue("player", "O'Neil"));
+		Assert.True(June.Database.SetSettingsValue("player", "Rocket"));
+		Assert.Equal("Rocket", June.Database.GetSettingsValue("player"));
+		Assert.Null(June.Database.GetSettingsValue("missing"));
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "NJDash.db")));
+
+		June.Database.ExecuteNonQuery("CREATE TABLE scores (id INTEGER PRIMARY KEY, name VARCHAR, best REAL)");
+		June.Database.ExecuteNonQuery("INSERT INTO scores (name, best) VALUES ('Dash', 12.5), ('Leap', 14)");
+		Assert.True(June.Database.CheckIfTableExists("scores"));
+		Assert.Equal(2, June.Database.GetReocrdCount("scores"));
+		Assert.True(June.Database.UpdateRecord("scores", "best", "9.5", 2));
+		Assert.False(June.Database.UpdateRecord("scores", "best", "9.5", 7));
+		Assert.Equal(9.5, June.Database.GetRecordById("scores", 2, table => (double)table.Rows[0]["best"]));
+		Assert.True(June.Database.DeleteRecord("scores", 1));
+		Assert.Equal(new object[] { "Leap" }, June.Database.GetAllRecords("scores").Rows.ConvertAll(row => row["name"]).ToArray());
+
+		Assert.False(June.Database.IsSchemaUpToDate());
+		Assert.False(June.Database.MigrateSchemaToLatest());
+		Assert.Equal(0f, June.Database.GetCurrentSchemaVersion());
+	}
+
+	[Fact]
+	public void J40_CrossPromoPlaysToItsCloseButton_UpdateNotesFitTheMenu_CaptureShowsTheSavedShot()
+	{
+		MathVsAliesAdScript promo = SceneHost.Attach<MathVsAliesAdScript>();
+		SceneHost.Step();
+		Assert.False(promo.m_CloseButton.activeSelf);
+		Assert.True(SceneHost.RunUntil(() => promo.m_CloseButton.activeSelf, MaxFrames));
+		Assert.True(promo.m_Bheem.activeSelf && promo.m_sprt_Friends.spriteName == "Aliens_Characters");
+		Tap(promo.m_MathVsAlieButton);
+		Assert.Contains("com.example.cbmath", Application.LastOpenedURL);
+		Tap(promo.m_CloseButton);
+		Assert.True(!promo.gameObject.activeSelf && promo.m_BubbleAdButton.activeSelf);
+
+		UpdateNotesScript notes = SceneHost.Attach<UpdateNotesScript>();
+		notes.m_Target.m_BackgroundTexture.width = 1024;
+		SceneHost.Step();
+		Assert.Equal(576, notes.m_Notes.height);
+		Tap(notes.m_UpdateNotesOkButton);
+		Assert.False(notes.gameObject.activeSelf);
+
+		CaptureScreen capture = SceneHost.Attach<CaptureScreen>();
+		capture.gameObject.AddComponent<UITexture>();
+		capture.m_RT.width = 64;
+		capture.m_RT.height = 32;
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject child = new GameObject("Shot" + i);
+			child.transform.parent = capture.transform;
+			child.SetActive(false);
+		}
+		Assert.True(SceneHost.RunUntil(() => capture.transform.GetChild(1).gameObject.activeSelf, MaxFrames));
+		Assert.Equal(32, capture.GetComponent<UITexture>().mainTexture.height);
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "njdashwin.png")));
+	}
+
+	[Fact]
+	public void J40_SmallWidgets_LanguagePanelSlides_FacebookButtonShowsItsState_FpsIsCounted_FontsFound_QuadBuilt()
+	{
+		LocalisationHandler language = SceneHost.Attach<LocalisationHandler>();
+		language.ShowPanel();
+		Assert.True(language.popupPanel.activeSelf);
+		language.HidePanel();
+		Assert.True(SceneHost.RunUntil(() => !language.popupPanel.activeSelf, MaxFrames));
+
+		FacebookLoginButton facebook = SceneHost.Attach<FacebookLoginButton>();
+		facebook.gameObject.AddComponent<BoxCollider>();
+		facebook.IsLoggedIn = true;
+		facebook.IsEnabled = false;
+		Assert.Equal("Logout", facebook.m_ButtonLabel.text);
+		Assert.True(!facebook.GetComponent<BoxCollider>().enabled && facebook.m_ButtonImage.alpha == 0.6f);
+
+		HUDFPS fps = SceneHost.Attach<HUDFPS>();
+		SceneHost.Step(20);
+		Assert.Equal("30.00 FPS", fps.m_FPSLabel.text);
+
+		BMFontCharacterTestManager fonts = SceneHost.Attach<BMFontCharacterTestManager>();
+		BMFontCharacterTestManager.LanguageModel hindi = new BMFontCharacterTestManager.LanguageModel { name = "Hindi" };
+		typeof(BMFontCharacterTestManager).GetField("AllLangugages", BindingFlags.Instance | BindingFlags.NonPublic)
+			.SetValue(fonts, new List<BMFontCharacterTestManager.LanguageModel> { hindi });
+		Assert.Same(hindi, fonts.GetDataList("Hindi"));
+		Assert.Null(fonts.GetDataList("hindi"));
+
+		GameObject quad = new GameObject("Quad");
+		quad.AddComponent<MeshFilter>();
+		quad.AddComponent<SharedTest>();
+		SceneHost.Step();
+		Mesh mesh = quad.GetComponent<MeshFilter>().mesh;
+		Assert.Equal(new Vector2(10f, 1f), mesh.uv[3]);
+		Assert.Equal(new[] { 0, 1, 2, 2, 1, 3 }, mesh.triangles);
 	}
 }
