@@ -10,7 +10,7 @@ public class RainyWeatherRenderer : IWeatherRenderer
     public override void Render(WeatherScriptableObject weatherObject, WeatherType weatherType)
     {
         // Clearing runs before the null check, so a null weatherObject still empties the scene for
-        // any type but NORMAL. For NORMAL nothing is cleared and new elements are added on top of
+        // any type but Normal. For Normal nothing is cleared and new elements are added on top of
         // what is already there.
         if (WeatherType.Normal != weatherType)
             ClearWeatherElements(weatherType);
