@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public static class SceneHost
 	{
-		/// <summary>Creates a GameObject with the script, gives its unset serialized engine-object fields blank objects, then activates it (Awake, OnEnable) unless the scene holds it switched off (active false: it wakes when the game's code activates it).</summary>
+		/// <summary>Creates a GameObject with the script, gives its unset serialized fields blank objects (see Fill), then activates it (Awake, OnEnable) unless the scene holds it switched off (active false: it wakes when the game's code activates it).</summary>
 		public static T Attach<T>(string name = null, bool active = true) where T : MonoBehaviour
 		{
 			return (T)Attach(typeof(T), name, active);
@@ -23,48 +23,98 @@ namespace UnityEngine
 			return c;
 		}
 
+		/// <summary>Adds the script to an object of the scene or to a prefab (a blank of a ...Prefab field) with its blanks as Attach gives them; an active object goes off and on again, so the script wakes with its fields set.</summary>
+		public static T Attach<T>(GameObject go) where T : MonoBehaviour
+		{
+			bool active = go.activeSelf;
+			go.SetActive(false);
+			T c = go.AddComponent<T>();
+			Fill(c, go, 0);
+			go.SetActive(active);
+			return c;
+		}
+
+		// As a scene file holds a script: every unset serialized engine-object field gets a blank object of its type,
+		// and, as Unity's deserialization does, every unset list or array an empty one and every unset [Serializable]
+		// object a new one (the game's scripts only; the stand-ins make their own).
 		static void Fill(Component c, GameObject owner, int depth)
 		{
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || !typeof(Object).IsAssignableFrom(f.FieldType) || !Cloner.IsSerialized(f))
+					if (f.IsInitOnly || !Cloner.IsSerialized(f))
 						continue;
+					if (!typeof(Object).IsAssignableFrom(f.FieldType))
+					{
+						if (f.GetValue(c) == null && t.Assembly != typeof(MonoBehaviour).Assembly)
+							f.SetValue(c, Deserialized(f.FieldType, 0));
+						continue;
+					}
 					if ((Object)f.GetValue(c) != null)
 						continue;
-					Object blank = Blank(f.FieldType, f.Name, owner, depth);
-					if (blank == null)
-						continue;
-					GameObject go = blank as GameObject ?? (blank is Component ? ((Component)blank).gameObject : null);
-					if (go != null)
-						go.m_Owner = owner;
-					f.SetValue(c, blank);
+					Object blank = Blank(f.FieldType, f.Name, c.gameObject, owner, depth);
+					if (blank != null)
+						f.SetValue(c, blank);
 				}
 		}
 
+		static object Deserialized(Type type, int depth)
+		{
+			if (type.IsArray)
+				return Array.CreateInstance(type.GetElementType(), 0);
+			if (type == typeof(string) || depth > 3 || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+				return null;
+			object o = Activator.CreateInstance(type, true);
+			if (!type.IsGenericType)
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsInitOnly && Cloner.IsSerialized(f) && !typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(o) == null)
+						f.SetValue(o, Deserialized(f.FieldType, depth + 1));
+			return o;
+		}
+
 		// A blank script's own references are blank objects too, a few levels deep, as a scene wires them.
+		// A widget (a GameObject, a Transform, a UI, sprite or tween component) sits in a container object of its own
+		// under the script's object, as a scene nests it; tweens wait switched off until the code plays them. Other
+		// blanks (engine components, the game's own scripts) stand apart but go with the script's object on level loads.
 		// A field named ...Prefab refers to an asset: outside the scene, never awake; Instantiate makes live copies.
+		// A prefab's own blanks are parts of it (in its containers), so that each copy gets its own.
 		// A blank of one of the game's own scripts starts switched off, as a scene holds its popups, panels and
 		// runtime slots (the race's player in the menu): its Awake, Start and Update run only once the game's
 		// code activates it. Scripts that a scene runs from the start are attached by the host itself.
-		static Object Blank(Type type, string name, GameObject owner, int depth)
+		static Object Blank(Type type, string name, GameObject holder, GameObject owner, int depth)
 		{
 			if (type.IsAbstract)
 				return null;
-			bool asset = name.IndexOf("Prefab", StringComparison.OrdinalIgnoreCase) >= 0;
-			if (type == typeof(GameObject))
-				return new GameObject(name, asset);
-			if (type == typeof(Transform))
-				return new GameObject(name, asset).transform;
-			if (typeof(Component).IsAssignableFrom(type))
+			bool reference = name.IndexOf("Prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+			bool asset = reference || holder.m_IsAsset;
+			bool component = typeof(Component).IsAssignableFrom(type);
+			if (type == typeof(GameObject) || component)
 			{
+				bool stub = type.Assembly == typeof(MonoBehaviour).Assembly;
 				GameObject go = new GameObject(name, asset);
 				go.SetActive(false);
-				Component c = go.AddComponent(type);
-				if (depth < 2)
-					Fill(c, owner, depth + 1);
-				go.SetActive(asset || !typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly == typeof(MonoBehaviour).Assembly);
-				return c;
+				if (!reference && (holder.m_IsAsset || !component || type == typeof(Transform) || stub && type.Namespace != typeof(Object).Namespace))
+				{
+					GameObject box = new GameObject(name + "Group", asset);
+					box.transform.parent = holder.transform;
+					go.transform.parent = box.transform;
+				}
+				else if (!asset)
+					go.m_Owner = owner;
+				Object blank = go;
+				if (type == typeof(Transform))
+					blank = go.transform;
+				else if (component)
+				{
+					Component c = go.AddComponent(type);
+					if (depth < 2)
+						Fill(c, owner, depth + 1);
+					if (c is UITweener)
+						((UITweener)c).enabled = false;
+					blank = c;
+				}
+				go.SetActive(asset || !typeof(MonoBehaviour).IsAssignableFrom(type) || stub);
+				return blank;
 			}
 			Object o;
 			if (typeof(ScriptableObject).IsAssignableFrom(type))

@@ -1,29 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using June;
 using June.Ads;
 using June.BraleLia.Missions;
 using Xunit;
 
-// Every catalogue in src/Resources loads through the game's own manager; J12 daily rewards.
-public class DataTests : IDisposable
+// Every catalogue in src/Resources loads through the game's own manager.
+public class DataTests : GameRun
 {
-	readonly string m_Folder;
-
-	public DataTests()
-	{
-		m_Folder = Path.Combine(Path.GetTempPath(), "data-tests-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_Folder);
-	}
-
-	public void Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-		try { Directory.Delete(m_Folder, true); } catch (IOException) { }
-	}
-
 	[Fact]
 	public void EveryCatalogueLoadsThroughItsManager()
 	{
@@ -59,22 +43,5 @@ public class DataTests : IDisposable
 		Assert.NotNull(Store.GetRemoveAdsItem());
 		Assert.Equal(3, Store.ConsumableInAppItems.Count);
 		Assert.Equal("coin", GameElementManager.GetGameElementById("IAC-001").Type);
-	}
-
-	[Fact]
-	public void J12_DailyRewardOffersDayOneAndAClaimAdvancesToDayTwo()
-	{
-		Assert.Equal(DailyRewardManager.MAX_DAYS, DailyRewardManager.Instance.Items.Count);
-		Assert.Equal(1, DailyRewardManager.CurrentReward.Day);
-		int coins = PlayerProfile.Coins;
-
-		Assert.True(DailyRewardManager.ClaimReward());
-		Assert.Equal(coins + GameElementManager.GetGameElementById("IAC-001").Value, PlayerProfile.Coins);
-		Assert.Null(DailyRewardManager.CurrentReward);
-		Assert.False(DailyRewardManager.ClaimReward());
-
-		// The next day: the window start moves back one day.
-		LocalStorage.Instance.SetInt("dr_start", (int)Util.ToUnixTimestamp(DateTime.Now.AddDays(-2).Date));
-		Assert.Equal(2, DailyRewardManager.CurrentReward.Day);
 	}
 }

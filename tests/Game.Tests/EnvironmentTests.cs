@@ -1,26 +1,10 @@
-using System;
-using System.IO;
 using UnityEngine;
 using WeatherData;
 using Xunit;
 
 // J25: a level whose data says Rainy gets its rainy layout from WeatherManager and RainyWeatherRenderer.
-public class EnvironmentTests : IDisposable
+public class EnvironmentTests : GameRun
 {
-	readonly string m_Folder;
-
-	public EnvironmentTests()
-	{
-		m_Folder = RaceScene.NewDataFolder();
-	}
-
-	public void Dispose()
-	{
-		SceneHost.Reset();
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-		try { Directory.Delete(m_Folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
-	}
-
 	static WeatherScriptableObject RainyLayout()
 	{
 		WeatherScriptableObject rain = ScriptableObject.CreateInstance<WeatherScriptableObject>();

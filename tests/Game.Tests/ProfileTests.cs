@@ -1,29 +1,18 @@
 using System;
 using System.IO;
-using UnityEngine;
 using Xunit;
 
 // J8: the local profile and economy through PlayerProfile and LocalStorage, and the storage hash check.
-public class ProfileTests : IDisposable
+public class ProfileTests : GameRun
 {
-	readonly string m_Root;
-
 	public ProfileTests()
 	{
-		m_Root = Path.Combine(Path.GetTempPath(), "profile-tests-" + Guid.NewGuid().ToString("N"));
 		UseFolder("run1");
-	}
-
-	public void Dispose()
-	{
-		SceneHost.Reset();
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-		try { Directory.Delete(m_Root, true); } catch (IOException) { }
 	}
 
 	string UseFolder(string name)
 	{
-		string folder = Path.Combine(m_Root, name);
+		string folder = Path.Combine(Folder, name);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", folder);
 		return folder;
 	}
@@ -59,7 +48,7 @@ public class ProfileTests : IDisposable
 		Assert.Single(PlayerProfile.UnlockedItems);
 		PlayerProfile.Save();
 
-		string run2 = Restart(Path.Combine(m_Root, "run1"), "run2");
+		string run2 = Restart(Path.Combine(Folder, "run1"), "run2");
 		Assert.True(LocalStorage.Instance.ValidateStorage());
 		Assert.Equal(90, PlayerProfile.Coins);
 		Assert.True(PlayerProfile.IsPurchased("IGF-001"));
@@ -81,7 +70,7 @@ public class ProfileTests : IDisposable
 	[Fact]
 	public void SaveKeepsABrokenSealBrokenUntilSaveWithHash()
 	{
-		string folder = Path.Combine(m_Root, "run1");
+		string folder = Path.Combine(Folder, "run1");
 		LocalStorage.Instance.SetInt("coins", 5);
 		LocalStorage.Instance.Save();
 		Assert.True(LocalStorage.Instance.ValidateStorage());

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using June.BraleLia.Missions;
 using UnityEngine;
 using Xunit;
@@ -16,26 +14,6 @@ static class RaceScreens
 	public static void Tap(GameObject button)
 	{
 		UIEventListener.Get(button).onClick(button);
-	}
-
-	// A scene nests each of a script's labels, sprites and buttons in a group of its own under the
-	// script's object; the blank ones SceneHost makes are roots, so they are put into such groups.
-	// The script's tweens wait, switched off, until the script plays them.
-	public static T Nest<T>(T script) where T : MonoBehaviour
-	{
-		foreach (FieldInfo f in script.GetType().GetFields())
-		{
-			object value = f.GetValue(script);
-			if (value is UITweener)
-				((UITweener)value).enabled = false;
-			Transform t = value is GameObject ? ((GameObject)value).transform : value is Component && !(value is MonoBehaviour && ((Component)value).gameObject == script.gameObject) ? ((Component)value).transform : null;
-			if (null == t || null != t.parent || t == script.transform)
-				continue;
-			GameObject group = new GameObject(f.Name + "Group");
-			group.transform.parent = script.transform;
-			t.parent = group.transform;
-		}
-		return script;
 	}
 
 	// The tutorial map's steps in the HUD: two jumps, a power to pick up where its trigger stands on
@@ -57,7 +35,7 @@ static class RaceScreens
 		June.DailyRewardManager.ClaimReward();
 		return RaceScene.Add<MainMenu>("MainMenu", menu =>
 		{
-			menu.m_SettingsPopup = RaceScene.Add<SettingsScript>("SettingsPopup", s => s.m_Target = menu, null, null, null, false).gameObject;
+			menu.m_SettingsPopup = RaceScene.Add<SettingsScript>("SettingsPopup", s => s.m_Target = menu, null, null, false).gameObject;
 			menu.m_MoreGameContainer.transform.parent = RaceScene.Add<AdBubbleButtonManager>("AdBubble").transform;
 			foreach (GameObject off in new GameObject[] { menu.m_MoreGameContainer, menu.m_FreeCoinVootAdPopup, menu.m_WynkPremiumAlert, menu.m_MathVsAlienNativeAdPanel, menu.m_Spinner, menu.m_LeaderboardPanel, menu.m_FirstTimeCharacterPopup })
 				off.SetActive(false);
@@ -76,11 +54,10 @@ static class RaceScreens
 	// spinner and podium offer it opens.
 	public static void ResultsPopup(GameOverPopupScript popup)
 	{
-		popup.m_Spinner = RaceScene.Add<SpinnerScript>("Spinner", Spinner, null, null, null, false).gameObject;
-		popup.m_MissionToast = RaceScene.Add<MissionToastScript>("MissionToast", null, null, null, null, false).gameObject;
-		popup.m_CharacterRentPopup = RaceScene.Add<RentPopupScript>("CharacterRentPopup", RentPopup, null, null, null, false);
-		popup.m_WeaponRentPopup = RaceScene.Add<RentPopupScript>("WeaponRentPopup", RentPopup, null, null, null, false);
-		Nest(popup);
+		popup.m_Spinner = RaceScene.Add<SpinnerScript>("Spinner", Spinner, popup.transform, null, false).gameObject;
+		popup.m_MissionToast = RaceScene.Add<MissionToastScript>("MissionToast", null, popup.transform, null, false).gameObject;
+		popup.m_CharacterRentPopup = RaceScene.Add<RentPopupScript>("CharacterRentPopup", RentPopup, popup.transform, null, false);
+		popup.m_WeaponRentPopup = RaceScene.Add<RentPopupScript>("WeaponRentPopup", RentPopup, popup.transform, null, false);
 		Tween<TweenPosition>(popup.m_ScoreContent, true);
 		popup.m_ScoreContent.SetActive(false);
 		Tween<TweenPosition>(popup.m_BottomContent);
@@ -94,7 +71,7 @@ static class RaceScreens
 		popup.m_Tutorial.SetActive(false);
 		for (int i = 0; i < 4; i++)
 		{
-			popup.m_ScoreList.Add(RaceScene.Add<PodiumScoreItem>("Score" + i, r => { Tween<TweenScale>(r.gameObject); r.m_YouIcon.SetActive(false); }, popup.m_ScoreContent.transform, null, null, false));
+			popup.m_ScoreList.Add(RaceScene.Add<PodiumScoreItem>("Score" + i, r => { Tween<TweenScale>(r.gameObject); r.m_YouIcon.SetActive(false); }, popup.m_ScoreContent.transform, null, false));
 			foreach (List<UISprite> particles in new[] { popup.m_CoinsParticles, popup.m_TrophiesParticles })
 			{
 				UISprite particle = new GameObject("Particle" + i).AddComponent<UISprite>();
@@ -123,7 +100,6 @@ static class RaceScreens
 	// The spinner popup: the mystery box with its animator and collider, the tweens of the reveal.
 	public static void Spinner(SpinnerScript s)
 	{
-		Nest(s);
 		s.m_MysteryBox.AddComponent<Animator>();
 		s.m_MysteryBox.AddComponent<MysteryBoxScript>().m_Target = s.gameObject;
 		Tween<TweenScale>(s.m_TotalCoinsHud);
@@ -134,27 +110,8 @@ static class RaceScreens
 	}
 }
 
-public class RaceScreensTests : IDisposable
+public class RaceScreensTests : GameRun
 {
-	readonly string m_Folder;
-
-	public RaceScreensTests()
-	{
-		RaceScene.EndProcess();
-		m_Folder = RaceScene.NewDataFolder();
-		Etcetera.ClearAlerts();
-		// The missions' config keeps its completion in memory for the process: each test loads it afresh.
-		MissionManager.Instance.Clear();
-		typeof(MissionManager).GetField("_ActiveMission", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-	}
-
-	public void Dispose()
-	{
-		RaceScene.EndProcess();
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-		try { Directory.Delete(m_Folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
-	}
-
 	// Runs the race to its end on the ground: the human crosses the line first, then the AI runners.
 	static void FinishRace()
 	{
@@ -450,11 +407,7 @@ public class RaceScreensTests : IDisposable
 		GameManager gm = RaceScene.Boot();
 		gm.ChangeGameState(GameState.GamePlay);
 		SceneHost.RegisterSceneBuilder(scene => { if (scene == "Loading") RaceScene.Add<Loading>("Loading"); });
-		InGameTutorialEndPopupScript end = RaceScene.Add<InGameTutorialEndPopupScript>("InGameTutorialEndPopup", p =>
-		{
-			p.m_MoveAnimation.enabled = false;
-			p.m_scaleAnim.enabled = false;
-		});
+		InGameTutorialEndPopupScript end = RaceScene.Add<InGameTutorialEndPopupScript>("InGameTutorialEndPopup");
 		Assert.True(SceneHost.RunUntil(() => end.m_scaleAnim.tweenFactor == 1f, 120));
 		RaceScreens.Tap(end.m_NextButton);
 		Assert.Equal(GameState.Menu, gm.m_GameState);

@@ -1,7 +1,5 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -10,9 +8,9 @@ using Xunit;
 // fields set before Awake, then driven on the engine stand-in's player loop.
 static class RaceScene
 {
-	// Scene objects get blank engine objects for unset fields (SceneHost's own filler) and, as
-	// Unity's serializer does, instances for unset [Serializable] class and list fields.
-	public static T Add<T>(string name, Action<T> setup = null, Transform parent = null, string tag = null, Action<T> preset = null, bool active = true) where T : MonoBehaviour
+	// A scene object with its script (SceneHost.Attach: blanks for unset fields); setup sets its
+	// serialized fields before it wakes.
+	public static T Add<T>(string name, Action<T> setup = null, Transform parent = null, string tag = null, bool active = true) where T : MonoBehaviour
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
@@ -20,75 +18,19 @@ static class RaceScene
 			go.tag = tag;
 		if (null != parent)
 			go.transform.parent = parent;
-		T c = go.AddComponent<T>();
-		if (null != preset)
-			preset(c);
-		// References to runners are wired at run time, not in the scene: no blank runners.
-		List<FieldInfo> runnerFields = new List<FieldInfo>();
+		T c = SceneHost.Attach<T>(go);
+		// References to runners are wired at run time, not in the scene: their blanks go.
 		for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (typeof(PlatformControllerBase).IsAssignableFrom(f.FieldType) && null == f.GetValue(c))
+				if (typeof(PlatformControllerBase).IsAssignableFrom(f.FieldType) && null != f.GetValue(c))
 				{
-					runnerFields.Add(f);
-					f.SetValue(c, RunnerPlaceholder);
+					UnityEngine.Object.DestroyImmediate(((Component)f.GetValue(c)).gameObject);
+					f.SetValue(c, null);
 				}
-		MethodInfo fill = typeof(SceneHost).GetMethod("Fill", BindingFlags.NonPublic | BindingFlags.Static);
-		fill.Invoke(null, fill.GetParameters().Length == 3 ? new object[] { c, go, 0 } : new object[] { c, go });
-		foreach (FieldInfo f in runnerFields)
-			f.SetValue(c, null);
-		for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				bool serialized = !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
-				if (!serialized || f.IsInitOnly || null != f.GetValue(c) || f.FieldType.IsValueType || f.FieldType == typeof(string))
-					continue;
-				if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
-					f.SetValue(c, Activator.CreateInstance(f.FieldType));
-				else if (f.FieldType.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && null != f.FieldType.GetConstructor(Type.EmptyTypes))
-					f.SetValue(c, Activator.CreateInstance(f.FieldType));
-			}
 		if (null != setup)
 			setup(c);
 		go.SetActive(active);
 		return c;
-	}
-
-	static PlayerController s_Placeholder;
-	static PlayerController RunnerPlaceholder
-	{
-		get
-		{
-			if (null == s_Placeholder)
-			{
-				GameObject go = new GameObject("RunnerPlaceholder");
-				go.SetActive(false);
-				s_Placeholder = go.AddComponent<PlayerController>();
-			}
-			return s_Placeholder;
-		}
-	}
-
-	public static string NewDataFolder()
-	{
-		SceneHost.Reset();
-		string folder = Path.Combine(Path.GetTempPath(), "race-tests-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", folder);
-		return folder;
-	}
-
-	// The game's process ends: no objects, no server call under way (a sync whose answer the ended
-	// player loop never delivers would keep the next sync waiting), no update pending, the scene
-	// stack back at the menu.
-	public static void EndProcess()
-	{
-		SceneHost.Reset();
-		SceneManager.CurrentScene = "MainMenu";
-		SceneManager.SceneAttributes.Clear();
-		typeof(SceneManager).GetField("_SceneStack", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Stack<string>(new[] { "MainMenu" }));
-		typeof(SceneManager).GetField("m_IsStoreSceneLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		foreach (string flag in new[] { "IsRegistering", "isSyncing" })
-			typeof(June.Api.BraleLiaApi).GetField(flag, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		typeof(June.Api.BraleLiaApi).GetProperty("IsNewVersionAvailable").SetValue(null, false);
 	}
 
 	public static GameManager Boot()
@@ -151,8 +93,6 @@ static class RaceScene
 			p.m_GroundHitEffect.AddComponent<ParticleSystem>();
 			p.m_ShieldEffect.AddComponent<ParticleSystem>();
 			p.m_PlayerIndicator.AddComponent<tk2dSprite>();
-		}, null, tag, p =>
-		{
 			new GameObject("FollowTransform").transform.parent = p.transform;
 			CharacterController controller = p.GetComponent<CharacterController>();
 			controller.height = 120f;
@@ -164,7 +104,7 @@ static class RaceScene
 			GameObject tracker = new GameObject("EventsTracker");
 			tracker.transform.parent = p.transform;
 			p.m_EventTracker = tracker.AddComponent<EventsTracker>();
-		});
+		}, null, tag);
 		return runner;
 	}
 
@@ -172,7 +112,10 @@ static class RaceScene
 	{
 		return Add<HUDManager>("HUD", h =>
 		{
-			RaceScreens.Nest(h);
+			h.m_MissionToast = Add<MissionToastScript>("MissionToast", null, h.transform).gameObject;
+			h.m_PopUpWindow = Add<AlertPopupScript>("AlertPopup", null, h.transform);
+			h.m_GameOverPopup = Add<GameOverPopupScript>("GameOverPopup", RaceScreens.ResultsPopup, h.transform, null, false);
+			h.m_InGameTutorialMessages = Add<InGameTutorialMessageHandler>("InGameTutorial", RaceScreens.TutorialSteps, h.transform, null, false).gameObject;
 			h.m_CounterSprite.AddComponent<UISprite>();
 			h.m_CounterSprite.AddComponent<TweenScale>().duration = 0.5f;
 			h.m_PauseMenu.AddComponent<TweenPosition>();
@@ -188,12 +131,6 @@ static class RaceScene
 				icon.AddComponent<JuneTweenEdit>();
 				icon.SetActive(false);
 			}
-		}, null, null, h =>
-		{
-			h.m_MissionToast = Add<MissionToastScript>("MissionToast").gameObject;
-			h.m_PopUpWindow = Add<AlertPopupScript>("AlertPopup");
-			h.m_GameOverPopup = Add<GameOverPopupScript>("GameOverPopup", RaceScreens.ResultsPopup, null, null, null, false);
-			h.m_InGameTutorialMessages = Add<InGameTutorialMessageHandler>("InGameTutorial", RaceScreens.TutorialSteps, null, null, null, false).gameObject;
 		});
 	}
 
@@ -203,7 +140,7 @@ static class RaceScene
 	{
 		new GameObject("SpawnPoint4");
 		Add<tk2dCamera>("tk2dCamera");
-		Add<CameraControl>("Camera", c => c.gameObject.AddComponent<AudioSource>(), null, "MainCamera", c => c.gameObject.AddComponent<Camera>());
+		Add<CameraControl>("Camera", c => { c.gameObject.AddComponent<Camera>(); c.gameObject.AddComponent<AudioSource>(); }, null, "MainCamera");
 		Add<WeatherManager>("WeatherManager", w => w.gameObject.AddComponent<RainyWeatherRenderer>());
 		Add<AIManager>("AIManager", a => a.m_PowerUpsDecision.Add(1f));
 		AddHud();
@@ -258,22 +195,8 @@ static class RaceScene
 	}
 }
 
-public class RaceTests : IDisposable
+public class RaceTests : GameRun
 {
-	readonly string m_Folder;
-
-	public RaceTests()
-	{
-		m_Folder = RaceScene.NewDataFolder();
-	}
-
-	public void Dispose()
-	{
-		RaceScene.EndProcess();
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-		try { Directory.Delete(m_Folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
-	}
-
 	// J21: ChangeLevel goes through Loading to the map; AIManager seats the human and three AI
 	// runners with a GameStats each, and the HUD counts 3-2-1-Bhago before the runners start.
 	[Fact]

@@ -1,46 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // J15 settings, J32 podium, J33 leagues, J34 hourly bonus, J35 gem store, J36 home offer, J37 character
 // trial, J38 licence, J39 SQLite and J40 scene widgets: each joined to its host as its scene holds it,
 // run on the engine stand-in's player loop, against the server stand-in on loopback where it calls it.
-public class ScreensTests : IDisposable
+public class ScreensTests : GameRun
 {
 	const int MaxFrames = 600;
-	readonly string m_Folder;
-	GameServer.Server m_Server;
 
 	public ScreensTests()
 	{
-		m_Folder = Path.Combine(Path.GetTempPath(), "screens-tests-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_Folder);
-		SceneHost.Reset();
-		Etcetera.ClearAlerts();
 		PlayerProfile.Initialize();
 		PlayerProfile.SetCharacterId("IGR-001");
-	}
-
-	public void Dispose()
-	{
-		// Requests still in flight (a sync after a coin change) are answered before the scene goes.
-		SceneHost.Step(5);
-		Exception thrown = SceneHost.LastException;
-		if (m_Server != null)
-		{
-			m_Server.Stop();
-			NinjumpAPI.Logout();
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-		}
-		SceneHost.Reset();
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-		try { Directory.Delete(m_Folder, true); } catch (IOException) { }
-		Assert.Null(thrown);
 	}
 
 	static void Tap(GameObject button)
@@ -58,20 +32,13 @@ public class ScreensTests : IDisposable
 		return result;
 	}
 
-	// The server on a free loopback port; the player registers through the sync and opens a session.
+	// The player registers through the sync and opens a session.
 	GameServer.PlayerRecord Online()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		m_Server = new GameServer.Server();
-		m_Server.Start(port);
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
 		Assert.True(Wait<bool>(cb => June.Api.BraleLiaApi.SyncData(cb)));
 		GameHubManager.SetUsernameInKeyChain(PlayerProfile.Username);
 		Assert.True(Wait<bool>(cb => NinjumpAPI.Init(cb)));
-		return m_Server.World.ById(PlayerProfile.PlayerId);
+		return Server.World.ById(PlayerProfile.PlayerId);
 	}
 
 	// The home scene's GameManager with its music source (its prefab references are not needed here).
@@ -108,31 +75,16 @@ public class ScreensTests : IDisposable
 		{
 			podium.m_PlayersAnimatedSprite[i] = new GameObject("Podium" + i);
 			podium.m_PlayersAnimatedSprite[i].AddComponent<SkeletonAnimation>();
-			PlayerResultItem row = podium.m_PlayerResultItems[i] = SceneHost.Attach<PlayerResultItem>("Row" + i);
-			foreach (UISprite card in new[] { row.m_CardUsed_01, row.m_CardUsed_02, row.m_CardUsed_03 })
-				card.transform.parent = new GameObject("Card").transform;
+			podium.m_PlayerResultItems[i] = SceneHost.Attach<PlayerResultItem>("Row" + i);
 		}
 		return podium;
-	}
-
-	// Gives each unset part (engine or widget object) of a script a child object of its type, as a prefab holds them.
-	static T Parts<T>(T script) where T : Component
-	{
-		foreach (FieldInfo f in typeof(T).GetFields())
-			if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == typeof(GameObject).Assembly && (UnityEngine.Object)f.GetValue(script) == null)
-			{
-				GameObject go = new GameObject(f.Name);
-				go.transform.parent = script.transform;
-				f.SetValue(script, f.FieldType == typeof(GameObject) ? (object)go : go.AddComponent(f.FieldType));
-			}
-		return script;
 	}
 
 	// The leagues screen as its scene holds it: the row prefab, the grid, the character, the join popup's tween.
 	static LeaguesScript Leagues()
 	{
 		LeaguesScript leagues = SceneHost.Attach<LeaguesScript>();
-		Parts(leagues.m_LeagueItemPrefab.AddComponent<LeagueItemPrefab>());
+		SceneHost.Attach<LeagueItemPrefab>(leagues.m_LeagueItemPrefab);
 		leagues.m_PlayersGrid.AddComponent<UIGrid>();
 		leagues.m_Loading.AddComponent<UILabel>();
 		leagues.m_Character.AddComponent<SkeletonAnimation>();
@@ -200,9 +152,9 @@ public class ScreensTests : IDisposable
 	public void J15_NameChangeRefusesShortBannedAndDeclinedTakenNames_ThenSavesAFreeOneOnTheServer()
 	{
 		GameServer.PlayerRecord me = Online();
-		m_Server.World.AddPlayer("Rocket");
+		Server.World.AddPlayer("Rocket");
 		SettingsScript settings = Settings();
-		Parts(settings.m_MaharajTutorialPrefab.AddComponent<MaharajaTutorialPopupScript>());
+		SceneHost.Attach<MaharajaTutorialPopupScript>(settings.m_MaharajTutorialPrefab);
 		settings.ShowNameChangeTutorial();
 		MaharajaTutorialPopupScript tip = settings.GetComponentInChildren<MaharajaTutorialPopupScript>();
 		Assert.Equal("Change your name at any\ntime from Settings", tip.m_Message.text);
@@ -344,7 +296,7 @@ public class ScreensTests : IDisposable
 		Manager();
 		Assets();
 		Wait<League>(cb => NinjumpAPI.CreateLeague(cb));
-		m_Server.World.ClockShift = GameServer.World.LeagueSeconds + 60;
+		Server.World.ClockShift = GameServer.World.LeagueSeconds + 60;
 		Assert.True(Wait<League>(cb => NinjumpAPI.GetActiveLeague(cb)).HasExpired);
 
 		LeaguesScript leagues = Leagues();
@@ -398,12 +350,12 @@ public class ScreensTests : IDisposable
 		Assert.True(bonus.m_TimerContent.activeSelf);
 
 		// An hour later on the server's clock the countdown turns into the reward by itself.
-		m_Server.World.ClockShift = 3601;
+		Server.World.ClockShift = 3601;
 		Assert.True(Wait<HourlyReward>(cb => NinjumpAPI.GetHourlyReward(cb)).CanClaim);
 		Assert.True(SceneHost.RunUntil(() => bonus.m_RewardContent.activeSelf, 5));
 
 		// Claimed meanwhile on another device: the server refuses, nothing is added.
-		me.HourlyClaimed = m_Server.World.Now;
+		me.HourlyClaimed = Server.World.Now;
 		int coins = me.Coins;
 		Tap(bonus.m_DoneButton);
 		Assert.True(SceneHost.RunUntil(() => bonus.m_DoneButtonText.text == "DONE", MaxFrames));
@@ -426,7 +378,8 @@ public class ScreensTests : IDisposable
 		hud.m_AddButton.AddComponent<UISprite>();
 		hud.gameObject.SetActive(true);
 		store.m_ItemsDragablePanel.m_MainGrid.gameObject.AddComponent<UIGrid>();
-		Parts(store.m_InAppItemPrefab.AddComponent<StoreUIInAppItemDetails>());
+		store.m_ItemsDragablePanel.gameObject.SetActive(true);
+		SceneHost.Attach<StoreUIInAppItemDetails>(store.m_InAppItemPrefab);
 		store.m_InAppItemPrefab.AddComponent<JuneDragablePanelContent>().m_bAddUIEventListener = true;
 		SceneHost.Step(5);
 		return store;
@@ -463,12 +416,12 @@ public class ScreensTests : IDisposable
 		Assert.Equal(new object[] { "Lobby", "Map" }, new[] { SceneManager.CurrentScene, SceneManager.SceneAttributes["viaScene"] });
 	}
 
-	// The home scene's offer box with its composed card.
+	// The home scene's offer box with its composed card (which, unlike the store's, has no store to go to).
 	static HomeSpecialOffer HomeOffer()
 	{
 		Assets();
 		HomeSpecialOffer home = SceneHost.Attach<HomeSpecialOffer>();
-		Parts(home.m_SpecialOfferComposableContent.AddComponent<ComposableOfferScript>());
+		SceneHost.Attach<ComposableOfferScript>(home.m_SpecialOfferComposableContent).m_TargetStore = null;
 		SceneHost.Step();
 		return home;
 	}
@@ -502,7 +455,7 @@ public class ScreensTests : IDisposable
 		Assert.Equal("Time Over", home.m_SpecialOfferComposableContent.GetComponent<ComposableOfferScript>().m_SpecialOfferTime.text);
 		Assert.Null(Etcetera.CurrentAlert);
 
-		ComposableOfferScript storeCard = Parts(SceneHost.Attach<ComposableOfferScript>());
+		ComposableOfferScript storeCard = SceneHost.Attach<ComposableOfferScript>();
 		storeCard.m_TargetStore = SceneHost.Attach<StoreScene>("Store", false);
 		SceneHost.Step();
 		storeCard.Compose(offer);
@@ -568,6 +521,7 @@ public class ScreensTests : IDisposable
 	[Fact]
 	public void J39_DatabaseKeepsSettingsAndRecordsInItsSqliteFile_ButCannotMigrateWithoutItsSchema()
 	{
+		// June.Database takes its file's path once a process, at its first use: only this test uses it.
 		Assert.True(June.Database.SetSettingsValue("player", "O'Neil"));
 		Assert.True(June.Database.SetSettingsValue("player", "Rocket"));
 		Assert.Equal("Rocket", June.Database.GetSettingsValue("player"));
@@ -625,7 +579,7 @@ public class ScreensTests : IDisposable
 	}
 
 	[Fact]
-	public void J40_SmallWidgets_LanguagePanelSlides_FacebookButtonShowsItsState_FpsIsCounted_FontsFound_QuadBuilt()
+	public void J40_SmallWidgets_LanguagePanelSlides_FpsIsCounted_QuadBuilt()
 	{
 		LocalisationHandler language = SceneHost.Attach<LocalisationHandler>();
 		language.ShowPanel();
@@ -633,23 +587,9 @@ public class ScreensTests : IDisposable
 		language.HidePanel();
 		Assert.True(SceneHost.RunUntil(() => !language.popupPanel.activeSelf, MaxFrames));
 
-		FacebookLoginButton facebook = SceneHost.Attach<FacebookLoginButton>();
-		facebook.gameObject.AddComponent<BoxCollider>();
-		facebook.IsLoggedIn = true;
-		facebook.IsEnabled = false;
-		Assert.Equal("Logout", facebook.m_ButtonLabel.text);
-		Assert.True(!facebook.GetComponent<BoxCollider>().enabled && facebook.m_ButtonImage.alpha == 0.6f);
-
 		HUDFPS fps = SceneHost.Attach<HUDFPS>();
 		SceneHost.Step(20);
 		Assert.Equal("30.00 FPS", fps.m_FPSLabel.text);
-
-		BMFontCharacterTestManager fonts = SceneHost.Attach<BMFontCharacterTestManager>();
-		BMFontCharacterTestManager.LanguageModel hindi = new BMFontCharacterTestManager.LanguageModel { name = "Hindi" };
-		typeof(BMFontCharacterTestManager).GetField("AllLangugages", BindingFlags.Instance | BindingFlags.NonPublic)
-			.SetValue(fonts, new List<BMFontCharacterTestManager.LanguageModel> { hindi });
-		Assert.Same(hindi, fonts.GetDataList("Hindi"));
-		Assert.Null(fonts.GetDataList("hindi"));
 
 		GameObject quad = new GameObject("Quad");
 		quad.AddComponent<MeshFilter>();

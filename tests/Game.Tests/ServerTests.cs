@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using June;
 using June.Api;
 using UnityEngine;
@@ -12,37 +9,11 @@ using Xunit;
 
 // J3 (server sync through BraleLiaApi) and J4 (the NinjumpAPI session layer), against the server
 // stand-in started in-process on a free loopback port, driven by the engine's player loop.
-public class ServerTests : IDisposable
+public class ServerTests : GameRun
 {
-	readonly GameServer.Server m_Server = new GameServer.Server();
-	readonly string m_Folder;
-
 	public ServerTests()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		m_Server.Start(port);
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-		m_Folder = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_Folder);
 		PlayerProfile.Initialize();
-		// Earlier tests may end with a sync under way; a new start of the game has none.
-		foreach (string flag in new[] { "IsRegistering", "isSyncing" })
-			typeof(BraleLiaApi).GetField(flag, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-	}
-
-	public void Dispose()
-	{
-		Exception thrown = SceneHost.LastException;
-		m_Server.Stop();
-		NinjumpAPI.Logout();
-		SceneHost.Reset();
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-		try { Directory.Delete(m_Folder, true); } catch (IOException) { }
-		Assert.Null(thrown);
 	}
 
 	// Makes the call and runs frames until its callback has fired.
@@ -65,7 +36,7 @@ public class ServerTests : IDisposable
 	{
 		Assert.True(Call<bool>(cb => BraleLiaApi.SyncData(cb)));
 		SceneHost.Step(5);
-		GameServer.PlayerRecord record = m_Server.World.ById(PlayerProfile.PlayerId);
+		GameServer.PlayerRecord record = Server.World.ById(PlayerProfile.PlayerId);
 		Assert.NotNull(record);
 		return record;
 	}
@@ -81,7 +52,7 @@ public class ServerTests : IDisposable
 		Assert.True(published);
 		Assert.Equal(me.Name, PlayerProfile.PlayerName);
 		Assert.Equal(me.Id, BraleLiaApi.Player.PlayerId);
-		Assert.Contains("\"adconfigsettings\"", File.ReadAllText(Path.Combine(m_Folder, "jsons", "adconfigsettings")));
+		Assert.Contains("\"adconfigsettings\"", File.ReadAllText(Path.Combine(Folder, "jsons", "adconfigsettings")));
 
 		// A coin change syncs; the player document comes back from the server.
 		June.Api.Player before = BraleLiaApi.Player;
@@ -102,13 +73,13 @@ public class ServerTests : IDisposable
 		int trophies = new GameData((IDictionary<string, object>)Leaderboard.DataToSyncDoc[DateTime.Now.ToString("yyyyMMdd")]).TotalTrophies;
 		Assert.True(Call<bool>(cb => BraleLiaApi.LeaderboardUpdateStats(cb)));
 		Leaderboard weekly = Call<Leaderboard>(cb => BraleLiaApi.LeaderboardWeekly(1, 15, cb));
-		Assert.Equal(new[] { me.Name, m_Server.World.ById(otherId).Name }, weekly.Items.Select(i => i.PlayerName).ToArray());
+		Assert.Equal(new[] { me.Name, Server.World.ById(otherId).Name }, weekly.Items.Select(i => i.PlayerName).ToArray());
 		Assert.Equal(new[] { trophies, 5 }, weekly.Items.Select(i => i.Trophies).ToArray());
 		APIResponse seen = Reply(cb => ApiClient.LeaderboardGlobal("cbr", "2.3", "device-2", otherId, 1, 15, cb));
 		Assert.Contains(new LeaderboardItemCollection((SimpleJson.JsonArray)seen.Result["lb"]), i => i.PlayerName == me.Name);
 
 		// A name change: a taken name gets the next "#n", a banned one the server's message.
-		m_Server.World.ById(otherId).Name = "Rocket";
+		Server.World.ById(otherId).Name = "Rocket";
 		Assert.Equal("False Rocket#1 ", Call<string>(cb => BraleLiaApi.PlayerCheckName("Rocket", (a, n, m) => cb(a + " " + n + " " + m))));
 		Assert.True(Call<bool>(cb => BraleLiaApi.PlayerUpdateName("Rocket", (ok, m) => cb(ok))));
 		Assert.Equal("Rocket#1", PlayerProfile.FullName);
@@ -124,7 +95,7 @@ public class ServerTests : IDisposable
 		BraleLiaApi.VersionCheck();
 		SceneHost.Step(3);
 		Assert.False(raised);
-		m_Server.World.Version = "2.4";
+		Server.World.Version = "2.4";
 		BraleLiaApi.VersionCheck();
 		Assert.True(SceneHost.RunUntil(() => raised, 300));
 		BraleLiaApi.OnNewVersionAvailable -= onNew;

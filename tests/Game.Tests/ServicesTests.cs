@@ -1,8 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using Facebook.Unity;
 using June.Ads;
@@ -14,39 +10,13 @@ using Xunit;
 // J5 ads, J6 analytics, J7 push, J13 video for coins, J14 leaderboards, J16 Facebook share and
 // connect, through the game's own classes on the engine stand-in's player loop, with the server
 // stand-in on a free loopback port.
-public class ServicesTests : IDisposable
+public class ServicesTests : GameRun
 {
 	const int MaxFrames = 600;
-	readonly GameServer.Server m_Server = new GameServer.Server();
-	readonly string m_Folder;
 
 	public ServicesTests()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		m_Server.Start(port);
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-		m_Folder = Path.Combine(Path.GetTempPath(), "services-tests-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_Folder);
-		SceneHost.Reset();
-		Etcetera.ClearAlerts();
-		FacebookSDK.Instance.Logout();
 		PlayerProfile.Initialize();
-		// Earlier tests may end with a sync under way; a new start of the game has none.
-		foreach (string flag in new[] { "IsRegistering", "isSyncing" })
-			typeof(BraleLiaApi).GetField(flag, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-	}
-
-	public void Dispose()
-	{
-		m_Server.Stop();
-		SceneHost.Reset();
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-		try { Directory.Delete(m_Folder, true); } catch (IOException) { }
 	}
 
 	static void Call(object target, string method, params object[] args)
@@ -57,20 +27,6 @@ public class ServicesTests : IDisposable
 	static void Tap(GameObject button)
 	{
 		UIEventListener.Get(button).onClick(button);
-	}
-
-	// The blank widgets SceneHost gives a script become its children, so that Instantiate copies
-	// them with it as it copies a prefab.
-	static GameObject Prefab(MonoBehaviour script)
-	{
-		foreach (FieldInfo field in script.GetType().GetFields())
-		{
-			object value = field.GetValue(script);
-			Transform child = value is GameObject ? ((GameObject)value).transform : value is Component ? ((Component)value).transform : null;
-			if (child != null)
-				child.parent = script.transform;
-		}
-		return script.gameObject;
 	}
 
 	// A menu script joined to the loop without its scene: its Start (which needs the whole home
@@ -85,7 +41,7 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void J5_GameManagerStartsTheAdsAndBothKindsPlayToTheirEnd()
 	{
-		SceneHost.Attach<GameManager>("GameManager");
+		Scenes.GameManager();
 		Assert.True(SceneHost.RunUntil(() => AdManager.Video.IsReady && AdManager.Interstitial.IsReady, MaxFrames));
 		Assert.Equal("iron", AdManager.Video.FirstReadyProvider);
 
@@ -148,7 +104,7 @@ public class ServicesTests : IDisposable
 		Assert.True(SceneHost.RunUntil(() => AdManager.Video.IsReady, MaxFrames));
 		MainMenu menu = DetachedMainMenu();
 		menu.m_CoinsHud = SceneHost.Attach<CoinsHudScript>();
-		menu.m_CoinsHud.m_Coins.transform.parent = menu.m_CoinsHud.transform;
+		menu.m_CoinsHud.m_Coins.gameObject.AddComponent<TweenScale>().enabled = false;
 		int coins = PlayerProfile.Coins;
 
 		Call(menu, "VideoAdsButtonOnTap", menu.m_WatchVideoButton);
@@ -176,11 +132,12 @@ public class ServicesTests : IDisposable
 		bool? synced = null;
 		BraleLiaApi.SyncData(status => synced = status);
 		Assert.True(SceneHost.RunUntil(() => synced.HasValue, MaxFrames));
-		m_Server.World.AddPlayer("Rival").Trophies = 50;
+		Server.World.AddPlayer("Rival").Trophies = 50;
 		SceneHost.Attach<AssetManager>().m_CharacterSkeletonPrefab.AddComponent<SkeletonAnimation>();
 		LeaderboardsScript panel = SceneHost.Attach<LeaderboardsScript>();
-		panel.m_LeaderboardItemPrefab = Prefab(SceneHost.Attach<LeaderboardItemScript>());
-		panel.m_LeaderboardItems = new List<GameObject>();
+		panel.m_PlayerFacebookPicture.gameObject.AddComponent<TweenRotation>().enabled = false;
+		panel.m_PlayerFacebookPicture.gameObject.AddComponent<TweenPosition>().enabled = false;
+		SceneHost.Attach<LeaderboardItemScript>(panel.m_LeaderboardItemPrefab);
 		foreach (GameObject tab in new[] { panel.m_AllTimeButton, panel.m_DailyButton, panel.m_WeeklyButton, panel.m_FriendsButton })
 			tab.AddComponent<UISprite>();
 		SceneHost.Step();
@@ -232,7 +189,7 @@ public class ServicesTests : IDisposable
 		Assert.Equal(FacebookStandIn.UserName, FacebookSDK.Instance.Name);
 		Assert.Equal(FacebookStandIn.UserId, PlayerProfile.FacebookId);
 		Assert.True(GameHubManager.Facebook.IsLoggedIn);
-		Assert.True(SceneHost.RunUntil(() => m_Server.World.Players.Exists(p => p.FacebookId == FacebookStandIn.UserId), MaxFrames));
+		Assert.True(SceneHost.RunUntil(() => Server.World.Players.Exists(p => p.FacebookId == FacebookStandIn.UserId), MaxFrames));
 
 		GameHubManager.Facebook.Logout();
 		Assert.False(FacebookSDK.Instance.IsLoggedIn);

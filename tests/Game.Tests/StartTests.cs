@@ -1,115 +1,28 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using June;
 using June.Api;
 using UnityEngine;
 using Xunit;
 
 // J1 boot, J2 GameManager, J9 home screen, J11 first-time popup, J12 daily rewards, J17 quit: the game started as
-// example/Program.cs starts it (SplashScript, then the MainMenu scene built as there), against the server stand-in
-// on a free loopback port and a fresh GAME_DATA_PATH.
-public class StartTests : IDisposable
+// example/Program.cs starts it (SplashScript, then the scenes of example/Scenes.cs).
+public class StartTests : GameRun
 {
 	const int MaxFrames = 600;
-	readonly GameServer.Server m_Server = new GameServer.Server();
-	readonly string m_Folder;
 	MainMenu m_Menu;
-
-	public StartTests()
-	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		m_Server.Start(port);
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-		m_Folder = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_Folder);
-		Etcetera.ClearAlerts();
-		SceneHost.Reset();
-	}
-
-	public void Dispose()
-	{
-		Exception thrown = SceneHost.LastException;
-		EndProcess();
-		m_Server.Stop();
-		Etcetera.ClearAlerts();
-		typeof(BraleLiaApi).GetProperty("IsNewVersionAvailable").SetValue(null, false);
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-		try { Directory.Delete(m_Folder, true); } catch (IOException) { }
-		Assert.Null(thrown);
-	}
-
-	// The game's process ends: no objects, no server call under way, storage read again from disk.
-	static void EndProcess()
-	{
-		SceneHost.Reset();
-		typeof(LocalStorage).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		foreach (string flag in new[] { "IsRegistering", "isSyncing" })
-			typeof(BraleLiaApi).GetField(flag, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-	}
 
 	// A new start of the game's process; runs the start until MainMenu.Start has run.
 	void Boot()
 	{
 		Assert.Null(SceneHost.LastException);
-		EndProcess();
-		m_Menu = null;
-		SceneHost.RegisterSceneBuilder(scene =>
-		{
-			if (scene == "SplashScene")
-				SceneHost.Attach<SplashScript>("SplashScript");
-			if (scene == "Loading")
-				SceneHost.Attach<Loading>("Loading");
-			if (scene == "MainMenu")
-				m_Menu = BuildMainMenu();
-		});
+		NewProcess();
+		Scenes.Menu = null;
+		SceneHost.RegisterSceneBuilder(Scenes.Build);
 		Application.LoadLevel("SplashScene");
-		Assert.True(SceneHost.RunUntil(() => m_Menu != null, MaxFrames));
+		Assert.True(SceneHost.RunUntil(() => Scenes.Menu != null, MaxFrames));
+		m_Menu = Scenes.Menu;
 		SceneHost.Step();
-	}
-
-	// The MainMenu scene as example/Program.cs builds it (a copy: the tests cannot reference the program).
-	static MainMenu BuildMainMenu()
-	{
-		GameManager manager = SceneHost.Attach<GameManager>("GameManager");
-		manager.gameObject.AddComponent<AudioSource>();
-		UnityEngine.Object.DestroyImmediate(manager.m_IngameHumanPlayer.gameObject);
-		manager.m_IngameHumanPlayer = null;
-		MainMenu menu = SceneHost.Attach<MainMenu>("MainMenu");
-		menu.m_CoinsHud = SceneHost.Attach<CoinsHudScript>("CoinsHud");
-		menu.m_PlayerHud = SceneHost.Attach<PlayerHudScript>("PlayerHud");
-		FirstTimeCharacterPopupScript first = SceneHost.Attach<FirstTimeCharacterPopupScript>("FirstTimeCharacterPopup", false);
-		first.m_Character.AddComponent<MeshRenderer>();
-		menu.m_FirstTimeCharacterPopup = first.gameObject;
-		SettingsScript settings = SceneHost.Attach<SettingsScript>("SettingsPopup", false);
-		settings.m_Target = menu;
-		menu.m_SettingsPopup = settings.gameObject;
-		menu.m_LeaderboardPanel = SceneHost.Attach<LeaderboardsScript>("LeaderboardPanel", false).gameObject;
-		menu.m_MissionToast = SceneHost.Attach<MissionToastScript>("MissionToast", false).gameObject;
-		menu.m_DailyRewardsPopup.m_RewardItemList = new List<DailyRewardPopupItem>();
-		for (int day = 1; day <= DailyRewardManager.MAX_DAYS; day++)
-		{
-			DailyRewardPopupItem slot = new DailyRewardPopupItem();
-			GameObject box = new GameObject("Day" + day);
-			slot.m_Day = new GameObject("Label").AddComponent<UILabel>();
-			slot.m_RewardItemSprite = new GameObject("Sprite").AddComponent<UISprite>();
-			slot.m_RewardItemBG = new GameObject("BG").AddComponent<UISprite>();
-			foreach (Component part in new Component[] { slot.m_Day, slot.m_RewardItemSprite, slot.m_RewardItemBG })
-				part.transform.parent = box.transform;
-			box.transform.parent = menu.m_DailyRewardsPopup.transform;
-			menu.m_DailyRewardsPopup.m_RewardItemList.Add(slot);
-		}
-		menu.m_MoreGameContainer.transform.parent = SceneHost.Attach<AdBubbleButtonManager>("AdBubble").transform;
-		foreach (GameObject off in new GameObject[] { menu.m_MoreGameContainer, menu.m_FreeCoinVootAdPopup, menu.m_WynkPremiumAlert, menu.m_MathVsAlienNativeAdPanel, menu.m_Spinner, settings.m_CreditsPanel, settings.m_LanguagePopup, settings.m_Loading })
-			off.SetActive(false);
-		return menu;
 	}
 
 	// A touch on the object, as NGUI delivers it.
@@ -148,7 +61,7 @@ public class StartTests : IDisposable
 
 	string StorageFile
 	{
-		get { return Path.Combine(m_Folder, "LocalStorage.json"); }
+		get { return Path.Combine(Folder, "LocalStorage.json"); }
 	}
 
 	[Fact]
@@ -163,7 +76,7 @@ public class StartTests : IDisposable
 		Assert.True(m_Menu.m_FirstTimeCharacterPopup.activeInHierarchy);
 		Assert.False(m_Menu.m_DailyRewardsPopup.gameObject.activeInHierarchy);
 		Assert.True(SceneHost.RunUntil(() => !string.IsNullOrEmpty(PlayerProfile.PlayerId), MaxFrames));
-		Assert.Contains(m_Server.World.Players, p => p.Id == PlayerProfile.PlayerId);
+		Assert.Contains(Server.World.Players, p => p.Id == PlayerProfile.PlayerId);
 		string player = PlayerProfile.PlayerId;
 		int installed = LocalStorage.Instance.GetInt("installed_date");
 		SceneHost.Quit();
@@ -193,7 +106,7 @@ public class StartTests : IDisposable
 	public void J1_UnsealedProfileOfAnOlderInstallIsKeptAndSealed()
 	{
 		WriteProfile(storage => { storage.SetInt("coins", 10); storage.SetString("current_app_version", "1.2"); });
-		File.Delete(Path.Combine(m_Folder, "LocalStorage.hash"));
+		File.Delete(Path.Combine(Folder, "LocalStorage.hash"));
 		File.WriteAllText(StorageFile, File.ReadAllText(StorageFile).Replace("\"is_updated\":1,", ""));
 
 		Boot();
@@ -224,7 +137,7 @@ public class StartTests : IDisposable
 	[Fact]
 	public void J2_NewVersionOnTheServerAsksToUpdateAndBlocksTheBackKey()
 	{
-		m_Server.World.Version = "2.4";
+		Server.World.Version = "2.4";
 		Boot();
 		Assert.True(SceneHost.RunUntil(() => BraleLiaApi.IsNewVersionAvailable, MaxFrames));
 		Assert.Equal(Messeges.NEW_VERSION_TITLE, Etcetera.CurrentAlert.Title);
@@ -271,7 +184,7 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void J12_CollectGrantsTheDayOneReward_AGapOfDaysRestartsTheCycle()
+	public void J12_CollectGrantsTheDayOneReward_TheNextDayOffersDayTwo_AGapOfDaysRestartsTheCycle()
 	{
 		Boot();
 		TapFirstTimePopup();
@@ -283,6 +196,12 @@ public class StartTests : IDisposable
 		Assert.Equal(1, DailyRewardManager.LastClaimedDay);
 		Assert.False(popup.m_CollectButton.activeSelf);
 		Assert.Equal(PlayerProfile.Coins.ToString(), m_Menu.m_CoinsHud.m_Coins.text);
+		Assert.Null(DailyRewardManager.CurrentReward);
+		Assert.False(DailyRewardManager.ClaimReward());
+
+		// The next day: the window's start is a day further back, so day 2 is offered.
+		LocalStorage.Instance.SetInt("dr_start", (int)Util.ToUnixTimestamp(DateTime.Now.AddDays(-2).Date));
+		Assert.Equal(2, DailyRewardManager.CurrentReward.Day);
 
 		// Three days later: more than a day since the claimable day, so day 1 comes again.
 		LocalStorage.Instance.SetInt("dr_start", (int)Util.ToUnixTimestamp(DateTime.Now.AddDays(-3).Date));

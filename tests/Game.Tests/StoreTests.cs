@@ -1,30 +1,17 @@
 using System;
-using System.IO;
-using System.Reflection;
 using Billing;
 using June;
 using UnityEngine;
 using Xunit;
 
 // J18 store purchases, J19 rent / free trial, J20 in-app coin pack, through June.Store and the game's scripts.
-public class StoreTests : IDisposable
+public class StoreTests : GameRun
 {
-	readonly string m_Folder;
-
 	public StoreTests()
 	{
-		m_Folder = Path.Combine(Path.GetTempPath(), "store-tests-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_Folder);
-		BillingStandIn.Reset();
 		PlayerProfile.AddCharacterToInventory(CharacterManager.GetCharacterById("IGR-001"));
 		PlayerProfile.SetCharacterId("IGR-001");
 		PlayerProfile.CurrentCharacterWeapon = WeaponManager.GetWeaponById("IGW-001");
-	}
-
-	public void Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-		try { Directory.Delete(m_Folder, true); } catch (IOException) { }
 	}
 
 	static void SetCoins(int coins)
@@ -133,12 +120,8 @@ public class StoreTests : IDisposable
 	public void J20_CoinPackOnTheUnpaidBillingFailsAndUnlocksNothing()
 	{
 		SetCoins(5);
-		GameObject popup = new GameObject("CoinsPurchasePopup");
-		CoinsPurchasePopupScript script = popup.AddComponent<CoinsPurchasePopupScript>();
-		script.m_BuyButton = new GameObject("Buy");
-		script.m_CancelButton = new GameObject("Cancel");
-		script.m_Message = new GameObject("Message").AddComponent<UILabel>();
-		typeof(CoinsPurchasePopupScript).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(script, null);
+		CoinsPurchasePopupScript script = SceneHost.Attach<CoinsPurchasePopupScript>("CoinsPurchasePopup");
+		SceneHost.Step();
 		bool refreshed = false;
 		Action<string, System.Collections.Generic.IDictionary<string, object>> onRefresh = (topic, data) => refreshed = true;
 		MessageBroker.Subscribe("//app/coins_hud_refresh", onRefresh);
@@ -148,7 +131,8 @@ public class StoreTests : IDisposable
 
 		Assert.False(refreshed);
 		Assert.Equal(5, PlayerProfile.Coins);
-		Assert.False(popup.activeSelf);
+		Assert.Equal("There was some error while purchasing the pack!", Etcetera.CurrentAlert.Message);
+		Assert.False(script.gameObject.activeSelf);
 
 		PurchaseStatus status = PurchaseStatus.Success;
 		Store.Purchase(Store.GetCoinDoublerItem(), (s, error) => status = s);

@@ -1,0 +1,65 @@
+using UnityEngine;
+
+// The scenes of the start as their scene files hold them: the objects that run from the start, the popups
+// switched off until the game shows them, each wired to the others. The program and the tests build them.
+public static class Scenes
+{
+	/// <summary>The home scene's MainMenu once "MainMenu" was built; null before.</summary>
+	public static MainMenu Menu;
+
+	/// <summary>The scene builder: creates the named scene's objects on a level load.</summary>
+	public static void Build(string scene)
+	{
+		Debug.Log("[start] scene " + scene);
+		if (scene == "SplashScene")
+			SceneHost.Attach<SplashScript>("SplashScript");
+		if (scene == "Loading")
+			SceneHost.Attach<Loading>("Loading");
+		if (scene == "MainMenu")
+			Menu = MainMenu();
+	}
+
+	/// <summary>The home scene's GameManager with its music source; the race's player is empty in the menu scene (a race seats it).</summary>
+	public static GameManager GameManager()
+	{
+		GameManager manager = SceneHost.Attach<GameManager>("GameManager");
+		manager.gameObject.AddComponent<AudioSource>();
+		UnityEngine.Object.DestroyImmediate(manager.m_IngameHumanPlayer.gameObject);
+		manager.m_IngameHumanPlayer = null;
+		return manager;
+	}
+
+	static MainMenu MainMenu()
+	{
+		GameManager();
+		MainMenu menu = SceneHost.Attach<MainMenu>("MainMenu");
+		menu.m_CoinsHud = SceneHost.Attach<CoinsHudScript>("CoinsHud");
+		menu.m_PlayerHud = SceneHost.Attach<PlayerHudScript>("PlayerHud");
+		FirstTimeCharacterPopupScript first = SceneHost.Attach<FirstTimeCharacterPopupScript>("FirstTimeCharacterPopup", false);
+		first.m_Character.AddComponent<MeshRenderer>();
+		menu.m_FirstTimeCharacterPopup = first.gameObject;
+		SettingsScript settings = SceneHost.Attach<SettingsScript>("SettingsPopup", false);
+		settings.m_Target = menu;
+		menu.m_SettingsPopup = settings.gameObject;
+		menu.m_LeaderboardPanel = SceneHost.Attach<LeaderboardsScript>("LeaderboardPanel", false).gameObject;
+		menu.m_MissionToast = SceneHost.Attach<MissionToastScript>("MissionToast", false).gameObject;
+		menu.m_DailyRewardsPopup.name = "DailyRewardsPopup";
+		for (int day = 1; day <= June.DailyRewardManager.MAX_DAYS; day++)
+		{
+			DailyRewardPopupItem slot = new DailyRewardPopupItem();
+			GameObject box = new GameObject("Day" + day);
+			slot.m_Day = new GameObject("Label").AddComponent<UILabel>();
+			slot.m_RewardItemSprite = new GameObject("Sprite").AddComponent<UISprite>();
+			slot.m_RewardItemBG = new GameObject("BG").AddComponent<UISprite>();
+			foreach (Component part in new Component[] { slot.m_Day, slot.m_RewardItemSprite, slot.m_RewardItemBG })
+				part.transform.parent = box.transform;
+			box.transform.parent = menu.m_DailyRewardsPopup.transform;
+			menu.m_DailyRewardsPopup.m_RewardItemList.Add(slot);
+		}
+		menu.m_MoreGameContainer.transform.parent = SceneHost.Attach<AdBubbleButtonManager>("AdBubble").transform;
+		// Panels and alerts the scene holds switched off.
+		foreach (GameObject off in new GameObject[] { menu.m_MoreGameContainer, menu.m_FreeCoinVootAdPopup, menu.m_WynkPremiumAlert, menu.m_MathVsAlienNativeAdPanel, menu.m_Spinner, settings.m_CreditsPanel, settings.m_LanguagePopup, settings.m_Loading })
+			off.SetActive(false);
+		return menu;
+	}
+}
