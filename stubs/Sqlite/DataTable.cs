@@ -8,9 +8,26 @@ public class DataTable : IDisposable
 	public readonly List<string> Columns = new List<string>();
 	public readonly List<Dictionary<string, object>> Rows = new List<Dictionary<string, object>>();
 
-	internal static DataTable Read(Sql.SqliteCommand command)
+	// Both kits' commands run their SQL through these three.
+	internal static int NonQuery(Sql.SqliteConnection connection, string sql)
+	{
+		using (Sql.SqliteCommand command = Command(connection, sql))
+			return command.ExecuteNonQuery();
+	}
+
+	internal static object Scalar(Sql.SqliteConnection connection, string sql)
+	{
+		using (Sql.SqliteCommand command = Command(connection, sql))
+		{
+			object value = command.ExecuteScalar();
+			return value is DBNull ? null : value;
+		}
+	}
+
+	internal static DataTable Read(Sql.SqliteConnection connection, string sql)
 	{
 		DataTable table = new DataTable();
+		using (Sql.SqliteCommand command = Command(connection, sql))
 		using (Sql.SqliteDataReader reader = command.ExecuteReader())
 		{
 			for (int i = 0; i < reader.FieldCount; i++)
@@ -26,10 +43,11 @@ public class DataTable : IDisposable
 		return table;
 	}
 
-	internal static object Scalar(Sql.SqliteCommand command)
+	static Sql.SqliteCommand Command(Sql.SqliteConnection connection, string sql)
 	{
-		object value = command.ExecuteScalar();
-		return value is DBNull ? null : value;
+		Sql.SqliteCommand command = connection.CreateCommand();
+		command.CommandText = sql;
+		return command;
 	}
 
 	public void Dispose()

@@ -1,6 +1,4 @@
 // Stands in for the SqliteCommand of the native (iOS) SQLite kit, run by Microsoft.Data.Sqlite.
-using Sql = Microsoft.Data.Sqlite;
-
 public class SqliteCommand
 {
 	public SqliteDatabase Connection { get; private set; }
@@ -14,26 +12,16 @@ public class SqliteCommand
 
 	public int ExecuteNonQuery()
 	{
-		using (Sql.SqliteCommand cmd = Create())
-			return cmd.ExecuteNonQuery();
+		return DataTable.NonQuery(Connection.m_Connection, m_Sql);
 	}
 
 	public object ExecuteScalar()
 	{
-		using (Sql.SqliteCommand cmd = Create())
-			return DataTable.Scalar(cmd);
+		return DataTable.Scalar(Connection.m_Connection, m_Sql);
 	}
 
 	public DataTable ExecuteReader()
 	{
-		using (Sql.SqliteCommand cmd = Create())
-			return DataTable.Read(cmd);
-	}
-
-	Sql.SqliteCommand Create()
-	{
-		Sql.SqliteCommand cmd = Connection.m_Connection.CreateCommand();
-		cmd.CommandText = m_Sql;
-		return cmd;
+		return DataTable.Read(Connection.m_Connection, m_Sql);
 	}
 }
