@@ -27,18 +27,10 @@ public static class GameElementManager
 		Dictionary<string, GameElement> elements = new Dictionary<string, GameElement>();
 		IDictionary<string, object> doc = Util.DeSerializeJsonDocFromCacheOrResource(FILE_NAME);
 		JsonArray array = doc != null && doc.ContainsKey(FILE_NAME) ? doc[FILE_NAME] as JsonArray : null;
-		if (array != null)
+		foreach (GameElement element in new BaseCollection<GameElement>(array, (itemDoc) => new GameElement(itemDoc)))
 		{
-			foreach (object item in array)
-			{
-				IDictionary<string, object> itemDoc = item as IDictionary<string, object>;
-				if (itemDoc != null)
-				{
-					GameElement element = new GameElement(itemDoc);
-					if (element.Id != null)
-						elements[element.Id] = element;
-				}
-			}
+			if (element.Id != null)
+				elements[element.Id] = element;
 		}
 		_Elements = elements;
 	}

@@ -23,18 +23,9 @@ public static class PlayerLevelManager
 
 	public static void Load()
 	{
-		List<PlayerLevelInfo> levels = new List<PlayerLevelInfo>();
 		IDictionary<string, object> doc = Util.DeSerializeJsonDocFromCacheOrResource(FILE_NAME);
 		JsonArray array = doc != null && doc.ContainsKey(FILE_NAME) ? doc[FILE_NAME] as JsonArray : null;
-		if (array != null)
-		{
-			foreach (object item in array)
-			{
-				IDictionary<string, object> itemDoc = item as IDictionary<string, object>;
-				if (itemDoc != null)
-					levels.Add(new PlayerLevelInfo(itemDoc));
-			}
-		}
+		List<PlayerLevelInfo> levels = new List<PlayerLevelInfo>(new BaseCollection<PlayerLevelInfo>(array, (itemDoc) => new PlayerLevelInfo(itemDoc)));
 		levels.Sort(Util.GetComparisonAscending<PlayerLevelInfo, int>(l => l.XP));
 		_Levels = levels;
 	}
