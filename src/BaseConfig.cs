@@ -4,7 +4,8 @@ using SimpleJson;
 using UnityEngine;
 
 /// <summary>
-/// A config singleton: on first use it loads the text resource ResourceName, converts the array
+/// A config singleton: on first use it loads ResourceName (the file of that name under
+/// persistentDataPath when there is one that parses, else the text resource), converts the array
 /// under RootKey with ItemConverter into Items and calls PostLoad. Clear drops the instance, so the
 /// next access loads again.
 /// </summary>
@@ -42,7 +43,7 @@ public abstract class BaseConfig<TSelf, TItem> where TSelf : BaseConfig<TSelf, T
 	private void Load()
 	{
 		Items = new List<TItem>();
-		IDictionary<string, object> doc = Util.DeSerializeJsonDocFromResource(ResourceName);
+		IDictionary<string, object> doc = Util.DeSerializeJsonDocFromCacheOrResource(ResourceName);
 		JsonArray array = doc != null && doc.ContainsKey(RootKey) ? doc[RootKey] as JsonArray : null;
 		if (array == null)
 		{

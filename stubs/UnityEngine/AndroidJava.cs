@@ -1,16 +1,23 @@
-// Stand-in for the Unity engine: the Android Java bridge (no Java here; calls do nothing, object results are blank bridges).
+// Stand-in for the Unity engine: the Android Java bridge (no Java here; calls do nothing, object results are blank bridges,
+// except the native SDK classes that a stand-in plays, which get its calls).
 using System;
 
 namespace UnityEngine
 {
 	public class AndroidJavaObject : IDisposable
 	{
+		readonly SdkStandIn.ZaprInterstitialNative m_Native;
+
 		public AndroidJavaObject(string className, params object[] args)
 		{
+			if (className == SdkStandIn.ZaprInterstitialNative.ClassName)
+				m_Native = new SdkStandIn.ZaprInterstitialNative();
 		}
 
 		public void Call(string methodName, params object[] args)
 		{
+			if (m_Native != null)
+				m_Native.Call(methodName, args);
 		}
 
 		public T Call<T>(string methodName, params object[] args)

@@ -44,4 +44,13 @@ public class DataTests : GameRun
 		Assert.Equal(3, Store.ConsumableInAppItems.Count);
 		Assert.Equal("coin", GameElementManager.GetGameElementById("IAC-001").Type);
 	}
+
+	// A synced file that doesn't parse leaves the configs on the bundled resource.
+	[Fact]
+	public void UnreadableSyncedConfigFallsBackToTheBundledOne()
+	{
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Folder, "jsons"));
+		System.IO.File.WriteAllText(System.IO.Path.Combine(Folder, "jsons", "adconfigsettings"), "{\"adconfigsettings\": [");
+		Assert.Equal(new[] { "iron" }, AdManager.GetActiveConfigsByType(AdManagerType.Video).ConvertAll(c => c.ProviderName));
+	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using Facebook.Unity;
 using June.Ads;
@@ -38,12 +39,19 @@ public class ServicesTests : GameRun
 		return menu;
 	}
 
+	// J5: the server's ad config that the sync writes is what the next start's ads run on: each of
+	// its networks loads and plays to its end.
 	[Fact]
-	public void J5_GameManagerStartsTheAdsAndBothKindsPlayToTheirEnd()
+	public void J5_GameManagerStartsTheSyncedAdNetworksAndEachPlaysToItsEnd()
 	{
+		bool? synced = null;
+		BraleLiaApi.SyncData(status => synced = status);
+		Assert.True(SceneHost.RunUntil(() => synced == true, MaxFrames));
+		NewProcess();
 		Scenes.GameManager();
 		Assert.True(SceneHost.RunUntil(() => AdManager.Video.IsReady && AdManager.Interstitial.IsReady, MaxFrames));
-		Assert.Equal("iron", AdManager.Video.FirstReadyProvider);
+		Assert.Equal(new[] { "zapr", "inmobi", "pokkt", "iron", "mobv", "mop" }, AdManager.Video.Providers.ConvertAll(p => p.Name));
+		Assert.Equal(new[] { "inmobi", "pokkt", "iron", "zapr", "mobv", "mobvvi", "mop" }, AdManager.Interstitial.Providers.ConvertAll(p => p.Name));
 
 		int completed = PlayerProfile.VideoCompleted;
 		bool? watched = null;
@@ -52,11 +60,16 @@ public class ServicesTests : GameRun
 		Assert.True(watched.Value);
 		Assert.Equal(completed + 1, PlayerProfile.VideoCompleted);
 
-		bool? shown = null;
-		bool closed = false;
-		AdManager.Interstitial.ShowAd(status => shown = status, () => closed = true);
-		Assert.True(SceneHost.RunUntil(() => closed, MaxFrames));
-		Assert.True(shown);
+		foreach (IAdProvider provider in AdManager.Video.Providers.Concat(AdManager.Interstitial.Providers))
+		{
+			if (!provider.IsReady)
+				provider.Refresh();
+			Assert.True(SceneHost.RunUntil(() => provider.IsReady, MaxFrames), provider.Name + " loads");
+			bool? shown = null;
+			provider.ShowAd(null, status => shown = status);
+			Assert.True(SceneHost.RunUntil(() => shown.HasValue, MaxFrames), provider.Name + " plays");
+			Assert.True(shown, provider.Name);
+		}
 	}
 
 	[Fact]
