@@ -12,7 +12,10 @@ public static class Scenes
 	{
 		Debug.Log("[start] scene " + scene);
 		if (scene == "SplashScene")
+		{
 			SceneHost.Attach<SplashScript>("SplashScript");
+			AssetManager();
+		}
 		if (scene == "Loading")
 			SceneHost.Attach<Loading>("Loading");
 		if (scene == "MainMenu")
@@ -29,19 +32,47 @@ public static class Scenes
 		return manager;
 	}
 
+	/// <summary>The asset holder that the game keeps across scenes from the first one: its character skeleton template.</summary>
+	static void AssetManager()
+	{
+		AssetManager assets = SceneHost.Attach<AssetManager>("AssetManager", false);
+		assets.m_CharacterSkeletonPrefab.AddComponent<SkeletonAnimation>();
+		assets.gameObject.SetActive(true);
+	}
+
 	static MainMenu MainMenu()
 	{
 		GameManager();
 		MainMenu menu = SceneHost.Attach<MainMenu>("MainMenu");
 		menu.m_CoinsHud = SceneHost.Attach<CoinsHudScript>("CoinsHud");
+		menu.m_CoinsHud.m_Coins.gameObject.AddComponent<TweenScale>().enabled = false;
 		menu.m_PlayerHud = SceneHost.Attach<PlayerHudScript>("PlayerHud");
 		FirstTimeCharacterPopupScript first = SceneHost.Attach<FirstTimeCharacterPopupScript>("FirstTimeCharacterPopup", false);
 		first.m_Character.AddComponent<MeshRenderer>();
 		menu.m_FirstTimeCharacterPopup = first.gameObject;
 		SettingsScript settings = SceneHost.Attach<SettingsScript>("SettingsPopup", false);
 		settings.m_Target = menu;
+		settings.m_CreditsLabel.gameObject.AddComponent<BoxCollider>();
+		SceneHost.Attach<MaharajaTutorialPopupScript>(settings.m_MaharajTutorialPrefab);
+		GameObject caption = new GameObject("Label");
+		caption.transform.parent = settings.m_NameChangeButton.transform;
+		caption.AddComponent<UILabel>().text = "Change";
+		// The language list stands beside the settings popup, which it hides while open.
+		LanguagePopupScript language = SceneHost.Attach<LanguagePopupScript>("LanguagePopup", false);
+		language.m_SettingsPopup = settings.gameObject;
+		settings.m_LanguagePopup = language.gameObject;
 		menu.m_SettingsPopup = settings.gameObject;
-		menu.m_LeaderboardPanel = SceneHost.Attach<LeaderboardsScript>("LeaderboardPanel", false).gameObject;
+		LeaderboardsScript leaderboard = SceneHost.Attach<LeaderboardsScript>("LeaderboardPanel", false);
+		leaderboard.m_PlayerFacebookPicture.gameObject.AddComponent<TweenRotation>().enabled = false;
+		leaderboard.m_PlayerFacebookPicture.gameObject.AddComponent<TweenPosition>().enabled = false;
+		leaderboard.m_ErrorMessage.AddComponent<UILabel>();
+		SceneHost.Attach<LeaderboardItemScript>(leaderboard.m_LeaderboardItemPrefab);
+		foreach (GameObject tab in new[] { leaderboard.m_AllTimeButton, leaderboard.m_DailyButton, leaderboard.m_WeeklyButton, leaderboard.m_FriendsButton })
+			tab.AddComponent<UISprite>();
+		menu.m_LeaderboardPanel = leaderboard.gameObject;
+		// The popups' prefabs that MainMenu instantiates on a tap.
+		SceneHost.Attach<FacebookSharePopupScript>(menu.m_FacebookSharePopupPrefab).m_BheemCharacter.AddComponent<MeshRenderer>();
+		SceneHost.Attach<FacebookConnectPopupScript>(menu.m_FacebookConnectPopupPrefab).m_AwesomeButton.SetActive(false);
 		menu.m_MissionToast = SceneHost.Attach<MissionToastScript>("MissionToast", false).gameObject;
 		menu.m_DailyRewardsPopup.name = "DailyRewardsPopup";
 		for (int day = 1; day <= June.DailyRewardManager.MAX_DAYS; day++)
@@ -56,9 +87,11 @@ public static class Scenes
 			box.transform.parent = menu.m_DailyRewardsPopup.transform;
 			menu.m_DailyRewardsPopup.m_RewardItemList.Add(slot);
 		}
-		menu.m_MoreGameContainer.transform.parent = SceneHost.Attach<AdBubbleButtonManager>("AdBubble").transform;
+		AdBubbleButtonManager bubble = SceneHost.Attach<AdBubbleButtonManager>("AdBubble");
+		menu.m_MoreGameContainer.transform.parent = bubble.transform;
+		bubble.m_BubbleSprite.transform.parent = menu.m_BubbleButton.transform;
 		// Panels and alerts the scene holds switched off.
-		foreach (GameObject off in new GameObject[] { menu.m_MoreGameContainer, menu.m_FreeCoinVootAdPopup, menu.m_WynkPremiumAlert, menu.m_MathVsAlienNativeAdPanel, menu.m_Spinner, settings.m_CreditsPanel, settings.m_LanguagePopup, settings.m_Loading })
+		foreach (GameObject off in new GameObject[] { menu.m_MoreGameContainer, menu.m_FreeCoinVootAdPopup, menu.m_WynkPremiumAlert, menu.m_MathVsAlienNativeAdPanel, menu.m_Spinner, settings.m_CreditsPanel, settings.m_Loading })
 			off.SetActive(false);
 		return menu;
 	}

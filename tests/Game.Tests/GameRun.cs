@@ -42,6 +42,31 @@ public abstract class GameRun : IDisposable
 		Assert.Null(thrown);
 	}
 
+	// The home scene's MainMenu of the last Boot.
+	protected MainMenu m_Menu;
+
+	// A new start of the game's process, as example/Program.cs starts it (SplashScript, then the scenes of
+	// example/Scenes.cs); runs the start until MainMenu.Start has run.
+	protected void Boot()
+	{
+		Assert.Null(SceneHost.LastException);
+		NewProcess();
+		Scenes.Menu = null;
+		SceneHost.RegisterSceneBuilder(Scenes.Build);
+		Application.LoadLevel("SplashScene");
+		Assert.True(SceneHost.RunUntil(() => Scenes.Menu != null, 600));
+		m_Menu = Scenes.Menu;
+		SceneHost.Step();
+	}
+
+	// Runs the home scene until its buttons take taps (MainMenu wires them 0.5 s after it starts) and the
+	// start has registered the player.
+	protected static void UntilHomeTakesTaps()
+	{
+		SceneHost.Step((int)(0.5f / Time.deltaTime) + 1);
+		Assert.True(SceneHost.RunUntil(() => !string.IsNullOrEmpty(PlayerProfile.PlayerId), 600));
+	}
+
 	// The game's process ends and a new one starts: no objects, and every static that the game or a
 	// stand-in changes while it runs as a new process has it (storage and configs read again).
 	public static void NewProcess()

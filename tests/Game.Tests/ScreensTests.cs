@@ -93,23 +93,41 @@ public class ScreensTests : GameRun
 		return leagues;
 	}
 
-	// The settings popup over the home scene (the menu behind it is not needed: its blank stays off).
-	static SettingsScript Settings()
+	// The home scene's settings popup, opened by its button.
+	SettingsScript Settings()
 	{
-		Manager();
-		SettingsScript settings = SceneHost.Attach<SettingsScript>();
-		settings.m_CreditsLabel.gameObject.AddComponent<BoxCollider>();
-		GameObject label = new GameObject("Label");
-		label.transform.parent = settings.m_NameChangeButton.transform;
-		label.AddComponent<UILabel>().text = "Change";
+		Boot();
+		UntilHomeTakesTaps();
+		Tap(m_Menu.m_SettingsButton);
 		SceneHost.Step();
-		return settings;
+		return m_Menu.m_SettingsPopup.GetComponent<SettingsScript>();
+	}
+
+	static void Back()
+	{
+		Input.SetKeyDown(KeyCode.Escape);
+		SceneHost.Step();
+		Input.SetKeyUp(KeyCode.Escape);
 	}
 
 	[Fact]
 	public void J15_SettingsTogglesSoundAndMusic_ScrollsCredits_AndOpensContactRateAndRestore()
 	{
 		SettingsScript settings = Settings();
+		Assert.True(settings.gameObject.activeSelf);
+		Tap(settings.m_CloseButton);
+		Assert.False(settings.gameObject.activeSelf);
+		Tap(m_Menu.m_SettingsButton);
+		Back();
+		Assert.False(settings.gameObject.activeSelf);
+		Tap(m_Menu.m_SettingsButton);
+		Tap(settings.m_LanguageButton);
+		Assert.True(settings.m_LanguagePopup.activeInHierarchy);
+		Assert.False(settings.gameObject.activeSelf);
+		Back();
+		Assert.False(settings.m_LanguagePopup.activeInHierarchy);
+		Assert.True(settings.gameObject.activeSelf);
+
 		bool sound = global::Settings.IsSoundFxOn;
 		Tap(settings.m_SoundButton);
 		Assert.Equal(!sound, global::Settings.IsSoundFxOn);
@@ -151,10 +169,9 @@ public class ScreensTests : GameRun
 	[Fact]
 	public void J15_NameChangeRefusesShortBannedAndDeclinedTakenNames_ThenSavesAFreeOneOnTheServer()
 	{
-		GameServer.PlayerRecord me = Online();
-		Server.World.AddPlayer("Rocket");
 		SettingsScript settings = Settings();
-		SceneHost.Attach<MaharajaTutorialPopupScript>(settings.m_MaharajTutorialPrefab);
+		GameServer.PlayerRecord me = Server.World.ById(PlayerProfile.PlayerId);
+		Server.World.AddPlayer("Rocket");
 		settings.ShowNameChangeTutorial();
 		MaharajaTutorialPopupScript tip = settings.GetComponentInChildren<MaharajaTutorialPopupScript>();
 		Assert.Equal("Change your name at any\ntime from Settings", tip.m_Message.text);

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Facebook.Unity;
 using June.Ads;
 using June.Analytics;
@@ -20,23 +19,9 @@ public class ServicesTests : GameRun
 		PlayerProfile.Initialize();
 	}
 
-	static void Call(object target, string method, params object[] args)
-	{
-		target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
-	}
-
 	static void Tap(GameObject button)
 	{
 		UIEventListener.Get(button).onClick(button);
-	}
-
-	// A menu script joined to the loop without its scene: its Start (which needs the whole home
-	// scene) stays off, the handler under test is called as the button would.
-	static MainMenu DetachedMainMenu()
-	{
-		MainMenu menu = SceneHost.Attach<MainMenu>();
-		menu.enabled = false;
-		return menu;
 	}
 
 	// J5: the server's ad config that the sync writes is what the next start's ads run on: each of
@@ -110,92 +95,102 @@ public class ServicesTests : GameRun
 		Assert.Null(PushNotificationManager.LaunchNotification);
 	}
 
+	// J13: the home's video button plays a video to its end; the coins are added and the coin HUD counts up to them.
 	[Fact]
 	public void J13_WatchedVideoAddsItsCoins()
 	{
-		AdManager.Video.Init(new GameObject("Ads"));
+		Boot();
+		UntilHomeTakesTaps();
 		Assert.True(SceneHost.RunUntil(() => AdManager.Video.IsReady, MaxFrames));
-		MainMenu menu = DetachedMainMenu();
-		menu.m_CoinsHud = SceneHost.Attach<CoinsHudScript>();
-		menu.m_CoinsHud.m_Coins.gameObject.AddComponent<TweenScale>().enabled = false;
 		int coins = PlayerProfile.Coins;
 
-		Call(menu, "VideoAdsButtonOnTap", menu.m_WatchVideoButton);
+		Tap(m_Menu.m_WatchVideoButton);
 		Assert.True(SceneHost.RunUntil(() => Etcetera.CurrentAlert != null, MaxFrames));
 		Assert.Equal("Coins", Etcetera.CurrentAlert.Title);
 		Assert.Equal(coins + 20, PlayerProfile.Coins);
+		Assert.True(SceneHost.RunUntil(() => m_Menu.m_CoinsHud.m_Coins.text == (coins + 20).ToString(), MaxFrames));
 	}
 
 	[Fact]
 	public void J13_OfflineTapGivesNoCoins()
 	{
+		Boot();
+		UntilHomeTakesTaps();
 		Application.internetReachability = NetworkReachability.NotReachable;
-		MainMenu menu = DetachedMainMenu();
 		int coins = PlayerProfile.Coins;
 
-		Call(menu, "VideoAdsButtonOnTap", menu.m_WatchVideoButton);
+		Tap(m_Menu.m_WatchVideoButton);
 		SceneHost.Step(30);
 		Assert.Equal(coins, PlayerProfile.Coins);
 		Assert.Equal("No Internet", Etcetera.CurrentAlert.Title);
 	}
 
+	// J14: the home's leaderboard button opens the panel; its tabs fill the grid from the server, a row shows that
+	// player's details, close hides the panel.
 	[Fact]
 	public void J14_LeaderboardPanelFillsItsGridFromTheServer()
 	{
-		bool? synced = null;
-		BraleLiaApi.SyncData(status => synced = status);
-		Assert.True(SceneHost.RunUntil(() => synced.HasValue, MaxFrames));
+		Boot();
+		UntilHomeTakesTaps();
 		Server.World.AddPlayer("Rival").Trophies = 50;
-		SceneHost.Attach<AssetManager>().m_CharacterSkeletonPrefab.AddComponent<SkeletonAnimation>();
-		LeaderboardsScript panel = SceneHost.Attach<LeaderboardsScript>();
-		panel.m_PlayerFacebookPicture.gameObject.AddComponent<TweenRotation>().enabled = false;
-		panel.m_PlayerFacebookPicture.gameObject.AddComponent<TweenPosition>().enabled = false;
-		SceneHost.Attach<LeaderboardItemScript>(panel.m_LeaderboardItemPrefab);
-		foreach (GameObject tab in new[] { panel.m_AllTimeButton, panel.m_DailyButton, panel.m_WeeklyButton, panel.m_FriendsButton })
-			tab.AddComponent<UISprite>();
-		SceneHost.Step();
+		LeaderboardsScript panel = m_Menu.m_LeaderboardPanel.GetComponent<LeaderboardsScript>();
+		Tap(m_Menu.m_LeaderboardButton);
+		Assert.True(m_Menu.m_LeaderboardPanel.activeSelf);
+		Assert.True(SceneHost.RunUntil(() => !panel.m_Loading.activeSelf, MaxFrames));
+		Tap(panel.m_WeeklyButton);
+		Assert.True(SceneHost.RunUntil(() => !panel.m_Loading.activeSelf, MaxFrames));
+		Assert.Equal("Green_button", panel.m_WeeklyButton.GetComponentInChildren<UISprite>().spriteName);
 
-		SceneManager.SceneAttributes["itemName"] = "alltime";
-		panel.LoadDetails();
+		Tap(panel.m_AllTimeButton);
 		Assert.True(SceneHost.RunUntil(() => panel.m_LeaderboardItems.Count == 2, MaxFrames));
 		LeaderboardItemScript first = panel.m_LeaderboardItems[0].GetComponent<LeaderboardItemScript>();
 		LeaderboardItemScript second = panel.m_LeaderboardItems[1].GetComponent<LeaderboardItemScript>();
-		Assert.Equal("1", first.m_Rank.text);
-		Assert.Equal("50", first.m_Trophies.text);
+		Assert.Equal(new[] { "1", "50" }, new[] { first.m_Rank.text, first.m_Trophies.text });
 		Assert.StartsWith("Rival", first.m_PlayerName.text);
 		Assert.Equal(PlayerProfile.PlayerName, second.m_PlayerName.text);
 		Assert.True(second.m_YouIcon.activeSelf);
 		Assert.False(panel.m_ErrorMessage.activeSelf);
+
+		Tap(panel.m_LeaderboardItems[0]);
+		Assert.StartsWith("Rival", panel.m_PDPlayerName.text);
+		Assert.True(first.m_YouIcon.activeSelf && !second.m_YouIcon.activeSelf);
+		Tap(panel.m_CloseButton);
+		Assert.False(m_Menu.m_LeaderboardPanel.activeSelf);
 	}
 
+	// J16: the home's share button opens the share popup; its connect logs in, shares and grants Bheem, once.
 	[Fact]
 	public void J16_ShareGrantsBheemOnce()
 	{
-		FacebookSharePopupScript popup = SceneHost.Attach<FacebookSharePopupScript>();
-		popup.m_BheemCharacter.AddComponent<MeshRenderer>();
-		SceneHost.Step();
+		Boot();
+		UntilHomeTakesTaps();
 		Assert.True(PlayerProfile.CanShowFacebookShare);
-
-		popup.Show();
+		Tap(m_Menu.m_FacebookShareButton);
+		FacebookSharePopupScript popup = m_Menu.GetComponentInChildren<FacebookSharePopupScript>();
+		SceneHost.Step();
 		Tap(popup.m_ConnectButton);
 		Assert.True(SceneHost.RunUntil(() => popup.m_AwesomeButton.activeSelf, MaxFrames));
 		Assert.True(PlayerProfile.IsPurchased(CharacterManager.BheemCharacterID));
 		Assert.False(PlayerProfile.CanShowFacebookShare);
 		Assert.Equal(FacebookStandIn.UserId, PlayerProfile.FacebookId);
 
-		popup.Show();
+		Tap(popup.m_AwesomeButton);
+		Tap(m_Menu.m_FacebookShareButton);
 		Tap(popup.m_ConnectButton);
 		Assert.True(SceneHost.RunUntil(() => popup.m_AwesomeButton.activeSelf, MaxFrames));
 		Assert.Single(Array.FindAll(PlayerProfile.UnlockedItems, id => id == CharacterManager.BheemCharacterID));
 	}
 
+	// J16: a player who owns Bheem and is not logged in gets the connect popup from the player HUD.
 	[Fact]
 	public void J16_ConnectLogsInAndSyncs()
 	{
-		FacebookConnectPopupScript popup = SceneHost.Attach<FacebookConnectPopupScript>();
-		popup.m_AwesomeButton.SetActive(false);
+		Boot();
+		UntilHomeTakesTaps();
+		PlayerProfile.AddCharacterToInventory(CharacterManager.GetCharacterById(CharacterManager.BheemCharacterID));
+		Tap(m_Menu.m_PlayerHud.gameObject);
+		FacebookConnectPopupScript popup = m_Menu.GetComponentInChildren<FacebookConnectPopupScript>();
 		SceneHost.Step();
-		popup.Show();
 		Tap(popup.m_ConnectButton);
 		Assert.True(SceneHost.RunUntil(() => popup.m_AwesomeButton.activeSelf, MaxFrames));
 		Assert.True(FacebookSDK.Instance.IsLoggedIn);

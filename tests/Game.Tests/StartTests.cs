@@ -10,20 +10,6 @@ using Xunit;
 public class StartTests : GameRun
 {
 	const int MaxFrames = 600;
-	MainMenu m_Menu;
-
-	// A new start of the game's process; runs the start until MainMenu.Start has run.
-	void Boot()
-	{
-		Assert.Null(SceneHost.LastException);
-		NewProcess();
-		Scenes.Menu = null;
-		SceneHost.RegisterSceneBuilder(Scenes.Build);
-		Application.LoadLevel("SplashScene");
-		Assert.True(SceneHost.RunUntil(() => Scenes.Menu != null, MaxFrames));
-		m_Menu = Scenes.Menu;
-		SceneHost.Step();
-	}
 
 	// A touch on the object, as NGUI delivers it.
 	static void Tap(GameObject go)
@@ -169,6 +155,24 @@ public class StartTests : GameRun
 		Assert.True(SceneHost.RunUntil(() => Application.loadedLevelName == LevelManager.TutorialLevel.MapName, MaxFrames));
 	}
 
+	// A returning player's home with no popup open shows the ad bubble: a tap on it plays an interstitial. The coin
+	// HUD's plus opens the Store.
+	[Fact]
+	public void J9_BubblePlaysAnInterstitial_CoinHudPlusOpensTheStore()
+	{
+		WriteProfile(storage => { storage.SetInt("dr_start", (int)Util.ToUnixTimestamp(DateTime.Now.AddDays(-1).Date)); storage.SetInt("dr_last", 1); });
+		Boot();
+		UntilHomeTakesTaps();
+		Assert.True(SceneHost.RunUntil(() => m_Menu.m_BubbleButton.activeSelf && June.Ads.AdManager.Interstitial.IsReady, MaxFrames));
+		bool closed = false;
+		IronSourceEvents.onInterstitialAdClosedEvent += () => closed = true;
+		Tap(m_Menu.m_BubbleButton);
+		Assert.True(SceneHost.RunUntil(() => closed, MaxFrames));
+
+		Tap(m_Menu.m_CoinsHud.m_AddCurrencyButton);
+		Assert.True(SceneHost.RunUntil(() => Application.loadedLevelName == "Store", MaxFrames));
+	}
+
 	[Fact]
 	public void J11_FirstTimePopupTakesATapAfterASecondThenShowsTheDailyReward()
 	{
@@ -207,6 +211,12 @@ public class StartTests : GameRun
 		LocalStorage.Instance.SetInt("dr_start", (int)Util.ToUnixTimestamp(DateTime.Now.AddDays(-3).Date));
 		Assert.True(DailyRewardManager.IsRewardAvailable);
 		Assert.Equal(1, DailyRewardManager.CurrentReward.Day);
+
+		// Done (shown a moment after the collect) takes a player who has not raced yet to the tutorial race.
+		Assert.True(SceneHost.RunUntil(() => popup.m_DoneButton.activeSelf, MaxFrames));
+		Assert.Equal("Let's Race", popup.m_DoneButtonLabel.text);
+		Tap(popup.m_DoneButton);
+		Assert.True(SceneHost.RunUntil(() => Application.loadedLevelName == LevelManager.TutorialLevel.MapName, MaxFrames));
 	}
 
 	[Fact]
