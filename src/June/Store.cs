@@ -84,8 +84,7 @@ namespace June
 		public static StoreItem GetItemToShowForRent(string type)
 		{
 			string itemType = string.IsNullOrEmpty(type) ? CHARACTER : type;
-			return Util.FirstOrDefault(Instance.Items, (i) => i.CanRent && i.ItemType == itemType
-				&& !PlayerProfile.IsPurchased(i.Id) && i.Id != RentedId(itemType));
+			return Util.FirstOrDefault(Instance.Items, (i) => i.CanRent && i.ItemType == itemType && i.Id != RentedId(itemType));
 		}
 		#endregion
 
@@ -267,7 +266,7 @@ namespace June
 		/// </summary>
 		public static bool Rent(StoreItem item)
 		{
-			if (item == null || !item.CanRent || item.RentPropertyValue <= 0 || PlayerProfile.IsPurchased(item.Id))
+			if (item == null || !item.CanRent || item.RentPropertyValue <= 0)
 				return false;
 
 			string previous;

@@ -96,7 +96,7 @@ namespace June
 
 		public bool CanRent
 		{
-			get { return GetBool("CanRent"); }
+			get { return GetBool("CanRent") && !PlayerProfile.IsPurchased(Id); }
 		}
 
 		/// <summary>

@@ -19,6 +19,26 @@ public class StoreTests : GameRun
 		PlayerProfile.UpdateCoinsOnly(coins - PlayerProfile.Coins);
 	}
 
+	// The Store scene as its scene file holds it, with the AssetManager that the start keeps: the
+	// item prefabs with their scripts, the select buttons' colliders, the weapon trial's price label,
+	// the characters tab open.
+	internal static StoreScene Scene()
+	{
+		SceneHost.Attach<AssetManager>().m_CharacterSkeletonPrefab.AddComponent<SkeletonAnimation>();
+		return RaceScene.Add<StoreScene>("Store", s =>
+		{
+			s.m_CharacterSkeletonPrefab.AddComponent<SkeletonAnimation>();
+			SceneHost.Attach<CharacterItemScript>(s.m_CharacterItemPrefab).gameObject.AddComponent<CenterOnObject>();
+			SceneHost.Attach<WeaponItemScript>(s.m_WeaponItemPrefab).gameObject.AddComponent<CenterOnObject>();
+			s.m_CharacterSelectButton.AddComponent<BoxCollider>();
+			s.m_WeaponSelectButton.AddComponent<BoxCollider>();
+			new GameObject("Price").AddComponent<UILabel>().transform.parent = s.m_WeaponFreeTrialButtonCoinPricePanel.transform;
+			RaceScreens.Tween<TweenScale>(s.m_WeaponRentInfoPanel);
+			s.m_WeaponsTab.SetActive(false);
+			s.m_SpecialsTab.SetActive(false);
+		});
+	}
+
 	[Fact]
 	public void J18_BuyingACharacterTakesItsCoinsOnlyWhenThereAreEnough()
 	{
@@ -114,6 +134,34 @@ public class StoreTests : GameRun
 		Assert.False(Store.IsWeaponRented);
 		Assert.Equal("IGW-001", PlayerProfile.CurrentCharacterWeapon.Id);
 		Assert.Equal("IGW-002", Store.GetItemToShowForRent("weapon").Id);
+	}
+
+	// J19: in the Store an owned character or weapon offers no trial, so no tap takes its coins; an
+	// unowned rentable weapon still offers it and is rented for its coins.
+	[Fact]
+	public void J19_StoreOffersNoTrialOfAnOwnedItem()
+	{
+		PlayerProfile.AddCharacterToInventory(CharacterManager.GetCharacterById("IGR-002"));
+		PlayerProfile.AddWeaponToInventory(WeaponManager.GetWeaponById("IGW-002"));
+		SetCoins(170);
+		SceneManager.SceneAttributes["sceneSection"] = "character";
+		SceneManager.SceneAttributes["itemName"] = "IGR-002";
+		StoreScene store = Scene();
+		SceneHost.Step(20);
+		Assert.Equal("Dash", store.m_CharacterName.text);
+		Assert.False(store.m_CharacterFreeTrialButton.activeSelf);
+
+		RaceScreens.Tap(store.m_WeaponsTabButton);
+		RaceScreens.Tap(store.m_WeaponItemsGrid.transform.GetChild(1).gameObject);
+		Assert.Equal("Sling", store.m_WeaponName.text);
+		Assert.False(store.m_WeaponFreeTrialButton.activeSelf);
+		Assert.Equal(170, PlayerProfile.Coins);
+
+		RaceScreens.Tap(store.m_WeaponItemsGrid.transform.GetChild(2).gameObject);
+		Assert.True(store.m_WeaponFreeTrialButton.activeSelf);
+		RaceScreens.Tap(store.m_WeaponFreeTrialButton);
+		Assert.Equal(110, PlayerProfile.Coins);
+		Assert.Equal("IGW-003", Store.RentedWeapon.Id);
 	}
 
 	[Fact]
