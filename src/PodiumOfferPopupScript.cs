@@ -89,6 +89,7 @@ public class PodiumOfferPopupScript : MonoBehaviour {
 			SceneManager.SceneAttributes.Add("sceneSection", m_OfferElement.GameElement.Type);
 			SceneManager.SceneAttributes.Remove("itemName");
 			SceneManager.SceneAttributes.Add("itemName", m_OfferElement.GameElement.Id);
+			GameManager.Instance.m_GameState = GameState.Menu;
 			// The store opens even when CanPurchase is false; only the purchase event is
 			// conditional.
 			SceneManager.PopSceneTo("Store", false);

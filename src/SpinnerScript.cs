@@ -242,12 +242,14 @@ public class SpinnerScript : MonoBehaviour
 				// Characters pop the current scene, then pop back to the Store. Weapons pop
 				// straight to the Store.
 				SceneManager.PopScene(false);
+				GameManager.Instance.m_GameState = GameState.Menu;
 				SceneManager.PopSceneTo("Store", false);
 			}
 			else if (RewardedItem.Type == "weapon")
 			{
 				SceneManager.SceneAttributes.Add("itemName", RewardedItem.Weapon.Id);
 
+				GameManager.Instance.m_GameState = GameState.Menu;
 				SceneManager.PopSceneTo("Store", false);
 			}
             else

@@ -524,6 +524,28 @@ public class RaceScreensTests : GameRun
 		Assert.Null(SceneHost.LastException);
 	}
 
+	// J29: at a race's end, closing the spinner after an item prize opens the Store on that item, on
+	// a first visit too: a character on the characters tab, a weapon on the weapons tab.
+	[Theory]
+	[InlineData("IGR-005", "character", "Blaze")]
+	[InlineData("IGW-005", "weapon", "Trident")]
+	public void J29_CloseAfterAnItemPrizeOpensTheStoreOnIt(string id, string section, string name)
+	{
+		GameManager gm = RaceScene.Boot();
+		gm.m_CurrentGamePlayLevelNumber = 9;
+		gm.ChangeGameState(GameState.GamePlay);
+		Tutorial.FirstRaceTutorialShown = true;
+		SetCoins(250);
+		SpinnerScript spinner = Spinner();
+		spinner.Show("game");
+		spinner.RewardItem = SpinRewardsManager.GetSpinRewardItemById(id);
+		RaceScreens.Tap(spinner.m_SpinButton);
+		spinner.m_MysteryBox.SendMessage("OnBoxOpen");
+		Assert.True(SceneHost.RunUntil(() => spinner.m_CloseButton.activeSelf, 150));
+		Assert.Equal(new[] { "Loading > Store", section, id, name }, StoreTests.Visit(() => RaceScreens.Tap(spinner.m_CloseButton)));
+		Assert.Null(SceneHost.LastException);
+	}
+
 	// J29: with fewer than 100 coins a tap on the spin only says there are not enough coins;
 	// nothing is taken, drawn or granted.
 	[Fact]
@@ -628,11 +650,13 @@ public class RaceScreensTests : GameRun
 	}
 
 	// J31: the podium offer picks the dearest coin item the player does not own and can afford; its
-	// popup shows it, and Buy opens the Store on it.
+	// popup shows it, and at a race's end Buy opens the Store on it, on a first visit too.
 	[Fact]
 	public void J31_PodiumOfferPicksAnUnownedItem()
 	{
-		RaceScene.Boot();
+		GameManager gm = RaceScene.Boot();
+		gm.m_CurrentGamePlayLevelNumber = 9;
+		gm.ChangeGameState(GameState.GamePlay);
 		SetCoins(600);
 		PodiumSpecialOffer offer = PodiumSpecialOffer.GetPodiumSpecialOffer();
 		Assert.Equal("IGR-002", offer.GameElement.Id);
@@ -645,10 +669,7 @@ public class RaceScreensTests : GameRun
 		popup.PopulateOffer(offer);
 		Assert.Equal("Dash", popup.m_OfferName.text);
 		Assert.Equal(offer.Title, popup.m_OfferMessage.text);
-		RaceScreens.Tap(popup.m_BuyButton);
-		Assert.Equal("character", SceneManager.SceneAttributes["sceneSection"]);
-		Assert.Equal("IGR-002", SceneManager.SceneAttributes["itemName"]);
-		Assert.Equal("Store", SceneManager.CurrentScene);
+		Assert.Equal(new[] { "Loading > Store", "character", "IGR-002", "Dash" }, StoreTests.Visit(() => RaceScreens.Tap(popup.m_BuyButton)));
 		Assert.Null(SceneHost.LastException);
 	}
 

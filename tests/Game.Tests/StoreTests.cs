@@ -39,6 +39,33 @@ public class StoreTests : GameRun
 		});
 	}
 
+	// A first Store visit: go() leads to "Store" through "Loading". Returns the last two scenes
+	// loaded ("Loading > Store") and, once the Store is open, its open section, the item it shows
+	// and that item's name in the details.
+	internal static string[] Visit(Action go)
+	{
+		StoreScene store = null;
+		string from = null, to = null;
+		SceneHost.RegisterSceneBuilder(scene =>
+		{
+			from = to;
+			to = scene;
+			if (scene == "Loading")
+				RaceScene.Add<Loading>("Loading");
+			else if (scene == "Store")
+				store = Scene();
+		});
+		go();
+		bool opened = SceneHost.RunUntil(() => null != store, 60);
+		string path = from + " > " + to;
+		SceneHost.Step(1);
+		if (!opened)
+			return new[] { path };
+		if (store.m_WeaponsTab.activeSelf)
+			return new[] { path, "weapon", store.SelectedWeapon.Id, store.m_WeaponName.text };
+		return new[] { path, store.m_CharactersTab.activeSelf ? "character" : "specials", store.SelectedCharacter.Id, store.m_CharacterName.text };
+	}
+
 	[Fact]
 	public void J18_BuyingACharacterTakesItsCoinsOnlyWhenThereAreEnough()
 	{
