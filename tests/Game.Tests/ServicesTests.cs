@@ -24,16 +24,15 @@ public class ServicesTests : GameRun
 		UIEventListener.Get(button).onClick(button);
 	}
 
-	// J5: the server's ad config that the sync writes is what the next start's ads run on: each of
-	// its networks loads and plays to its end.
+	// J5: the server's ad config that a first start's sync writes is what the next start's ads run
+	// on: each of its networks loads and plays to its end.
 	[Fact]
 	public void J5_GameManagerStartsTheSyncedAdNetworksAndEachPlaysToItsEnd()
 	{
-		bool? synced = null;
-		BraleLiaApi.SyncData(status => synced = status);
-		Assert.True(SceneHost.RunUntil(() => synced == true, MaxFrames));
-		NewProcess();
-		Scenes.GameManager();
+		Boot();
+		Assert.True(SceneHost.RunUntil(() => System.IO.File.Exists(System.IO.Path.Combine(Folder, "jsons", "adconfigsettings")), MaxFrames));
+		Assert.Equal("iron", AdManager.Video.Providers[0].Name);
+		Boot();
 		Assert.True(SceneHost.RunUntil(() => AdManager.Video.IsReady && AdManager.Interstitial.IsReady, MaxFrames));
 		Assert.Equal(new[] { "zapr", "inmobi", "pokkt", "iron", "mobv", "mop" }, AdManager.Video.Providers.ConvertAll(p => p.Name));
 		Assert.Equal(new[] { "inmobi", "pokkt", "iron", "zapr", "mobv", "mobvvi", "mop" }, AdManager.Interstitial.Providers.ConvertAll(p => p.Name));
