@@ -67,6 +67,14 @@ public abstract class GameRun : IDisposable
 		Assert.True(SceneHost.RunUntil(() => !string.IsNullOrEmpty(PlayerProfile.PlayerId), 600));
 	}
 
+	// The device's back key, pressed for a frame.
+	protected static void Back()
+	{
+		Input.SetKeyDown(KeyCode.Escape);
+		SceneHost.Step();
+		Input.SetKeyUp(KeyCode.Escape);
+	}
+
 	// The game's process ends and a new one starts: no objects, and every static that the game or a
 	// stand-in changes while it runs as a new process has it (storage and configs read again).
 	public static void NewProcess()

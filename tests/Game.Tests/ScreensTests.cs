@@ -103,13 +103,6 @@ public class ScreensTests : GameRun
 		return m_Menu.m_SettingsPopup.GetComponent<SettingsScript>();
 	}
 
-	static void Back()
-	{
-		Input.SetKeyDown(KeyCode.Escape);
-		SceneHost.Step();
-		Input.SetKeyUp(KeyCode.Escape);
-	}
-
 	[Fact]
 	public void J15_SettingsTogglesSoundAndMusic_ScrollsCredits_AndOpensContactRateAndRestore()
 	{

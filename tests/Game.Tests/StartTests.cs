@@ -17,13 +17,6 @@ public class StartTests : GameRun
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
-	static void Back()
-	{
-		Input.SetKeyDown(KeyCode.Escape);
-		SceneHost.Step();
-		Input.SetKeyUp(KeyCode.Escape);
-	}
-
 	FirstTimeCharacterPopupScript FirstTimePopup
 	{
 		get { return m_Menu.m_FirstTimeCharacterPopup.GetComponent<FirstTimeCharacterPopupScript>(); }
