@@ -33,7 +33,7 @@ public static class Scenes
 	}
 
 	/// <summary>The asset holder that the game keeps across scenes from the first one: its character skeleton template.</summary>
-	static void AssetManager()
+	public static void AssetManager()
 	{
 		AssetManager assets = SceneHost.Attach<AssetManager>("AssetManager", false);
 		assets.m_CharacterSkeletonPrefab.AddComponent<SkeletonAnimation>();

@@ -24,7 +24,7 @@ public class StoreTests : GameRun
 	// the characters tab open.
 	internal static StoreScene Scene()
 	{
-		SceneHost.Attach<AssetManager>().m_CharacterSkeletonPrefab.AddComponent<SkeletonAnimation>();
+		Scenes.AssetManager();
 		return RaceScene.Add<StoreScene>("Store", s =>
 		{
 			s.m_CharacterSkeletonPrefab.AddComponent<SkeletonAnimation>();
