@@ -32,11 +32,13 @@ public static class Scenes
 		return manager;
 	}
 
-	/// <summary>The asset holder that the game keeps across scenes from the first one: its character skeleton template.</summary>
+	/// <summary>The asset holder that the game keeps across scenes from the first one: its character skeleton template and the characters' front skeletons.</summary>
 	public static void AssetManager()
 	{
 		AssetManager assets = SceneHost.Attach<AssetManager>("AssetManager", false);
 		assets.m_CharacterSkeletonPrefab.AddComponent<SkeletonAnimation>();
+		foreach (string atlas in new[] { "Runner", "Dash", "Leap", "Bheem", "Blaze" })
+			assets.m_FrontCharacterSkeletons.Add(Resources.Load<SkeletonDataAsset>("CharacterFrontSkeletonDada/" + atlas + "FrontSkeletonData"));
 		assets.gameObject.SetActive(true);
 	}
 
@@ -57,7 +59,10 @@ public static class Scenes
 		GameObject caption = new GameObject("Label");
 		caption.transform.parent = settings.m_NameChangeButton.transform;
 		caption.AddComponent<UILabel>().text = "Change";
-		// The language list stands beside the settings popup, which it hides while open.
+		// The credits panel and the language list stand beside the settings popup, which they hide while open.
+		settings.m_CreditsPanel.transform.parent = null;
+		foreach (Component part in new Component[] { settings.m_CreditsCloseButton.transform, settings.m_CreditsScroll, settings.m_CreditsLabel, settings.m_CreditsDragablePanel })
+			part.transform.parent = settings.m_CreditsPanel.transform;
 		LanguagePopupScript language = SceneHost.Attach<LanguagePopupScript>("LanguagePopup", false);
 		language.m_SettingsPopup = settings.gameObject;
 		settings.m_LanguagePopup = language.gameObject;
@@ -66,11 +71,12 @@ public static class Scenes
 		leaderboard.m_PlayerFacebookPicture.gameObject.AddComponent<TweenRotation>().enabled = false;
 		leaderboard.m_PlayerFacebookPicture.gameObject.AddComponent<TweenPosition>().enabled = false;
 		leaderboard.m_ErrorMessage.AddComponent<UILabel>();
-		SceneHost.Attach<LeaderboardItemScript>(leaderboard.m_LeaderboardItemPrefab);
+		SceneHost.Attach<LeaderboardItemScript>(leaderboard.m_LeaderboardItemPrefab).m_YouIcon.SetActive(false);
 		foreach (GameObject tab in new[] { leaderboard.m_AllTimeButton, leaderboard.m_DailyButton, leaderboard.m_WeeklyButton, leaderboard.m_FriendsButton })
 			tab.AddComponent<UISprite>();
 		menu.m_LeaderboardPanel = leaderboard.gameObject;
 		// The popups' prefabs that MainMenu instantiates on a tap.
+		menu.m_FacebookSharePopupPrefab.name = "FacebookShareBheemPopup";
 		SceneHost.Attach<FacebookSharePopupScript>(menu.m_FacebookSharePopupPrefab).m_BheemCharacter.AddComponent<MeshRenderer>();
 		SceneHost.Attach<FacebookConnectPopupScript>(menu.m_FacebookConnectPopupPrefab).m_AwesomeButton.SetActive(false);
 		menu.m_MissionToast = SceneHost.Attach<MissionToastScript>("MissionToast", false).gameObject;

@@ -49,21 +49,6 @@ public class ScreensTests : GameRun
 		return go.AddComponent<GameManager>();
 	}
 
-	// The persistent asset holder with the podium's front skeletons and a card texture.
-	static AssetManager Assets()
-	{
-		GameObject go = new GameObject("AssetManager");
-		go.SetActive(false);
-		AssetManager assets = go.AddComponent<AssetManager>();
-		assets.enabled = false;
-		assets.m_FrontCharacterSkeletons = new List<SkeletonDataAsset>();
-		foreach (string atlas in new[] { "Runner", "Dash", "Leap", "Bheem", "Blaze" })
-			assets.m_FrontCharacterSkeletons.Add(Resources.Load<SkeletonDataAsset>("CharacterFrontSkeletonDada/" + atlas + "FrontSkeletonData"));
-		assets.m_Cards = new List<Texture> { new Texture2D(4, 4) { name = "card_shuriken" } };
-		go.SetActive(true);
-		return assets;
-	}
-
 	// The podium scene ("WinningScreen") as its file holds it: four podium characters, four result rows.
 	static GameOverScene Podium()
 	{
@@ -135,7 +120,7 @@ public class ScreensTests : GameRun
 		Assert.True(music.isPlaying);
 
 		Tap(settings.m_CreditsButton);
-		Assert.True(settings.m_CreditsPanel.activeSelf);
+		Assert.True(settings.m_CreditsPanel.activeInHierarchy && settings.m_CreditsCloseButton.activeInHierarchy);
 		Assert.False(settings.gameObject.activeSelf);
 		SceneHost.Step(60);
 		float scrolled = settings.m_CreditsScroll.transform.localPosition.y;
@@ -144,6 +129,7 @@ public class ScreensTests : GameRun
 		SceneHost.Step(10);
 		Assert.Equal(scrolled, settings.m_CreditsScroll.transform.localPosition.y);
 		Assert.True(settings.gameObject.activeSelf);
+		Assert.False(settings.m_CreditsPanel.activeSelf);
 
 		int support = Etcetera.SupportRequestCount, rate = Etcetera.RateUsCount;
 		Tap(settings.m_ContactUsButton);
@@ -201,7 +187,7 @@ public class ScreensTests : GameRun
 	public void J32_PodiumShowsTheFinishOrderThenItsButtons_AndHomeGoesBackToTheMenu()
 	{
 		GameManager gm = Manager();
-		Assets();
+		Scenes.AssetManager();
 		Tutorial.IsComplete = true;
 		gm.m_GameMode = GameMode.SinglePlayer;
 		gm.m_RaceType = "p";
@@ -248,7 +234,9 @@ public class ScreensTests : GameRun
 	public void J32_PodiumWidgets_CardUnlockShowsTheWonCard_SenseiMoves_WaitingPopoverTimesOut()
 	{
 		GameManager gm = Manager();
-		Assets();
+		Scenes.AssetManager();
+		// The cards' art is not among the project's resources: the won card's texture is a blank of its name.
+		AssetManager.Instance.m_Cards.Add(new Texture2D(4, 4) { name = "card_shuriken" });
 		gm.m_RaceEndUnlockedItems = new List<string> { "IGR-002", "IGA-001" };
 		gm.m_RaceEndGifts = new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>("IGA-001", 3) };
 		SingleCardUnlockScript unlock = SceneHost.Attach<SingleCardUnlockScript>();
@@ -285,7 +273,7 @@ public class ScreensTests : GameRun
 	{
 		GameServer.PlayerRecord me = Online();
 		Manager();
-		Assets();
+		Scenes.AssetManager();
 		LeaguesScript leagues = Leagues();
 		Assert.True(SceneHost.RunUntil(() => Etcetera.CurrentAlert != null, MaxFrames));
 		Assert.Equal("League not found", Etcetera.CurrentAlert.Title);
@@ -297,6 +285,7 @@ public class ScreensTests : GameRun
 		Assert.StartsWith("2d : 23h", leagues.m_TimeLeft.text);
 		LeagueItemPrefab row = leagues.m_PlayersGrid.GetComponentInChildren<LeagueItemPrefab>();
 		Assert.Equal(new[] { "1", "Green_Selected", "10" }, new[] { row.m_Rank.text, row.m_BG.spriteName, row.m_Rewards.text });
+		Assert.Equal("Front", leagues.m_Character.GetComponent<SkeletonAnimation>().state.GetCurrent(0).Animation.Name);
 	}
 
 	[Fact]
@@ -304,7 +293,7 @@ public class ScreensTests : GameRun
 	{
 		Online();
 		Manager();
-		Assets();
+		Scenes.AssetManager();
 		Wait<League>(cb => NinjumpAPI.CreateLeague(cb));
 		Server.World.ClockShift = GameServer.World.LeagueSeconds + 60;
 		Assert.True(Wait<League>(cb => NinjumpAPI.GetActiveLeague(cb)).HasExpired);
@@ -429,7 +418,7 @@ public class ScreensTests : GameRun
 	// The home scene's offer box with its composed card (which, unlike the store's, has no store to go to).
 	static HomeSpecialOffer HomeOffer()
 	{
-		Assets();
+		Scenes.AssetManager();
 		HomeSpecialOffer home = SceneHost.Attach<HomeSpecialOffer>();
 		SceneHost.Attach<ComposableOfferScript>(home.m_SpecialOfferComposableContent).m_TargetStore = null;
 		SceneHost.Step();

@@ -147,7 +147,7 @@ public class ServicesTests : GameRun
 		Assert.Equal(new[] { "1", "50" }, new[] { first.m_Rank.text, first.m_Trophies.text });
 		Assert.StartsWith("Rival", first.m_PlayerName.text);
 		Assert.Equal(PlayerProfile.PlayerName, second.m_PlayerName.text);
-		Assert.True(second.m_YouIcon.activeSelf);
+		Assert.True(second.m_YouIcon.activeSelf && !first.m_YouIcon.activeSelf);
 		Assert.False(panel.m_ErrorMessage.activeSelf);
 
 		Tap(panel.m_LeaderboardItems[0]);
@@ -167,6 +167,8 @@ public class ServicesTests : GameRun
 		Tap(m_Menu.m_FacebookShareButton);
 		FacebookSharePopupScript popup = m_Menu.GetComponentInChildren<FacebookSharePopupScript>();
 		SceneHost.Step();
+		// The menu keeps its ad bubble off while it finds the open share popup by this name.
+		Assert.Same(popup.gameObject, GameObject.Find("FacebookShareBheemPopup(Clone)"));
 		Tap(popup.m_ConnectButton);
 		Assert.True(SceneHost.RunUntil(() => popup.m_AwesomeButton.activeSelf, MaxFrames));
 		Assert.True(PlayerProfile.IsPurchased(CharacterManager.BheemCharacterID));
