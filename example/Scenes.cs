@@ -38,7 +38,7 @@ public static class Scenes
 		AssetManager assets = SceneHost.Attach<AssetManager>("AssetManager", false);
 		assets.m_CharacterSkeletonPrefab.AddComponent<SkeletonAnimation>();
 		foreach (string atlas in new[] { "Runner", "Dash", "Leap", "Bheem", "Blaze" })
-			assets.m_FrontCharacterSkeletons.Add(Resources.Load<SkeletonDataAsset>("CharacterFrontSkeletonDada/" + atlas + "FrontSkeletonData"));
+			assets.m_FrontCharacterSkeletons.Add(assets.GetSkeletonDataForFrontCharacterFromResources(atlas));
 		assets.gameObject.SetActive(true);
 	}
 
