@@ -277,7 +277,7 @@ public class CameraControl : MonoBehaviour
         if (this != null) this.GetComponent<CameraControl>().enabled = false;
 
         // Parallax is detached only when the race is finished and the level asks for it.
-        if (m_RaceFinished && m_IsEZParallax && m_StopParallaxAtFinishLine)
+        if (m_RaceFinished && m_IsEZParallax && m_ParallaxController != null && m_StopParallaxAtFinishLine)
         {
             m_ParallaxController.m_mainCamera = null;
         }
@@ -300,7 +300,7 @@ public class CameraControl : MonoBehaviour
         // Cancels any pending invoke so the background is assigned once.
         CancelInvoke("EnableParallaxBackground");
 
-        if (m_IsEZParallax)
+        if (m_IsEZParallax && m_ParallaxController != null)
         {
             m_ParallaxController.AssignCamera(gameObject, false);
             m_ParallaxController.AssignPlayer(m_Target.gameObject, true);
@@ -432,13 +432,13 @@ public class CameraControl : MonoBehaviour
 
     private void OffsetFollowTweenComplete()
     {
-        if (m_MoveFinishedCallback != null)
-        {
-            m_MoveFinishedCallback();
-        }
-
-        // Cleared after the call so one tween completion fires the callback once.
+        // Cleared before the call so one tween completion fires the callback once.
+        Action moveFinished = m_MoveFinishedCallback;
         m_MoveFinishedCallback = null;
+        if (moveFinished != null)
+        {
+            moveFinished();
+        }
     }
 
     public PlayerController GetFollowingController()
