@@ -13,6 +13,7 @@ public class CameraZoomManager : MonoBehaviour
     CameraControl m_Control;
     bool m_Zooming = false;
     bool m_Moving = false;
+    bool m_OffsetTransition = false;
     Vector3 m_MoveToPosition;
     float m_fMoveSpeed;
     float m_ZoomSmoothingFactor;
@@ -46,6 +47,7 @@ public class CameraZoomManager : MonoBehaviour
 
 
         }
+        m_ZoomPointList.Clear();
         foreach (Transform child in m_ZoomPointsParent)
         {
             ZoomPoint ZPoint = child.GetComponent<ZoomPoint>();
@@ -132,7 +134,7 @@ public class CameraZoomManager : MonoBehaviour
             {
                 // A point fires once until it is reset; firing one clears the previous point's
                 // flag.
-                if (m_Player.transform.position.x < nextZoomPointPosition.x && !zoomPoint.m_Active && !m_Zooming && !m_Moving)
+                if (m_Player.transform.position.x < nextZoomPointPosition.x && !zoomPoint.m_Active && !m_Zooming && !m_Moving && !m_OffsetTransition)
                 {
                     if (zoomPoint.m_Type == ZoomPoint.ZoomPointType.Cluster)
                     {
@@ -162,7 +164,7 @@ public class CameraZoomManager : MonoBehaviour
 
         // Both flags block new points until the zoom ends and the offset tween calls back.
         m_Zooming = true;
-        m_Moving = true;
+        m_OffsetTransition = true;
     }
 
     ZoomPoint FindClosestZoomPointInCluster(ZoomPoint zoomPoint)
@@ -181,7 +183,7 @@ public class CameraZoomManager : MonoBehaviour
 
     void MovementDone()
     {
-        m_Moving = false;
+        m_OffsetTransition = false;
     }
     public void MyUpdate()
     {
@@ -212,8 +214,7 @@ public class CameraZoomManager : MonoBehaviour
 
     void MoveLogic_1()
     {
-        // Moving is also set by InitiateTransition, and MoveLogic_1 then moves toward whatever
-        // position was last set.
+        // Moves toward the position last set by MoveTo or MoveAndZoomTo.
         m_Control.transform.position = Vector3.MoveTowards(m_Control.transform.position, m_MoveToPosition, m_fMoveSpeed * Time.smoothDeltaTime);
         if (Vector3.Distance(m_Control.transform.position, m_MoveToPosition) < 0.001f)
         {
