@@ -55,7 +55,10 @@ public class FileUpdate : BaseModel
         Debug.Log("[FileUpdate] CreateApplyUpdate, " + ToString());
         return DownloadFile(string.Format("{0}/{1}",Util.FileUpdateLocation, Path.GetFileNameWithoutExtension(FileURL)), status =>
         {
-            LocalStorage.Instance.SetInt("update_no", UpdateNo);
+            if (status)
+            {
+                LocalStorage.Instance.SetInt("update_no", UpdateNo);
+            }
             if(callback != null)
             {
                 callback(status);
