@@ -896,6 +896,7 @@ public class GameEvents
 	{
 		string[] parameterNamesForEvent = EventParameters.ContainsKey(eventFormat) ? EventParameters[eventFormat] : null;
         string eventName = string.Format(eventFormat, eventFormatParameter);
+		AddMissingParameters(parameterNamesForEvent, parameterDictionary);
 		LogEvent(eventName, parameterDictionary,sendToKochava);
 	}
 	/// <summary>
@@ -905,6 +906,7 @@ public class GameEvents
 	{
 		string[] parameterNamesForEvent = EventParameters.ContainsKey(eventFormat) ? EventParameters[eventFormat] : null;
 		string eventName = string.Format(eventFormat, eventFormatParameter_01,eventFormatParameter_02);
+		AddMissingParameters(parameterNamesForEvent, parameterDictionary);
 		LogEvent(eventName, parameterDictionary,sendToKochava);
 	}
 
