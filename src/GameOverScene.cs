@@ -609,7 +609,7 @@ public class GameOverScene : MonoBehaviour
             }
             else
             {
-                ProceedToNext();
+                StartPracticeRace();
             }
         }
     }
