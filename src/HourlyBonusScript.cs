@@ -222,10 +222,9 @@ public class HourlyBonusScript : MonoBehaviour
     /// <param name="go">Go.</param>
     public void DoneButtonOnTap(GameObject go)
     {
-        // This compares against the English "done". If the localized DONE text differs, every tap
-        // tries to claim.
+        // This compares against the localized DONE label, ignoring case.
         string buttonText = m_DoneButtonText.text.ToLower();
-        if (buttonText == "done")
+        if (buttonText == ScriptLocalization.Get("DONE").ToLower())
         {
             m_HourlyBonusPopup.SetActive(false);
         }
