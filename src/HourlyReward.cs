@@ -57,8 +57,13 @@ public class HourlyReward: BaseModel
 
 	public TimeSpan TimeRemainingToClaim
 	{
-		// With no player this subtracts TimeSpan.MinValue and overflows.
-		get { return ONE_HOUR - TimeSinceLastClaimed; }
+		// With no player the elapsed time is TimeSpan.MinValue, so the full hour is reported.
+		get {
+			TimeSpan since = TimeSinceLastClaimed;
+			if(since == TimeSpan.MinValue)
+				return ONE_HOUR;
+			return ONE_HOUR - since;
+		}
 	}
 
 	public bool CanClaim
