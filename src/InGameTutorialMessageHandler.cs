@@ -132,6 +132,8 @@ public class InGameTutorialMessageHandler : MonoBehaviour
 
                                 HUDManager.Instance.m_PowerTutorial.SetActive(false);
 
+                                CancelInvoke("StopPlayerMovement");
+
                                 Invoke("ResumePlayerMovement", 1.0f);
 
                                 MarkTaskComplete();
