@@ -190,6 +190,9 @@ public class JoinLeaguePopup : MonoBehaviour
 
     void OnCreateLeague(League league)
     {
+        m_JoinButton.SetActive(true);
+        m_Loader.SetActive(false);
+
         if (OnLeagueCreated != null)
         {
             OnLeagueCreated(league);
