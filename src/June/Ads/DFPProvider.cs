@@ -130,6 +130,9 @@ namespace June.Ads
 			if (_ShowAdCallback != null) {
 				_ShowAdCallback (true);
 			}
+			if (_AdClosedCallback != null) {
+				_AdClosedCallback ();
+			}
 		}
 	}
 }
