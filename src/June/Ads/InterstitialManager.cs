@@ -193,16 +193,22 @@ namespace June.Ads
             if (Providers != null && Providers.Count > 0)
             {
                 Util.Log("[INTERMANAGER] ShowAd - " + Providers.Count);
-                // When no provider is loaded nothing is shown and the callback is never called.
+                // When no provider is loaded nothing is shown and the callback gets false.
                 var ready = GetReadyProvider();
 
                 if (ready != null)
                 {
                     ready.ShowAd(null, callback);
                 }
+                else if (callback != null)
+                    callback(false);
             }
             else
+            {
                 Util.Log("[INTERMANAGER] ShowAd, No Providers or Not Initialized");
+                if (callback != null)
+                    callback(false);
+            }
 
         }
 
@@ -218,9 +224,15 @@ namespace June.Ads
                 {
                     ready.ShowAd(null, callback, closeCallback);
                 }
+                else if (callback != null)
+                    callback(false);
             }
             else
+            {
                 Util.Log("[INTERMANAGER] ShowAd, No Providers or Not Initialized");
+                if (callback != null)
+                    callback(false);
+            }
         }
 
         public override void CloseAd()
