@@ -223,8 +223,7 @@ namespace June.Ads
         }
 
         /// <summary>
-        /// When IsReady is false nothing is shown and the callback is kept without being called, so
-        /// the caller gets no answer until a later event fires.
+        /// When IsReady is false nothing is shown and the callback gets false.
         /// </summary>
         public void ShowAd(System.Collections.Generic.IDictionary<string, object> config, Action<bool> callback)
         {
@@ -252,6 +251,14 @@ namespace June.Ads
                         Util.Log("[IronSource-I] ShowAd : " + AdId);
                         IronSource.Agent.showInterstitial(AdId);
                     }
+                }
+                else
+                {
+                    if (callback != null)
+                    {
+                        callback.Invoke(false);
+                    }
+                    _ShowAdCallback = null;
                 }
             }
         }
@@ -287,6 +294,14 @@ namespace June.Ads
                         Util.Log("[IronSource-I] ShowAd : " + AdId);
                         IronSource.Agent.showInterstitial(AdId);
                     }
+                }
+                else
+                {
+                    if (callback != null)
+                    {
+                        callback.Invoke(false);
+                    }
+                    _ShowAdCallback = null;
                 }
             }
         }
@@ -332,8 +347,8 @@ namespace June.Ads
             Util.Log("[IronSourceVideoAd] SupersonicEvents_AdFailed: " + err.getDescription());
             status = "[IronSourceVideoAd] SupersonicEvents_AdFailed: " + err.getDescription();
 
-            // Only codes 510, 520 and 526 are reported to the fetch callback; any other show
-            // failure is logged and stored in status but the game hears nothing.
+            // Only codes 510, 520 and 526 are reported to the fetch callback; every show failure
+            // is logged, stored in status and reported to the pending show callback.
             if (_AdFetchCallback != null)
             {
                 //No Ads to show at this point, No  Internet Connection, Init Failed, Adapter Init/No ads
@@ -341,6 +356,11 @@ namespace June.Ads
                 {
                     _AdFetchCallback.Invoke(false, err.getDescription());
                 }
+            }
+            if (_ShowAdCallback != null)
+            {
+                _ShowAdCallback.Invoke(false);
+                _ShowAdCallback = null;
             }
         }
         void VideoAvailabilityChangedEvent(bool available)
