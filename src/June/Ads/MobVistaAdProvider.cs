@@ -223,8 +223,8 @@ namespace June.Ads
                     return;
                 }
 
-                // When the ad is not ready nothing is shown and the stored callback is left
-                // waiting.
+                // When the ad is not ready nothing is shown and the stored callback receives
+                // false.
                 if (IsReady)
                 {
                     Util.Log("[MOB-V]  ShowAd");
@@ -238,6 +238,14 @@ namespace June.Ads
                     {
                         Mintegral.showInterstitialAd(AdScreen);
                     }
+                }
+                else
+                {
+                    if (callback != null)
+                    {
+                        callback.Invoke(false);
+                    }
+                    _ShowAdCallback = null;
                 }
             }
         }
@@ -270,6 +278,14 @@ namespace June.Ads
                         Mintegral.showInterstitialAd(AdScreen);
                     }
                 }
+                else
+                {
+                    if (callback != null)
+                    {
+                        callback.Invoke(false);
+                    }
+                    _ShowAdCallback = null;
+                }
             }
         }
         public void CloseAd()
@@ -296,7 +312,7 @@ namespace June.Ads
 
         /// <summary>
         /// Success is granted only when the SDK reports the view as converted; otherwise the show
-        /// callback stays pending, and the close callback still runs.
+        /// callback receives false, and the close callback still runs.
         /// </summary>
         private void HandleMVAdClosed(MintegralManager.MTGRewardData reward)
         {
@@ -312,6 +328,11 @@ namespace June.Ads
                         _ShowAdCallback = null;
                     }
                 }
+            }
+            if (_ShowAdCallback != null)
+            {
+                _ShowAdCallback.Invoke(false);
+                _ShowAdCallback = null;
             }
             // Not cleared after use, so it runs on every later close until ShowAd replaces it.
             if (_AdClosedCallback != null)
