@@ -209,6 +209,14 @@ namespace June.Ads
                         Mintegral.showInterstitialVideoAd(AdScreen);
                     }
                 }
+                else
+                {
+                    _ShowAdCallback = null;
+                    if (callback != null)
+                    {
+                        callback.Invoke(false);
+                    }
+                }
             }
         }
 
@@ -238,6 +246,14 @@ namespace June.Ads
                     else
                     {
                         Mintegral.showInterstitialVideoAd(AdScreen);
+                    }
+                }
+                else
+                {
+                    _ShowAdCallback = null;
+                    if (callback != null)
+                    {
+                        callback.Invoke(false);
                     }
                 }
             }
