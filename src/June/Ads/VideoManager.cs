@@ -31,7 +31,7 @@ namespace June.Ads {
         private IAdProvider AddProvider (string providerName) {
             // A name already in the list returns that provider, so each name is created and
             // initialized once.
-            var provider = Util.FirstOrDefault<IAdProvider>(_Providers, (p) => p.Name == providerName);
+            var provider = Util.FirstOrDefault<IAdProvider>(Providers, (p) => p.Name == providerName);
             if (provider != null) {
                 return provider;
             }
@@ -149,14 +149,19 @@ namespace June.Ads {
             if ((Providers != null) && (Providers.Count > 0)) {
                 Util.Log("[VideoManager] ShowAd - " + Providers.Count);
                 // Asks the current tier to load before picking. If no provider is ready, nothing
-                // is shown and this method does not call the callback.
+                // is shown and the callback gets false.
                 RefreshNonReadyProviders();
                 var provider = GetReadyProvider();
                 if (provider != null) {
                     provider.ShowAd(null, callback);
+                } else if (callback != null) {
+                    callback(false);
                 }
             } else {
                 Util.Log("[VideoManager] ShowAd, No Providers or Not Initialized");
+                if (callback != null) {
+                    callback(false);
+                }
             }
         }
 
@@ -168,9 +173,14 @@ namespace June.Ads {
                 var provider = GetReadyProvider();
                 if (provider != null) {
                     provider.ShowAd(null, callback, closeCallback);
+                } else if (callback != null) {
+                    callback(false);
                 }
             } else {
                 Util.Log("[VideoManager] ShowAd, No Providers or Not Initialized");
+                if (callback != null) {
+                    callback(false);
+                }
             }
         }
 
