@@ -45,6 +45,10 @@ public class ServerTests : GameRun
 	public void J3_NewPlayerRegistersSyncsCoinsAndSeesAnotherPlayerOnTheLeaderboard()
 	{
 		Assert.Null(Call<Leaderboard>(cb => BraleLiaApi.LeaderboardFriends(1, 15, cb)));
+		// With the server out of reach the sync answers false, and a later one registers.
+		Server.Stop();
+		Assert.False(Call<bool>(cb => BraleLiaApi.SyncData(cb)));
+		Server.Start(Server.Port);
 		bool published = false;
 		MessageBroker.Subscribe("//app/player_registered", (topic, attrs) => published = true);
 

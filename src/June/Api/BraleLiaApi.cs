@@ -397,7 +397,7 @@ namespace June.Api
 			                         phoneNumbers,
 			                         new Action<APIResponse>( response => 
 			            {
-				Util.Log("[June.Api] [PlayerRegister] Response " + response.ToString());
+				Util.Log("[June.Api] [PlayerRegister] Response " + (null != response ? response.ToString() : "null"));
 				Player player = null;
 				if ((null != response) && (null != response.Result) && 
 				    (response.Result.ContainsKey("player")) && 
@@ -922,6 +922,10 @@ namespace June.Api
                             {
                                 MessageBroker.Publish("//app/player_registered");
                                 Job.Create(SyncGameData(syncCallback));
+                            }
+                            else
+                            {
+                                syncCallback(false);
                             }
 					});
 				}catch(Exception ex)
