@@ -95,9 +95,8 @@ namespace June.Challenges {
 
         public virtual void SetDataValue(string key, object value) {
             if (null != this.Data && this.Data.ContainsKey(key)) {
-                // Only a changed value marks the challenge dirty. A stored null would throw at
-                // Equals.
-                if (!this.Data[key].Equals(value)) {
+                // Only a changed value marks the challenge dirty. A stored null compares safely.
+                if (!object.Equals(this.Data[key], value)) {
                     IsDirty = true;
                     this.Data[key] = value;
                 }
