@@ -151,7 +151,7 @@ namespace June.Challenges
 				{
 					// A value that cannot be cast counts as default(TValue), e.g. 0 for numbers,
 					// so the update still runs.
-					Util.Log("[ChallengeBase] ERROR, UPDATE-CONDITION, KEY:" + key + ", " + stats(key).GetType() +", "+ex);
+					Util.Log("[ChallengeBase] ERROR, UPDATE-CONDITION, KEY:" + key + ", " + (stats(key) != null ? stats(key).GetType().ToString() : "null") +", "+ex);
 				}
 				
 				return default(TValue);
