@@ -60,8 +60,8 @@ namespace June.Data.iOS {
 
     public override DataTable ExecuteReader(string sql) {
       return ExecuteSQL(sql, cmd => {
-        return ExecuteReader(cmd, dt => {
-          return dt;
+        return ExecuteCommand(cmd, c => {
+          return c.ExecuteReader();
         });
       });
     }
