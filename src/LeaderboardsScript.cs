@@ -336,9 +336,12 @@ public class LeaderboardsScript : MonoBehaviour {
 
     private void Populate(LeaderboardItemCollection items) {
         m_ErrorMessage.SetActive(false);
-        // A new list replaces the old one, so callers must run ClearScroll first or the old rows
-        // will no longer be tracked.
-        m_LeaderboardItems = new List<GameObject>();
+        // Any rows still tracked are destroyed first, so a late callback replaces the rows instead
+        // of adding to them.
+        foreach (GameObject oldItem in m_LeaderboardItems) {
+            Destroy(oldItem);
+        }
+        m_LeaderboardItems.Clear();
 
         foreach (var item in items) {
             GameObject listItem = (GameObject)Instantiate(m_LeaderboardItemPrefab, Vector3.zero, Quaternion.identity);
