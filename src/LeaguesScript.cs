@@ -327,6 +327,7 @@ public class LeaguesScript : MonoBehaviour {
         else
         {
             Util.Log("[LeaguesScript] League not null");
+            LeagueNotFoundPopupShown = false;
             if (m_JoinLeaguePopup.gameObject.activeInHierarchy)
             {
                 m_JoinLeaguePopup.HideJoinLeaguePopup();
@@ -852,12 +853,12 @@ public class LeaguesScript : MonoBehaviour {
 
     private LeaguePlayer GetLeaguePlayerByName(string playerName)
     {
-        // The match is case-insensitive: the name from the row is compared to each Username after
-        // both are lowercased. Returns null when no username matches.
+        // The match is case-insensitive: the name from the row is compared to each player's
+        // display name after both are lowercased. Returns null when no name matches.
         for (var i = 0; i < m_League.Players.Count; i++)
         {
             var player = m_League.Players[i];
-            if (player.Username.ToLower() == playerName.ToLower())
+            if (player.PlayerStat.Name.ToLower() == playerName.ToLower())
             {
                 return player;
             }

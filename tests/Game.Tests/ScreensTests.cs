@@ -268,10 +268,13 @@ public class ScreensTests : GameRun
 		Assert.True(waiting.gameObject.activeSelf);
 	}
 
+	// J33: a player shown under a display name other than the username; a tap on the row selects
+	// it and shows its stats, and once the league is shown the back key leaves the screen.
 	[Fact]
 	public void J33_LeaguesScreenFindsNoLeague_JoinsOne_AndListsItsPlayers()
 	{
 		GameServer.PlayerRecord me = Online();
+		me.DisplayName = "Shadow";
 		Manager();
 		Scenes.AssetManager();
 		LeaguesScript leagues = Leagues();
@@ -286,6 +289,16 @@ public class ScreensTests : GameRun
 		LeagueItemPrefab row = leagues.m_PlayersGrid.GetComponentInChildren<LeagueItemPrefab>();
 		Assert.Equal(new[] { "1", "Green_Selected", "10" }, new[] { row.m_Rank.text, row.m_BG.spriteName, row.m_Rewards.text });
 		Assert.Equal("Front", leagues.m_Character.GetComponent<SkeletonAnimation>().state.GetCurrent(0).Animation.Name);
+
+		row.m_SelectedIcon.SetActive(false);
+		leagues.m_Races.text = string.Empty;
+		Tap(row.gameObject);
+		Assert.True(row.m_SelectedIcon.activeSelf);
+		Assert.Equal(me.Races.ToString(), leagues.m_Races.text);
+		int tries = GameManager.Instance.CreateLeagueTries;
+		Back();
+		Assert.False(leagues.m_LoadingPanel.activeSelf);
+		Assert.Equal(tries, GameManager.Instance.CreateLeagueTries);
 	}
 
 	[Fact]
