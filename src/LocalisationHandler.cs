@@ -14,6 +14,7 @@ public class LocalisationHandler : MonoBehaviour {
 		// The panel must be active before the tween plays, or the slide-in would run on a hidden
 		// object.
 		popupPanel.SetActive (true);
+	    EventDelegate.Remove(anim.onFinished, new EventDelegate.Callback(this.disablePanel));
 	    anim.PlayForward();
     }
 
@@ -22,7 +23,7 @@ public class LocalisationHandler : MonoBehaviour {
 	    anim.PlayReverse();
         // The panel is switched off only once the reverse tween finishes, so the slide-out stays
         // visible.
-        anim.AddOnFinished(new EventDelegate.Callback(this.disablePanel));
+        EventDelegate.Add(anim.onFinished, new EventDelegate.Callback(this.disablePanel), true);
 	}
 
     public void disablePanel()

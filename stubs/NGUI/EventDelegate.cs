@@ -34,6 +34,12 @@ public class EventDelegate
 		return ed;
 	}
 
+	// Removes the entries that hold the callback; true when one was there.
+	public static bool Remove(List<EventDelegate> list, Callback callback)
+	{
+		return list.RemoveAll(d => d.callback != null && d.callback.Equals(callback)) > 0;
+	}
+
 	public static void Set(List<EventDelegate> list, Callback callback)
 	{
 		list.Clear();

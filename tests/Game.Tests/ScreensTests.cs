@@ -598,6 +598,9 @@ public class ScreensTests : GameRun
 		Assert.True(language.popupPanel.activeSelf);
 		language.HidePanel();
 		Assert.True(SceneHost.RunUntil(() => !language.popupPanel.activeSelf, MaxFrames));
+		language.ShowPanel();
+		SceneHost.Step(60);
+		Assert.True(language.popupPanel.activeSelf);
 
 		HUDFPS fps = SceneHost.Attach<HUDFPS>();
 		SceneHost.Step(20);
