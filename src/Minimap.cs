@@ -131,6 +131,10 @@ public class Minimap : MonoBehaviour
 
                 // Progress is 1 minus the share of the starting gap that remains; a 200 start with
                 // 50 left gives 0.75, clamped to 0 to 1.
+                if (i >= m_OriginalDistances.Count)
+                {
+                    continue;
+                }
                 float percentage = Mathf.Clamp(1 - (currDistance / m_OriginalDistances[i]), 0, 1);
                 UpdateMinimap(m_PlayersList[i].m_iPlayerID, percentage);
             }
@@ -158,7 +162,7 @@ public class Minimap : MonoBehaviour
             //Set playerCurrentRank values.
             m_PlayerPositions[i].Second.m_iPlayerCurrentRank = i + 1;
 
-            if (m_PlayerPositions[i].Second.tag == "Player" || m_PlayerPositions[i].Second.tag == "AIPlayer")
+            if (m_PlayerPositions[i].Second.tag == "Player")
             {
                 if (!m_PlayerPositions[i].Second.FinishedRace)
                 {
@@ -339,6 +343,11 @@ public class Minimap : MonoBehaviour
             {
                 //Store distance since we wont move this.
                 m_OriginalDistances.Add(m_WinningPoint.position.x - player.transform.position.x);
+            }
+            else
+            {
+                //Keep indices aligned with m_PlayersList.
+                m_OriginalDistances.Add(0f);
             }
         }
     }
