@@ -159,8 +159,7 @@ public class MoPubProvider : IAdProvider
         }
     }
     /// <summary>
-    /// When the ad is not ready nothing is shown and the callback is stored but never called until
-    /// some later show or fail event arrives.
+    /// When the ad is not ready nothing is shown and the callback gets false.
     /// </summary>
     public void ShowAd(IDictionary<string, object> config, Action<bool> callback)
     {
@@ -190,6 +189,14 @@ public class MoPubProvider : IAdProvider
                     Util.Log("[MOP - I] ShowAd : " + this.AdId);
                     ShowInterstitialAd();
                 }
+            }
+            else
+            {
+                if (callback != null)
+                {
+                    callback(false);
+                }
+                _ShowAdCallback = null;
             }
         }
     }
@@ -223,6 +230,14 @@ public class MoPubProvider : IAdProvider
                     Util.Log("[MOP - I] ShowAd : " + this.AdId);
                     ShowInterstitialAd();
                 }
+            }
+            else
+            {
+                if (callback != null)
+                {
+                    callback(false);
+                }
+                _ShowAdCallback = null;
             }
         }
     }
@@ -386,6 +401,17 @@ public class MoPubProvider : IAdProvider
     void OnInterstitialDismissedEvent(string adUnitId)
     {
         Util.Log("[MOP]- OnInterstitialDismissedEvent: " + adUnitId);
+        InvokeAdClosedCallback();
+    }
+
+    private void InvokeAdClosedCallback()
+    {
+        Action closeCallback = _AdClosedCallback;
+        _AdClosedCallback = null;
+        if (closeCallback != null)
+        {
+            closeCallback();
+        }
     }
 
     void OnInterstitialExpiredEvent(string adUnitId)
@@ -476,6 +502,13 @@ public class MoPubProvider : IAdProvider
     void OnRewardedVideoClosedEvent(string adUnitId)
     {
         Util.Log("OnRewardedVideoClosedEvent: " + adUnitId);
+        if (_ShowAdCallback != null)
+        {
+            Action<bool> showCallback = _ShowAdCallback;
+            _ShowAdCallback = null;
+            showCallback(false);
+        }
+        InvokeAdClosedCallback();
     }
 
     void OnRewardedVideoLeavingApplicationEvent(string adUnitId)
