@@ -1556,11 +1556,11 @@ public class NinjumpAPI
         {
             CheckIfUsernameExists(probableUserName, status =>
             {
-                if (status && callback != null)
+                if (!status && callback != null)
                 {
                     callback(probableUserName);
                 }
-                else if (!status && callback != null)
+                else if (status && callback != null)
                 {
                     GetRandomUsername(callback);
                 }
