@@ -1013,6 +1013,7 @@ public class PlatformControllerBase : MonoBehaviour
     public void CalculateMovement()
     {
         //Early check for hit ceiling
+        m_bHitCeiling = false;
         RaycastHit hit;
         Ray ray = new Ray(m_CachedTransform.position, Vector3.up);
         // The ray length is m_fCeilingThreshold, which is half the controller height plus 20. The
