@@ -1475,7 +1475,7 @@ public class PlayerController : PlatformControllerBase {
 				m_SpeechLabel.scale = scale;
 				m_SpeechLabel.Commit();
 				
-				if(scale.x <= 3)
+				if(scale.x <= 0.01f)
 					break;
 			}
 		}
