@@ -61,8 +61,8 @@ public class PlayerStat : BaseModel
     {
         get
         {
-            // With RacesTotal 0 this is float division by zero, giving NaN or Infinity instead of
-            // throwing. Example: 3 of 4 won gives 75.
+            // With RacesTotal 0 this returns 0. Example: 3 of 4 won gives 75.
+            if (RacesTotal == 0) return 0f;
             return RacesWon / (float)RacesTotal * 100f;
         }
     }
