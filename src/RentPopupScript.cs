@@ -299,13 +299,18 @@ public class RentPopupScript : MonoBehaviour
         else
         {
             // RentCost is converted to int each time; coins are taken before Store.Rent, and are
-            // not given back here if renting returns false.
+            // given back here if renting returns false.
             int price = Convert.ToInt32(this.m_StoreItem.RentCost);
             
             PlayerProfile.UpdateCoins(price * -1);
             PlayerProfile.Save();
 
             bool success = Store.Rent(this.m_StoreItem);
+            if (!success)
+            {
+                PlayerProfile.UpdateCoins(price);
+                PlayerProfile.Save();
+            }
             if (this.m_RentedCallback != null)
             {
                 this.m_RentedCallback(success, this.m_StoreItem.ItemType);
@@ -367,6 +372,9 @@ public class RentPopupScript : MonoBehaviour
     public void Show(bool hasExpired)
     {
         this.gameObject.SetActive(true);
+        this.m_TryButton.SetActive(true);
+        this.m_VideoPricePanel.SetActive(true);
+        this.m_CoinPricePanel.SetActive(false);
     
         // With no ad ready the coin price is shown if affordable; otherwise the try button is
         // hidden, and for a non-expired item the whole popup closes again, while an expired item
@@ -424,6 +432,11 @@ public class RentPopupScript : MonoBehaviour
             this.m_Message.text = hasExpired ? this.m_StoreItem.RentExpiryMessage : this.m_StoreItem.RentMessage;
 
             //set SP icons
+            foreach (GameObject oldIcon in this.m_WeaponSPIconsPool)
+            {
+                Destroy(oldIcon);
+            }
+            this.m_WeaponSPIconsPool.Clear();
             int currentSPRow = 0;
             // Only three rows exist, so a weapon with more than three special powers would index
             // past the array.
@@ -433,8 +446,8 @@ public class RentPopupScript : MonoBehaviour
                 int count = 0;
                 foreach (JTransform spTransform in specialPower.Transforms)
                 {
-                    // Icons are created each time Show runs and added to the pool; nothing here
-                    // removes earlier ones.
+                    // Icons are created each time Show runs and added to the pool; earlier ones
+                    // are destroyed before this loop.
                     GameObject temp = new GameObject("Icon" + (count + 1));
                     temp.transform.parent = spRows[currentSPRow].transform;
 

@@ -161,6 +161,24 @@ public class StoreTests : GameRun
 		Assert.False(Store.IsWeaponRented);
 		Assert.Equal("IGW-001", PlayerProfile.CurrentCharacterWeapon.Id);
 		Assert.Equal("IGW-002", Store.GetItemToShowForRent("weapon").Id);
+
+		// With no video ready the expired trial's popup offers the coin price only to a player who
+		// has the coins, and offers it again once they are there.
+		RentPopupScript popup = RaceScene.Add<RentPopupScript>("WeaponRentPopup", RaceScreens.RentPopup);
+		popup.m_StoreItem = Store.GetStoreItemById("IGW-003");
+		SceneHost.Step();
+		int price = Convert.ToInt32(popup.m_StoreItem.RentCost);
+		SetCoins(price - 1);
+		popup.Show(true);
+		Assert.False(popup.m_TryButton.activeSelf);
+		int icons = popup.m_WeaponSPIconsPool.Count;
+		SetCoins(price);
+		popup.Show(true);
+		Assert.True(popup.m_TryButton.activeSelf && popup.m_CoinPricePanel.activeSelf);
+		Assert.Equal(icons, popup.m_WeaponSPIconsPool.Count);
+		RaceScreens.Tap(popup.m_TryButton);
+		Assert.Equal(0, PlayerProfile.Coins);
+		Assert.Equal("IGW-003", Store.RentedWeapon.Id);
 	}
 
 	// J19: in the Store an owned character or weapon offers no trial, so no tap takes its coins; an
