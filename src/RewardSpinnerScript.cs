@@ -335,7 +335,7 @@ public class RewardSpinnerScript : MonoBehaviour
 				float previousY = firstItemScript.m_PreviousObject.transform.localPosition.y; //200			
 				
 				// The wrapped tile goes 200 below its ring predecessor, keeping the spacing.
-				firstItemPosition.y = previousY -200 + offset;
+				firstItemPosition.y = previousY -200;
 				firstItem.transform.localPosition = firstItemPosition;
 
                 if (firstItemScript.m_IsFinalTile)
