@@ -67,6 +67,9 @@ public class RunTImeLoadImage : MonoBehaviour {
 
             yield return www;
 
+            if (!string.IsNullOrEmpty(www.error))
+                yield break;
+
             print("LoadImage 2 ");
             m_Sprite.mainTexture = www.texture;
 
