@@ -38,7 +38,7 @@ public class SpaceShip : MonoBehaviour
 		if(m_bTakeOffMode)
 		{
 			// Climbs at 300 units per second for m_TakeOffTime after the player boards, then
-			// broadcasts LevelComplete on every later frame.
+			// broadcasts LevelComplete once.
 			if( Time.time - m_fSavedTime < m_TakeOffTime)
 			{
 				transform.Translate(Vector3.up * 300 * Time.deltaTime);
@@ -46,6 +46,7 @@ public class SpaceShip : MonoBehaviour
 			else
 			{
 				Messenger.Broadcast<GameObject>("LevelComplete",gameObject);
+				m_bTakeOffMode = false;
 			}
 
 			
