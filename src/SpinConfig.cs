@@ -78,7 +78,7 @@ public class SpinConfig : BaseModel
 
     private float _MaxProbability
     {
-        get { return ValidBuckets.Max(r => r.Probability); }
+        get { var valid = ValidBuckets; return (valid.Count > 0 ? valid : Buckets).Max(r => r.Probability); }
     }
 
     public static float GetRandomNumber(float minimum, float maximum)
