@@ -158,6 +158,7 @@ public class SpinnerScript : MonoBehaviour
 		m_TotalCoinsHud.SetActive(false);
 		m_NotEnoughCoins.gameObject.SetActive(false);
 		m_HasSpinned = false;
+		IsFree = true;
 		SetPriceButtonEnabled(true);
 
 		if (PlayerProfile.IsCoinsDoublerEnabled)
