@@ -94,7 +94,7 @@ public class SplashScript : MonoBehaviour
             // A stored version of 1.3 or later, or the is_updated flag, means the data should
             // already carry a valid hash. A failed check then wipes it. Older installs are
             // re-hashed once and flagged.
-            if (LocalStorage.Instance.HasKey("is_updated") || (LocalStorage.Instance.HasKey("current_app_version") && float.Parse(LocalStorage.Instance.GetString("current_app_version")) >= 1.3f))
+            if (LocalStorage.Instance.HasKey("is_updated") || (LocalStorage.Instance.HasKey("current_app_version") && float.Parse(LocalStorage.Instance.GetString("current_app_version"), System.Globalization.CultureInfo.InvariantCulture) >= 1.3f))
             {
                 Debug.LogError("*********LOCAL STORAGE HACKED****************");
                 LocalStorage.Instance.DeleteAll();
