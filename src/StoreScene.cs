@@ -1123,6 +1123,7 @@ public class StoreScene : MonoBehaviour
 
 		if( IsWeaponsPopulated )
 		{
+			m_SelectedWeaponObject = m_MyWeaponsList[ m_CurrentWeaponIndex ];
 			UpdateWeaponSkin( ( this.SelectedWeapon == null ) ? PlayerProfile.CurrentCharacterWeapon : this.SelectedWeapon );
 		
 			return;

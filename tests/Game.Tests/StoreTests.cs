@@ -30,6 +30,7 @@ public class StoreTests : GameRun
 			s.m_CharacterSkeletonPrefab.AddComponent<SkeletonAnimation>();
 			SceneHost.Attach<CharacterItemScript>(s.m_CharacterItemPrefab).gameObject.AddComponent<CenterOnObject>();
 			SceneHost.Attach<WeaponItemScript>(s.m_WeaponItemPrefab).gameObject.AddComponent<CenterOnObject>();
+			SceneHost.Attach<SpecialItemScript>(s.m_SpecialItemPrefab);
 			s.m_CharacterSelectButton.AddComponent<BoxCollider>();
 			s.m_WeaponSelectButton.AddComponent<BoxCollider>();
 			new GameObject("Price").AddComponent<UILabel>().transform.parent = s.m_WeaponFreeTrialButtonCoinPricePanel.transform;
@@ -182,7 +183,8 @@ public class StoreTests : GameRun
 	}
 
 	// J19: in the Store an owned character or weapon offers no trial, so no tap takes its coins; an
-	// unowned rentable weapon still offers it and is rented for its coins.
+	// unowned rentable weapon still offers it, also after a look at the specials, and is rented for
+	// its coins.
 	[Fact]
 	public void J19_StoreOffersNoTrialOfAnOwnedItem()
 	{
@@ -203,6 +205,9 @@ public class StoreTests : GameRun
 		Assert.Equal(170, PlayerProfile.Coins);
 
 		RaceScreens.Tap(store.m_WeaponItemsGrid.transform.GetChild(2).gameObject);
+		RaceScreens.Tap(store.m_SpecialsTabButton);
+		SceneHost.Step(5);
+		RaceScreens.Tap(store.m_WeaponsTabButton);
 		Assert.True(store.m_WeaponFreeTrialButton.activeSelf);
 		RaceScreens.Tap(store.m_WeaponFreeTrialButton);
 		Assert.Equal(110, PlayerProfile.Coins);
