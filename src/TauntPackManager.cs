@@ -180,8 +180,8 @@ public class TauntPackManager : BaseModel
 
     public static TauntPackInfo GetTauntPackByName(string packName)
     {
-        // Relies on an earlier load; it does not trigger one itself.
-        return _Instance.TauntPacks.FirstOrDefault(tp => tp.Name == packName);
+        // Loads the data on first use if no earlier load has happened.
+        return Packs.FirstOrDefault(tp => tp.Name == packName);
     }
 }
 
