@@ -117,9 +117,6 @@ public class TinyAI : PlayerController
             //Deciding on using power ups based on level.
             if (m_CurrentPower.m_PowerType != PowerUpType.None)
             {
-                // Cleared each frame, so the m_bPowerUsed guards below never carry over from an
-                // earlier frame.
-                aiVariables.m_bPowerUsed = false;
                 //If Power up is SUPER RUN
                 if (m_CurrentPower.m_PowerType == PowerUpType.SuperRun && !m_bSuperRun && !aiVariables.m_bPowerUsed)
                 {
@@ -200,6 +197,12 @@ public class TinyAI : PlayerController
                     }
                     aiVariables.m_bPowerUsed = true;
                 }
+            }
+            else
+            {
+                // Cleared while no power is held, so the m_bPowerUsed guards above allow one
+                // decision for each new power.
+                aiVariables.m_bPowerUsed = false;
             }
 
             // Jump decisions run every frame while controllable, whether or not the engine has
