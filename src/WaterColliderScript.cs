@@ -31,9 +31,8 @@ public class WaterColliderScript : MonoBehaviour
 			player.m_WaterDensity = m_WaterDensity;
 			player.m_WaterLevel = m_WaterLevel;
 			player.m_WaterHeight = m_WaterHeight;
-			// Deep water clears the slope jump factor so that a slope bonus does not carry into
-			// swimming.
-			player.m_WaterJumpHeightFactor = 0;
+			// Applies this water's jump height factor to the runner while swimming.
+			player.m_WaterJumpHeightFactor = m_JumpHeightFactor;
 			player.m_WaterDoubleJumpEnabled = m_DoubleJumpEnabled;
 			
 			player.movement.isInWater = true;
