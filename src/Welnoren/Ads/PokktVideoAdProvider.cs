@@ -194,7 +194,7 @@ namespace June.Ads
                 }
 
                 // Shows without checking IsReady; if nothing is cached, the result only arrives
-                // through AdFailedToShow, which does not call the show callback.
+                // through AdFailedToShow, which reports false to the show callback.
                 Pokkt.PokktAds.VideoAd.ShowRewarded(AdScreen);
             }
         }
@@ -279,6 +279,10 @@ namespace June.Ads
         {
             Util.Log("AdFailedToShow");
             _IsReady = false;
+            if (_ShowAdCallback != null)
+            {
+                _ShowAdCallback(false);
+            }
         }
 
         /// <summary>
