@@ -132,6 +132,14 @@ namespace June.Ads
                     PlayerProfile.ZaprStarted += 1;
                     videoPlugin.showVideoAd();
                 }
+                else
+                {
+                    _ShowAdCallback = null;
+                    if (callback != null)
+                    {
+                        callback(false);
+                    }
+                }
             }
         }
 
@@ -154,6 +162,14 @@ namespace June.Ads
 {
                     PlayerProfile.ZaprStarted += 1;
                     videoPlugin.showVideoAd();
+                }
+                else
+                {
+                    _ShowAdCallback = null;
+                    if (callback != null)
+                    {
+                        callback(false);
+                    }
                 }
             }
         }
@@ -180,12 +196,12 @@ namespace June.Ads
         {
             Util.Log("[ZaprAdProvider] onVideoAdReady");
             status = "[Zapr] isReady:True";
-            // Like Pokkt, the fetch callback runs before _IsReady becomes true.
+            // _IsReady becomes true before the fetch callback runs.
+            _IsReady = true;
             if (_AdFetchCallback != null)
             {
                 _AdFetchCallback(true, string.Empty);
             }
-            _IsReady = true;
         }
 
         public void onVideoAdStarted()
@@ -226,11 +242,12 @@ namespace June.Ads
 
         /// <summary>
         /// An error can occur during either load or playback, so both the fetch and show callbacks
-        /// are told of the failure. The ready flag is left as it was.
+        /// are told of the failure. The ready flag is cleared.
         /// </summary>
         public void onVideoAdError(string error)
         {
             Util.Log("[ZaprAdProvider] onVideoAdError Error: " + error);
+            _IsReady = false;
             if (_AdFetchCallback != null)
             {
                 _AdFetchCallback(false, error);
