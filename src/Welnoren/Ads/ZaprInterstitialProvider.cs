@@ -31,12 +31,14 @@ namespace June.Ads
         }
 
         /// <summary>
-        /// The finalizer calls destroy on the plugin, which throws if Init was never called and the
-        /// plugin is still null.
+        /// The finalizer calls destroy on the plugin, once Init has created it.
         /// </summary>
         ~ZaprInterstitialProvider()
         {
-            interstitialPlugin.destroy();
+            if (interstitialPlugin != null)
+            {
+                interstitialPlugin.destroy();
+            }
         }
 
         public bool IsSupported { get { return true; } }
@@ -123,11 +125,18 @@ namespace June.Ads
                     }
                     return;
                 }
-                // When not ready nothing is shown and the stored callback waits for a later close
-                // or error event.
+                // When not ready nothing is shown and the caller is told at once.
                 if (IsReady)
                 {
                     interstitialPlugin.showInterstitialAd();
+                }
+                else
+                {
+                    _ShowAdCallback = null;
+                    if (callback != null)
+                    {
+                        callback(false);
+                    }
                 }
             }
         }
@@ -151,6 +160,14 @@ namespace June.Ads
                 if (IsReady)
                 {
                     interstitialPlugin.showInterstitialAd();
+                }
+                else
+                {
+                    _ShowAdCallback = null;
+                    if (callback != null)
+                    {
+                        callback(false);
+                    }
                 }
             }
         }
@@ -190,6 +207,10 @@ namespace June.Ads
             {
                 _ShowAdCallback(true);
                 _ShowAdCallback = null;
+            }
+            if (_AdClosedCallback != null)
+            {
+                _AdClosedCallback();
             }
             _IsReady = false;
         }
