@@ -172,9 +172,9 @@ public class ZaprRewardedVideoAdPlugin : MonoBehaviour {
 	void onZaprRewardVideoAdGratified(string response){
 		if(rewardListener != null) {
 			// The response is expected as "name|amount"; an amount that is not a number throws,
-			// and double.Parse uses the current culture.
+			// and double.Parse uses the invariant culture.
 			string [] array = response.Split('|');
-			rewardListener.onRewardVideoGratified(array [0], double.Parse(array [1]));
+			rewardListener.onRewardVideoGratified(array [0], double.Parse(array [1], System.Globalization.CultureInfo.InvariantCulture));
 		}
 	}
 
