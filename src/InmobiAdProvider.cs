@@ -203,8 +203,7 @@ public class InmobiAdProvider : IAdProvider
 		Util.Log("[Inmobi] ShowAd : " + IsInitialized);
 		if (IsInitialized)
 		{
-            // The callback is stored even when no ad is loaded; nothing is shown and it is not
-            // called then.
+            // When no ad is loaded nothing is shown and the callback gets false.
             _ShowAdCallback = callback;
             if (IsReady)
             {
@@ -218,6 +217,14 @@ public class InmobiAdProvider : IAdProvider
                     Util.Log("[Inmobi - I] ShowAd : " + AdId);
                     interstitialAd.Show();
                 }
+            }
+            else
+            {
+                if (callback != null)
+                {
+                    callback(false);
+                }
+                _ShowAdCallback = null;
             }
 		}
 
@@ -243,6 +250,14 @@ public class InmobiAdProvider : IAdProvider
                     Util.Log("[Inmobi - I] ShowAd : " + AdId);
                     interstitialAd.Show();
                 }
+            }
+            else
+            {
+                if (callback != null)
+                {
+                    callback(false);
+                }
+                _ShowAdCallback = null;
             }
         }
 
