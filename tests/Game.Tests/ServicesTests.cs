@@ -25,7 +25,8 @@ public class ServicesTests : GameRun
 	}
 
 	// J5: the server's ad config that a first start's sync writes is what the next start's ads run
-	// on: each of its networks loads and plays to its end.
+	// on: each of its networks loads and plays to its end; asked again while its ad is spent, each
+	// answers false, and so does the interstitial manager with no ad loaded.
 	[Fact]
 	public void J5_GameManagerStartsTheSyncedAdNetworksAndEachPlaysToItsEnd()
 	{
@@ -53,7 +54,14 @@ public class ServicesTests : GameRun
 			provider.ShowAd(null, status => shown = status);
 			Assert.True(SceneHost.RunUntil(() => shown.HasValue, MaxFrames), provider.Name + " plays");
 			Assert.True(shown, provider.Name);
+			bool? again = null;
+			provider.ShowAd(null, status => again = status);
+			Assert.True(SceneHost.RunUntil(() => again.HasValue, MaxFrames), provider.Name + " answers once its ad is spent");
+			Assert.False(again, provider.Name);
 		}
+		bool? interstitial = null;
+		AdManager.Interstitial.ShowAd(status => interstitial = status);
+		Assert.False(interstitial);
 	}
 
 	[Fact]
