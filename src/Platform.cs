@@ -229,18 +229,17 @@ public class Platform : MonoBehaviour
             Vector3 blockLeft = block.transform.position + Vector3.left * -ren.bounds.size.x * 0.45f;
             Vector3 blockRight = blockLeft + Vector3.right * ren.bounds.size.x * 0.9f;
 
-            // Only rotations above 1 degree are treated as tilted. The angle is passed to Cos and
-            // Sign in degrees, and Sign gives only ±1.
+            // Only rotations above 1 degree are treated as tilted.
             if (rotation > 1f)
             {
                 blockLeft = new Vector3(
-                    blockCenter.x + (blockLeft.x - blockCenter.x) * Mathf.Cos(rotation) + (blockLeft.y - blockCenter.y) * Mathf.Sign(rotation),
-                    blockCenter.y - (blockLeft.x - blockCenter.x) * Mathf.Sign(rotation) + (blockLeft.y - blockCenter.y) * Mathf.Cos(rotation),
+                    blockCenter.x + (blockLeft.x - blockCenter.x) * Mathf.Cos(rotation * Mathf.Deg2Rad) + (blockLeft.y - blockCenter.y) * Mathf.Sin(rotation * Mathf.Deg2Rad),
+                    blockCenter.y - (blockLeft.x - blockCenter.x) * Mathf.Sin(rotation * Mathf.Deg2Rad) + (blockLeft.y - blockCenter.y) * Mathf.Cos(rotation * Mathf.Deg2Rad),
                     0f);
 
                 blockRight = new Vector3(
-                    blockCenter.x + (blockRight.x - blockCenter.x) * Mathf.Cos(rotation) + (blockRight.y - blockCenter.y) * Mathf.Sign(rotation),
-                    blockCenter.y - (blockRight.x - blockCenter.x) * Mathf.Sign(rotation) + (blockRight.y - blockCenter.y) * Mathf.Cos(rotation),
+                    blockCenter.x + (blockRight.x - blockCenter.x) * Mathf.Cos(rotation * Mathf.Deg2Rad) + (blockRight.y - blockCenter.y) * Mathf.Sin(rotation * Mathf.Deg2Rad),
+                    blockCenter.y - (blockRight.x - blockCenter.x) * Mathf.Sin(rotation * Mathf.Deg2Rad) + (blockRight.y - blockCenter.y) * Mathf.Cos(rotation * Mathf.Deg2Rad),
                     0f);
             }
 
@@ -268,13 +267,13 @@ public class Platform : MonoBehaviour
                 if (prevRotation > 1f)
                 {
                     prevBlockLeft = new Vector3(
-                        blockCenter.x + (prevBlockLeft.x - blockCenter.x) * Mathf.Cos(prevRotation) + (prevBlockLeft.y - blockCenter.y) * Mathf.Sign(prevRotation),
-                        blockCenter.y - (prevBlockLeft.x - blockCenter.x) * Mathf.Sign(prevRotation) + (prevBlockLeft.y - blockCenter.y) * Mathf.Cos(prevRotation),
+                        blockCenter.x + (prevBlockLeft.x - blockCenter.x) * Mathf.Cos(prevRotation * Mathf.Deg2Rad) + (prevBlockLeft.y - blockCenter.y) * Mathf.Sin(prevRotation * Mathf.Deg2Rad),
+                        blockCenter.y - (prevBlockLeft.x - blockCenter.x) * Mathf.Sin(prevRotation * Mathf.Deg2Rad) + (prevBlockLeft.y - blockCenter.y) * Mathf.Cos(prevRotation * Mathf.Deg2Rad),
                         0f);
 
                     prevBlockRight = new Vector3(
-                        blockCenter.x + (prevBlockRight.x - blockCenter.x) * Mathf.Cos(prevRotation) + (prevBlockRight.y - blockCenter.y) * Mathf.Sign(prevRotation),
-                        blockCenter.y - (prevBlockRight.x - blockCenter.x) * Mathf.Sign(prevRotation) + (prevBlockRight.y - blockCenter.y) * Mathf.Cos(prevRotation),
+                        blockCenter.x + (prevBlockRight.x - blockCenter.x) * Mathf.Cos(prevRotation * Mathf.Deg2Rad) + (prevBlockRight.y - blockCenter.y) * Mathf.Sin(prevRotation * Mathf.Deg2Rad),
+                        blockCenter.y - (prevBlockRight.x - blockCenter.x) * Mathf.Sin(prevRotation * Mathf.Deg2Rad) + (prevBlockRight.y - blockCenter.y) * Mathf.Cos(prevRotation * Mathf.Deg2Rad),
                         0f);
                 }
 

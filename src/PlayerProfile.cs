@@ -214,13 +214,16 @@ public class PlayerProfile
 			GameHubManager.SetUsernameInKeyChain(username);
 			if(GameHubManager.GooglePlay.IsLoggedIn)
 			{
-				// Marked as success before the server call. The callback only sets it again on
-				// success, so a failure does not revert it.
+				// Marked as success before the server call; a failed update marks it failed.
 				GameHubManager.GooglePlay.UpdateState(GameHubState.Success);
 				NinjumpAPI.UpdateGooglePlayId(GameHubManager.GooglePlay.Id, GameHubManager.GooglePlay.Alias, (status)=>{
 					if(status)
 					{
 						GameHubManager.GooglePlay.UpdateState(GameHubState.Success);
+					}
+					else
+					{
+						GameHubManager.GooglePlay.UpdateState(GameHubState.Failed);
 					}
 				});
 			}	
