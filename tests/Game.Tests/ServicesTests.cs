@@ -45,20 +45,24 @@ public class ServicesTests : GameRun
 		Assert.True(watched.Value);
 		Assert.Equal(completed + 1, PlayerProfile.VideoCompleted);
 
+		// Each show is answered once: no network's ad calls back what another provider was shown with.
+		int answers = 0;
 		foreach (IAdProvider provider in AdManager.Video.Providers.Concat(AdManager.Interstitial.Providers))
 		{
 			if (!provider.IsReady)
 				provider.Refresh();
 			Assert.True(SceneHost.RunUntil(() => provider.IsReady, MaxFrames), provider.Name + " loads");
 			bool? shown = null;
-			provider.ShowAd(null, status => shown = status);
+			provider.ShowAd(null, status => { shown = status; answers++; });
 			Assert.True(SceneHost.RunUntil(() => shown.HasValue, MaxFrames), provider.Name + " plays");
 			Assert.True(shown, provider.Name);
 			bool? again = null;
-			provider.ShowAd(null, status => again = status);
+			provider.ShowAd(null, status => { again = status; answers++; });
 			Assert.True(SceneHost.RunUntil(() => again.HasValue, MaxFrames), provider.Name + " answers once its ad is spent");
 			Assert.False(again, provider.Name);
 		}
+		SceneHost.Step(10);
+		Assert.Equal(2 * (AdManager.Video.Providers.Count + AdManager.Interstitial.Providers.Count), answers);
 		bool? interstitial = null;
 		AdManager.Interstitial.ShowAd(status => interstitial = status);
 		Assert.False(interstitial);

@@ -9,7 +9,8 @@ namespace June.Ads
 {
     /// <summary>
     /// Pokkt rewarded video adapter. Ad events are subscribed in the constructor rather than in
-    /// Init, so every instance receives events even before it is initialized.
+    /// Init, so every instance receives events even before it is initialized, and those of the
+    /// other instance's ads too: each callback is cleared once it has answered.
     /// </summary>
     public class PokktVideoAdProvider : IAdProvider
     {
@@ -282,12 +283,12 @@ namespace June.Ads
             if (_ShowAdCallback != null)
             {
                 _ShowAdCallback(false);
+                _ShowAdCallback = null;
             }
         }
 
         /// <summary>
-        /// A skip reports false. The callback is not cleared, so a later completion event would
-        /// call it again.
+        /// A skip reports false.
         /// </summary>
         void AdSkipped(string screenName, bool isRewarded)
         {
@@ -297,11 +298,12 @@ namespace June.Ads
             if (_ShowAdCallback != null)
             {
                 _ShowAdCallback(false);
+                _ShowAdCallback = null;
             }
         }
 
         /// <summary>
-        /// Completion reports true; the stored callback is kept for the next show.
+        /// Completion reports true.
         /// </summary>
         void AdCompleted(string screenName, bool isRewarded)
         {
@@ -311,6 +313,7 @@ namespace June.Ads
             if (_ShowAdCallback != null)
             {
                 _ShowAdCallback(true);
+                _ShowAdCallback = null;
             }
         }
 
@@ -322,6 +325,7 @@ namespace June.Ads
             if (_AdClosedCallback != null)
             {
                 _AdClosedCallback();
+                _AdClosedCallback = null;
             }
         }
 
