@@ -432,8 +432,9 @@ public class GameStats
 	}
 
 	/// <summary>
-	/// Keys are matched upper-case for derived fields but exactly for stored ones, so "Ending_Pos"
-	/// returns 0 while "WIN_MARGIN" works in any case. A null key throws on ToUpper.
+	/// Keys are matched upper-case for derived fields and plain fields but exactly for the
+	/// dictionary's, so "Ending_Pos" returns 0 while "WIN_MARGIN" works in any case. A null key
+	/// throws on ToUpper.
 	/// </summary>
 	public float GetField (string fieldKey)
 	{
@@ -455,6 +456,33 @@ public class GameStats
 
 		case "VIDEO_ADS":
 			return 0f;
+
+		case "PLAYER_LEVEL":
+			return player_level;
+
+		case "TIME_P1":
+			return time_p1;
+
+		case "TIME_P2":
+			return time_p2;
+
+		case "TIME_P3":
+			return time_p3;
+
+		case "TIME_P4":
+			return time_p4;
+
+		case "XP_EARNED_IN_RACE":
+			return xp_earned_in_race;
+
+		case "COINS_EARNED_IN_RACE":
+			return coins_earned_in_race;
+
+		case "GEMS_EARNED":
+			return gems_earned;
+
+		case "COINS_USED_IN_RACE":
+			return coins_used_in_race;
 
 		default:
 			return _VALUES.ContainsKey(fieldKey) ? _VALUES[fieldKey] : 0f;

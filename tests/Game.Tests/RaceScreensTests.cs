@@ -647,6 +647,14 @@ public class RaceScreensTests : GameRun
 		Assert.True(MissionManager.UpdateActiveMissionStatus(Race(1)));
 		Assert.True(MissionManager.ClaimActiveMission());
 		Assert.Equal("MSN-001", MissionManager.ActiveMission.Id);
+
+		// A race's coins and XP are plain fields of its stats, and a mission reads them too.
+		Mission earner = new Mission((IDictionary<string, object>)SimpleJson.SimpleJson.DeserializeObject(
+			"{ \"id\": \"MSN-X\", \"tp\": \"single\", \"cond\": [ { \"seq\": 1, \"prop\": [ \"coins_earned_in_race\", \"xp_earned_in_race\" ], \"prop_op\": \"sum\", \"op\": \"gte\", \"val\": 100 } ] }"));
+		GameStats race = Race(1);
+		race.coins_earned_in_race = 60;
+		race.xp_earned_in_race = 40;
+		Assert.True(earner.CalculateStatus(race));
 	}
 
 	// J31: the podium offer picks the dearest coin item the player does not own and can afford; its
